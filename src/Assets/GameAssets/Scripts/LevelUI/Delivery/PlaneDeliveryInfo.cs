@@ -1,0 +1,27 @@
+using FarmFrenzy.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace FarmFrenzy.LevelUI.Delivery
+{
+    public class PlaneDeliveryInfo : MonoBehaviour
+    {
+        [SerializeField] private GameUiElement _content;
+        public GameUiElement Content => _content; 
+        
+        [SerializeField] private Image _bar;
+        public Image Bar => _bar; 
+        
+        [SerializeField] private TextMeshProUGUI _etaText;
+        public TextMeshProUGUI EtaText => _etaText; 
+
+        public bool Hidden { get; set; }
+        
+        private void Awake()
+        {
+            Hidden = true;
+            _content.Hide(true);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using FarmFrenzy.Common;
+
+namespace FarmFrenzy.Level.Buildings.WaterPump
+{
+    public class WaterPumpProxy : GameObjectEntityProxy
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Animation
+{
+	[UpdateInGroup(typeof(LateSimulationSystemGroup))]
+    public class AnimationSystemGroup : ComponentSystemGroup { }
+}

@@ -1,0 +1,21 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Animation.Easing
+{
+	[UpdateInGroup(typeof(EasingStartSystemGroup))]
+    public class EasingSystem : ComponentSystem
+    {
+        protected override void OnUpdate()
+        {
+            var deltaTime = Time.DeltaTime;
+            
+            Entities.ForEach((Entity entity, ref EasingSettingsData easingSettingsData, ref EasingProgressData easingProgressData) =>
+                {
+                    easingProgressData.Progress += deltaTime / easingSettingsData.TotalTime;
+                    easingProgressData.Value = EasingFunction.GetEasingFunction(easingSettingsData.Function).Invoke(easingSettingsData.StartValue,
+                        easingSettingsData.EndValue, easingProgressData.Progress);
+                }
+            );
+        }
+    }
+}

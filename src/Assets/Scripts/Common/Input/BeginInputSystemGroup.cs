@@ -1,0 +1,7 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Input
+{
+	[UpdateInGroup(typeof(InitializationSystemGroup))]
+    public class BeginInputSystemGroup : ComponentSystemGroup { }
+}

@@ -1,0 +1,7 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Input
+{
+	[UpdateInGroup(typeof(PresentationSystemGroup))]
+    public class ClearInputSystemGroup : ComponentSystemGroup { }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FarmFrenzy {
+    public class CollectorFeature : MonoBehaviour {
+        private void Awake() {
+            Destroy(gameObject);
+        }
+    }
+}

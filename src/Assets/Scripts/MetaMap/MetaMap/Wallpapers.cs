@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using FarmFrenzy.Common;
+using FarmFrenzy.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace FarmFrenzy.MetaMap
+{
+	public class Wallpapers : GameWindow
+	{
+		[Inject]
+		private LocalizationProvider _localizationProvider;
+
+		[SerializeField]
+		private GameWindow _extrasMenu;
+
+		[SerializeField]
+		private Image[] _images;
+
+		[SerializeField]
+		private TextMeshProUGUI _text;
+
+		private string[] _wallpapersNames;
+
+		private string _documentsPath;
+
+		private void OnEnable()
+		{
+			_documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+			if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
+			{
+				_documentsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Documents");
+			}
+			string text = Application.productName;
+			for (int num = text.Length - 1; num >= 0; num--)
+			{
+				if (!char.IsLetterOrDigit(text[num]) && !char.IsWhiteSpace(text[num]))
+				{
+					text = text.Remove(num, 1);
+				}
+			}
+			_documentsPath = Path.Combine(_documentsPath, text);
+			string text2 = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
+			_wallpapersNames = Directory.GetFiles(text2, "*.*").Where((string file) => file.ToLower().EndsWith("png")).ToArray();
+			StartCoroutine(LoadImages());
+			_text.text = _localizationProvider.GetString("ui_download_label") + " \"" + _documentsPath + "\"";
+		}
+
+		public override void Show()
+		{
+			_extrasMenu.Hide(immediately: false, delegate
+			{
+				base.Show();
+			});
+		}
+
+		public override void Hide()
+		{
+			Hide(immediately: false, delegate
+			{
+				_extrasMenu.Show(false, null);
+			});
+		}
+
+		private IEnumerator LoadImages()
+		{
+			for (int i = 0; i < _images.Length; i++)
+			{
+				string path = _wallpapersNames[i];
+				WWW localFile = new WWW("file://" + path);
+				yield return localFile;
+				Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, mipChain: false);
+				localFile.LoadImageIntoTexture(texture2D);
+				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
+				_images[i].sprite = sprite;
+			}
+		}
+
+		public void SaveWallpaper(int index)
+		{
+			if (!Directory.Exists(_documentsPath))
+			{
+				Directory.CreateDirectory(_documentsPath);
+			}
+			File.Copy(_wallpapersNames[index], Path.Combine(_documentsPath, Path.GetFileName(_wallpapersNames[index])), overwrite: true);
+		}
+	}
+}

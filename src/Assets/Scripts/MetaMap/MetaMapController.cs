@@ -1,0 +1,303 @@
+using System;
+using FarmFrenzy.Common;
+using FarmFrenzy.Core;
+using FarmFrenzy.Core.Meta;
+using FarmFrenzy.Core.Profiles;
+using FarmFrenzy.MetaMap.MetaMap;
+using FarmFrenzy.MetaMap.MetaMap.Calendar;
+using FarmFrenzy.MetaMap.MetaMap.MainShop;
+using FarmFrenzy.Scenes;
+using FarmFrenzy.Tutorial;
+using FarmFrenzy.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+using Zenject;
+
+namespace FarmFrenzy.MetaMap
+{
+	public class MetaMapController : MonoBehaviour
+	{
+		public static bool LoadFromMap;
+
+		[Inject]
+		private LocalizationProvider _localizationProvider;
+
+		[Inject]
+		private ProfileProvider _profileProvider;
+
+		[Inject]
+		private Preloader _preloader;
+
+		[SerializeField]
+		private BlackRect _mainScreenRect;
+
+		[SerializeField]
+		private BlackRect _blackRect;
+
+		[SerializeField]
+		private GameUiElement _mainScreenTop;
+
+		[SerializeField]
+		private GameUiElement _mainScreenBottom;
+
+		[SerializeField]
+		private GameUiElement _metaScreenTop;
+
+		[SerializeField]
+		private GameUiElement _metaScreenBottom;
+
+		[SerializeField]
+		private GameUiElement _profilesWindow;
+
+		[SerializeField]
+		private GameUiElement _settingsWindow;
+
+		[SerializeField]
+		private GameUiElement _extrasWindow;
+
+		[SerializeField]
+		private GameUiElement _soundtrackWindow;
+
+		[SerializeField]
+		private GameUiElement _wallpapersWindow;
+
+		[SerializeField]
+		private PlayerNameWindow _newPlayerWindow;
+
+		[SerializeField]
+		private GameObject _shopButton;
+
+		[SerializeField]
+		private GameUiElement _guides;
+
+		[FormerlySerializedAs("_metaUpgradeWindow")]
+		[SerializeField]
+		private MetaAnimalBuildingUpgradeWindow metaAnimalUpgradeWindow;
+
+		[SerializeField]
+		private MetaMainBuildingUpgradeWindow metaMainUpgradeWindow;
+
+		[SerializeField]
+		private MetaBuildingBuildWindow _metaBuildWindow;
+
+		[SerializeField]
+		private BuildingsUpgradeWindow _mainShopWindow;
+
+		[SerializeField]
+		private BuildingUpgradeDetailsWindow _buildingUpgradeDetailsWindow;
+
+		[SerializeField]
+		private ConfirmationWindow _confirmationWindow;
+
+		[SerializeField]
+		private ConfirmationWindow _confirmationExitWindow;
+
+		[SerializeField]
+		private GameUiElement _calendarWindow;
+
+		public GameUiElement MetaScreenBottom => _metaScreenBottom;
+
+		public GameObject ShopButton => _shopButton;
+
+		public BuildingsUpgradeWindow MainShopWindow => _mainShopWindow;
+
+		public BuildingUpgradeDetailsWindow BuildingUpgradeDetailsWindow => _buildingUpgradeDetailsWindow;
+
+		public MetaAnimalBuildingUpgradeWindow MetaAnimalUpgradeWindow => metaAnimalUpgradeWindow;
+
+		private void Awake()
+		{
+			_guides.Hide(immediately: true);
+			_buildingUpgradeDetailsWindow.Hide(immediately: true);
+			_mainScreenRect.Hide(immediately: true);
+			_profilesWindow.Hide(immediately: true);
+			_settingsWindow.Hide(immediately: true);
+			_newPlayerWindow.Hide(immediately: true);
+			_blackRect.Hide(immediately: true);
+			metaAnimalUpgradeWindow.Hide(immediately: true);
+			metaMainUpgradeWindow.Hide(immediately: true);
+			_metaBuildWindow.Hide(immediately: true);
+			_mainShopWindow.Hide(immediately: true);
+			_confirmationWindow.Hide(immediately: true);
+			_confirmationExitWindow.Hide(immediately: true);
+			_calendarWindow.Hide(immediately: true);
+			_mainScreenTop.Hide(immediately: true);
+			_mainScreenBottom.Hide(immediately: true);
+			_metaScreenTop.Hide(immediately: true);
+			_metaScreenBottom.Hide(immediately: true);
+			_extrasWindow.Hide(immediately: true);
+			_soundtrackWindow.Hide(immediately: true);
+			_wallpapersWindow.Hide(immediately: true);
+			if (_preloader.SceneLoadedFromPreloader)
+			{
+				Preloader preloader = _preloader;
+				preloader.OnCompleteActions = (Action)Delegate.Combine(preloader.OnCompleteActions, new Action(Show));
+			}
+			else
+			{
+				Show();
+			}
+		}
+
+		private void Show()
+		{
+			if (LoadFromMap && _profileProvider.ActiveProfile.ProfileLevels.LevelResults[0] != LevelResult.Locked)
+			{
+				if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == LevelResult.Locked)
+				{
+					_calendarWindow.Show(false, null);
+					return;
+				}
+				_calendarWindow.transform.SetSiblingIndex(_blackRect.transform.GetSiblingIndex() - 1);
+				(_calendarWindow as CalendarWindow).BlackRect = null;
+				_calendarWindow.Show(false, null);
+				_calendarWindow.GetComponentInChildren<EscapeButton>().gameObject.SetActive(value: false);
+				_metaScreenTop.Show(false, null);
+				_metaScreenBottom.Show(false, null);
+			}
+			else if (string.IsNullOrEmpty(_profileProvider.ActiveProfileName) || _profileProvider.CurrentProfileCorrupted)
+			{
+				_newPlayerWindow.ShowConfirmation(_profileProvider.CurrentProfileCorrupted ? ("\"" + _profileProvider.CorruptedProfileName + "\" " + _localizationProvider.GetString("ui_profile_corrupt")) : _localizationProvider.GetString("ui_enter_name"), delegate
+				{
+					_mainScreenRect.Show(false, null);
+					_mainScreenTop.Show(false, null);
+					_mainScreenBottom.Show(false, null);
+				}, delegate
+				{
+					_mainScreenRect.Show(false, null);
+					_mainScreenTop.Show(false, null);
+					_mainScreenBottom.Show(false, null);
+				});
+			}
+			else
+			{
+				_mainScreenRect.Show(false, null);
+				_mainScreenTop.Show(false, null);
+				_mainScreenBottom.Show(false, null);
+			}
+		}
+
+		public void ShowNewPlayer()
+		{
+			_newPlayerWindow.Show();
+		}
+
+		public void MainToMeta()
+		{
+			LoadFromMap = true;
+			if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[0] == LevelResult.Locked)
+			{
+				PlayLevel();
+				return;
+			}
+			_mainScreenTop.Hide(immediately: false, delegate
+			{
+				if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == LevelResult.Locked)
+				{
+					_calendarWindow.Show(false, null);
+				}
+				else
+				{
+					_calendarWindow.transform.SetSiblingIndex(_blackRect.transform.GetSiblingIndex() - 1);
+					(_calendarWindow as CalendarWindow).BlackRect = null;
+					_calendarWindow.Show(false, null);
+					_calendarWindow.GetComponentInChildren<EscapeButton>().gameObject.SetActive(value: false);
+					_metaScreenTop.Show(false, null);
+					_metaScreenBottom.Show(false, null);
+				}
+			});
+			_mainScreenBottom.Hide(immediately: false, null);
+			_mainScreenRect.Hide(immediately: false, null);
+		}
+
+		public void ExitGame()
+		{
+			_confirmationExitWindow.ShowConfirmation("ui_exit_game", delegate
+			{
+				Application.Quit();
+			}, delegate
+			{
+			});
+		}
+
+		public void ExitMeta()
+		{
+			MetaToMain();
+		}
+
+		public void PlayLevel()
+		{
+			_preloader.LoadLevelScene();
+		}
+
+		public void ShowCredits()
+		{
+			_preloader.LoadCreditsScene();
+		}
+
+		public void HideGuides()
+		{
+			_guides.Hide(immediately: false, delegate
+			{
+				_extrasWindow.Show(false, null);
+			});
+		}
+
+		public void ShowBuildingInfo(MetaBuilding metaBuildingType)
+		{
+			if (_profileProvider.ActiveProfile.ProfileUpgrades.MetaBuildingLevels.GetValue(metaBuildingType) == 0)
+			{
+				_metaBuildWindow.Show(metaBuildingType);
+			}
+			else if (metaBuildingType == MetaBuilding.DuckHouse || metaBuildingType == MetaBuilding.PigHouse || metaBuildingType == MetaBuilding.CowHouse || metaBuildingType == MetaBuilding.HorseHouse)
+			{
+				metaAnimalUpgradeWindow.Show(metaBuildingType);
+			}
+			else
+			{
+				metaMainUpgradeWindow.Show(metaBuildingType);
+			}
+		}
+
+		public void ShowAchievements()
+		{
+			_preloader.LoadAchievementsScene();
+		}
+
+		private void Update()
+		{
+			if (!Input.GetKeyUp(KeyCode.Escape) || _blackRect.Shown)
+			{
+				return;
+			}
+			if (_mainScreenRect.Shown)
+			{
+				ExitGame();
+			}
+			else if (TutorialWindow.Instance.CurrentTutorial == null)
+			{
+				ExitMeta();
+			}
+		}
+
+		public void MetaToMain()
+		{
+			LoadFromMap = false;
+			Action callback = delegate
+			{
+				_mainScreenRect.Show(false, null);
+				_mainScreenTop.Show(false, null);
+				_mainScreenBottom.Show(false, null);
+			};
+			GameUiElement gameUiElement = ((_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == LevelResult.Locked) ? _calendarWindow : _metaScreenTop);
+			gameUiElement.Hide(immediately: false, callback);
+			if (gameUiElement != _calendarWindow)
+			{
+				_calendarWindow.Hide(immediately: false, null);
+			}
+			_metaScreenBottom.Hide(immediately: false, null);
+		}
+	}
+}

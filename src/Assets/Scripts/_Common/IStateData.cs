@@ -1,0 +1,10 @@
+using System;
+using Unity.Entities;
+
+namespace FarmFrenzy.Common
+{
+    public interface IStateData<T> : IComponentData where T : struct, Enum
+    {
+        T State { get; set; }
+    }
+}

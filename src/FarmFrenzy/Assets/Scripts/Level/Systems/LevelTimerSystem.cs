@@ -1,0 +1,13 @@
+using FarmFrenzy.Common;
+using FarmFrenzy.Core.Common;
+using FarmFrenzy.LevelUI.LevelWindow;
+using Unity.Entities;
+
+namespace FarmFrenzy.Level
+{
+    [UpdateInGroup(typeof(LevelSystemGroup))]
+    public class LevelTimerSystem : ComponentSystem
+    {
+        
+    }
+}

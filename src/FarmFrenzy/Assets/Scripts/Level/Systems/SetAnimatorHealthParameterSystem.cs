@@ -1,0 +1,15 @@
+using FarmFrenzy.Common.Animation;
+using UnityEngine;
+
+namespace FarmFrenzy.Level
+{
+    public class SetAnimatorHealthParameterSystem : SetAnimatorParameterSystem<SetAnimatorHealthParameterData>
+    {
+        private static readonly int State = Animator.StringToHash("Health");
+        
+        protected override void SetParameter(Animator animator, SetAnimatorHealthParameterData setAnimatorParameterData)
+        {
+            animator.SetFloat(State, setAnimatorParameterData.Value);
+        }
+    }
+}

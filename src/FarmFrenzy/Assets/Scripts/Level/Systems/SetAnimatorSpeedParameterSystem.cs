@@ -1,0 +1,15 @@
+using FarmFrenzy.Common.Animation;
+using UnityEngine;
+
+namespace FarmFrenzy.Level
+{
+    public class SetAnimatorSpeedParameterSystem : SetAnimatorParameterSystem<SetAnimatorSpeedParameterData>
+    {
+        private static readonly int State = Animator.StringToHash("Speed");
+        
+        protected override void SetParameter(Animator animator, SetAnimatorSpeedParameterData setAnimatorParameterData)
+        {
+            animator.SetFloat(State, setAnimatorParameterData.Value);
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using FarmFrenzy.Common.ECS;
+using FarmFrenzy.Configs;
+using FarmFrenzy.Core.Level.Cinematic;
+using FarmFrenzy.Core.Player.PlayerWallet;
+using FarmFrenzy.Core.Profiles;
+using FarmFrenzy.MetaMap;
+using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;
+using Unity.Entities;
+using UnityEngine.UI;
+using Zenject;
+
+namespace FarmFrenzy.Tutorial
+{
+    public class TutorialMeta110 : TutorialStep
+    {
+        [Inject] private MetaConfig _metaConfig;
+
+        private MetaMapController _metaMapController;
+
+        private Profile _activeProfile;
+
+        protected override TutorialSteps CurrentStep => TutorialSteps.Meta110;
+
+
+        private void Start()
+        {
+            if (IsStepComplete(0))
+            {
+                Destroy(this);
+                return;
+            }
+
+            _metaMapController = FindObjectOfType<MetaMapController>();
+
+            _activeProfile = ProfileProvider.ActiveProfile;
+        }
+
+        private void Update()
+        {
+            if (_metaMapController.MetaScreenBottom.Shown == false)
+                return;
+
+            if (_activeProfile.ProfileLevels.LevelResults[109] < LevelResultType.OneStar)
+                return;
+
+            if (IsStepComplete(0))
+                return;
+
+
+            TutorialWindow.Instance.Show(new TutorialDescription()
+            {
+                Text = "dialog_meta110_1",
+                ArrowType = ArrowType.None,
+                Offset = UnityEngine.Vector3.zero,
+                TutorialButtonImage = null,
+                TutorialEntity = Entity.Null,
+                TutorialEntityPosition = UnityEngine.Vector3.zero,
+                Delay = 0.5f,
+            });
+
+            CompleteStep(0);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FarmFrenzy.Core.Achievements
+{
+    public enum AchievementGrade
+    {
+        None = 0,
+        Bronze,
+        Silver,
+        Gold
+    }
+}

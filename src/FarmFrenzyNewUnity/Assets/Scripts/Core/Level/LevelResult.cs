@@ -1,0 +1,12 @@
+namespace FarmFrenzy.Core.Level
+{
+    public enum LevelResult
+    {
+        Locked = 0,
+        Unlocked,
+        Complete,
+        TwoStars,
+        ThreeStars,
+        PurpleStar
+    }
+}

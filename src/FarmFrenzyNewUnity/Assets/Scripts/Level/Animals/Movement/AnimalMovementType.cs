@@ -1,0 +1,8 @@
+namespace FarmFrenzy.Level.Animals.Movement
+{
+    public enum AnimalMovementType
+    {
+        Slow = 0,
+        Fast = 1,
+    }
+}

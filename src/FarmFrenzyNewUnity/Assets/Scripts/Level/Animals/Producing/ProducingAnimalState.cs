@@ -1,0 +1,11 @@
+namespace FarmFrenzy.Level.Animals.Producing
+{
+    public enum ProducingAnimalState
+    {
+        Idle = 0,
+        Walk,
+        FindDestination,
+        Eat,
+        Die
+    }
+}

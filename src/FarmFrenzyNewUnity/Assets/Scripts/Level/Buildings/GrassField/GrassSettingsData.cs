@@ -1,0 +1,10 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Buildings.GrassField
+{
+    public struct GrassSettingsData : IComponentData
+    {
+        public float TotalHealth;
+        public float HealthLossRate;
+    }
+}

@@ -1,0 +1,9 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Goods
+{
+    public struct GoodsLifetimeData : IComponentData
+    {
+        public float Value;
+    }
+}

@@ -1,0 +1,11 @@
+using FarmFrenzy.Core.Meta;
+using Unity.Entities;
+
+namespace FarmFrenzy.MetaMap.MetaMap.Coin
+{
+    public struct CoinData : IComponentData
+    {
+        public MetaBuilding BuildingType;
+        public int Value;
+    }
+}

@@ -1,0 +1,31 @@
+using System.Globalization;
+using FarmFrenzy.Common;
+using FarmFrenzy.Core;
+using FarmFrenzy.Core.Profiles;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace FarmFrenzy.MetaMap.MetaMap.Calendar
+{
+    public class SmallCalendar : MonoBehaviour
+    {
+        [Inject] private LocalizationProvider _localizationProvider;
+        [Inject] private ProfileProvider _profileProvider;
+        [Inject] private LevelsList _levelsList;
+
+        [SerializeField] private Sprite[] _weatherIcons;
+        [SerializeField] private TextMeshProUGUI _dayLabel;
+        [SerializeField] private Image _weatherIcon;
+        
+        private void OnEnable()
+        {
+            UpdateDay();
+        }
+
+        public void UpdateDay()
+        {
+        }
+    }
+}

@@ -1,7 +1,6 @@
 using FarmFrenzy.Core.Level.Animals;
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Producing;
-using FarmFrenzy.LevelUI.Animals;
 using FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons;
 using Unity.Entities;
 using Unity.Mathematics;

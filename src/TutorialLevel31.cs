@@ -1,7 +1,5 @@
 using FarmFrenzy.Level;
-using FarmFrenzy.Level.Animals.Farm.Duck;
 using FarmFrenzy.Level.Animals.Producing;
-using FarmFrenzy.LevelUI.Animals;
 using Unity.Entities;
 using Unity.Mathematics;
 using UnityEngine;

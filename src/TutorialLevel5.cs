@@ -2,7 +2,6 @@ using System.Linq;
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Producing;
 using FarmFrenzy.Level.Buildings.ProducerBuilding;
-using FarmFrenzy.LevelUI.Animals;
 using FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons;
 using Unity.Entities;
 using Unity.Mathematics;

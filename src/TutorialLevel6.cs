@@ -1,7 +1,6 @@
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Farm.Cat;
 using FarmFrenzy.Level.Animals.Producing;
-using FarmFrenzy.LevelUI.Animals;
 using Unity.Entities;
 using Unity.Mathematics;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Farm.Cat;
-using FarmFrenzy.Level.Animals.Farm.Plane;
 using FarmFrenzy.Level.Animals.Producing;
 using FarmFrenzy.Level.Buildings.ProducerBuilding;
-using FarmFrenzy.LevelUI.Animals;
 using FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons;
 using Unity.Entities;
 using Unity.Mathematics;

@@ -1,4 +1,3 @@
-using FarmFrenzy.Common.Rewards;
 using FarmFrenzy.Level.Animals.Wild.Bear;
 using Unity.Entities;
 using UnityEngine;

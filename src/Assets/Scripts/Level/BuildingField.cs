@@ -1,4 +1,3 @@
-using FarmFrenzy.Common.Event;
 using UnityEngine;
 using Zenject;
 

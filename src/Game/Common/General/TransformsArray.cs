@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using FarmFrenzy.Core.Level.Buildings;
 using FarmFrenzy.Level.Buildings;
-using GameOn.Common;
 using GameOn.EnumedArray;
 using UnityEngine;
 

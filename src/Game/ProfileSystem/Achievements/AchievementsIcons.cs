@@ -1,5 +1,4 @@
 using System;
-using GameOn.Common;
 using GameOn.EnumedArray;
 using UnityEngine;
 

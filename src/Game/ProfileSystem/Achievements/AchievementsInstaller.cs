@@ -1,4 +1,3 @@
-using FarmFrenzy.GameState.Installers.Common;
 using UnityEngine;
 using Zenject;
 

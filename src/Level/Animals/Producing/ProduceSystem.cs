@@ -1,6 +1,5 @@
 using FarmFrenzy.Common;
 using FarmFrenzy.Core.Level.Goods;
-using FarmFrenzy.Level.Hud.Goods;
 using Unity.Entities;
 using UnityEngine;
 using Zenject;

@@ -1,4 +1,3 @@
-using FarmFrenzy.Common.Event;
 using FarmFrenzy.Core.Level;
 using FarmFrenzy.Level.Weather.Rain;
 using GameOn.EnumedArray;

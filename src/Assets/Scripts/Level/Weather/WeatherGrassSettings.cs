@@ -1,4 +1,4 @@
-using FarmFrenzy.Common.EasingFunction;
+using static FarmFrenzy.Common.EasingFunction;
 using FarmFrenzy.Core.Level;
 using GameOn.EnumedArray;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using FarmFrenzy.Localisation;
 using UnityEngine;
 
 namespace FarmFrenzy.Core.Level

@@ -1,7 +1,6 @@
 using System;
 using FarmFrenzy.Common;
 using FarmFrenzy.Level.Buildings.Car;
-using FarmFrenzy.Level.Systems;
 using Unity.Entities;
 using Zenject;
 

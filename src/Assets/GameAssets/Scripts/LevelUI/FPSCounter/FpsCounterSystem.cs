@@ -1,4 +1,3 @@
-using FarmFrenzy.Level.Systems;
 using TMPro;
 using Unity.Entities;
 using Unity.Mathematics;

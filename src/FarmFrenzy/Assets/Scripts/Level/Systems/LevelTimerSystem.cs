@@ -1,5 +1,4 @@
 using FarmFrenzy.Common;
-using FarmFrenzy.Core.Common;
 using FarmFrenzy.LevelUI.LevelWindow;
 using Unity.Entities;
 

@@ -1,5 +1,5 @@
 using System;
-using FarmFrenzy.Common.EasingFunction;
+using static FarmFrenzy.Common.EasingFunction;
 using FarmFrenzy.Core.Meta;
 using GameOn.EnumedArray;
 using UnityEngine;

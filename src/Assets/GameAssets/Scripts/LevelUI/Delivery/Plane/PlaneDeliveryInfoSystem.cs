@@ -1,6 +1,5 @@
 using System;
 using FarmFrenzy.Level.Buildings.Plane;
-using FarmFrenzy.Level.Systems;
 using Unity.Entities;
 using Zenject;
 

@@ -4,7 +4,6 @@ using FarmFrenzy.Core.Level.Goods;
 using FarmFrenzy.Core.Level.WarehouseBox;
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Buildings.Plane;
-using FarmFrenzy.LevelUI.WarehouseView;
 using FarmFrenzy.UI;
 using TMPro;
 using UnityEngine;

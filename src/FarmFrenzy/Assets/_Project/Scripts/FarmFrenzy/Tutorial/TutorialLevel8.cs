@@ -1,6 +1,5 @@
 using System.Linq;
 using FarmFrenzy.Common.Animation.Easing;
-using FarmFrenzy.Common.ECS;
 using FarmFrenzy.Core.Level.Buildings;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.Level;

@@ -1,4 +1,3 @@
-using FarmFrenzy.Common.ECS;
 using FarmFrenzy.LevelUI.Delivery.Car;
 using Unity.Entities;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using FarmFrenzy.Common.ECS;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
 using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;

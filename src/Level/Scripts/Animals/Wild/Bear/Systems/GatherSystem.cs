@@ -1,5 +1,4 @@
 using FarmFrenzy.Common.Input;
-using FarmFrenzy.Level.Warehouse;
 using Unity.Entities;
 using UnityEngine;
 using Zenject;

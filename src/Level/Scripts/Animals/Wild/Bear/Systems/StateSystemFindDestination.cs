@@ -1,5 +1,4 @@
 using FarmFrenzy.Level.Common;
-using FarmFrenzy.Level.Warehouse;
 using JetBrains.Annotations;
 using Unity.Entities;
 using Unity.Transforms;

@@ -1,6 +1,4 @@
-using FarmFrenzy.Common.Logger;
 using FarmFrenzy.Level.Common;
-using FarmFrenzy.Level.Warehouse;
 using JetBrains.Annotations;
 using Unity.Entities;
 using Unity.Mathematics;

@@ -2,7 +2,6 @@ using System;
 using FarmFrenzy.Common;
 using FarmFrenzy.FX;
 using Unity.Entities;
-using Presenter = FarmFrenzy.LevelUI.LevelWindow.PlaneDeliveryWindow.PlaneDeliveryWindowPresenter;
 
 namespace FarmFrenzy.Level.Buildings.Plane
 {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace FarmFrenzy.Common
+{
+    public class LoadLocaleMonoBehaviour : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,176 @@
+// Stand-in for Unity's Debug, Application and Screen (Unity cannot be had here).
+// Host API: Application.SetPersistentDataPath(path), Application.SetStreamingAssetsPath(path); Application.QuitRequested is set by Quit()
+// (which also raises Application.quitting); Application.logMessageReceived sees every Debug message.
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception);
+        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
+
+        public static void Assert(bool condition)
+        {
+            if (!condition) Write(LogType.Assert, "Assertion failed");
+        }
+
+        public static void Assert(bool condition, object message)
+        {
+            if (!condition) Write(LogType.Assert, message);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
+        {
+        }
+
+        private static void Write(LogType type, object message)
+        {
+            string text = message?.ToString() ?? "Null";
+            Console.Out.WriteLine(type == LogType.Log ? text : $"[{type}] {text}");
+            Application.RaiseLog(text, message is Exception e ? e.StackTrace ?? "" : "", type);
+        }
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event Action quitting;
+        public static event Action<bool> focusChanged;
+
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static bool isMobilePlatform => false;
+        public static bool isFocused { get; private set; } = true;
+        public static string persistentDataPath { get; private set; } = "";
+        public static string streamingAssetsPath { get; private set; } = "";
+        public static string dataPath => streamingAssetsPath;
+        public static string version { get; set; } = "1.0";
+        public static string productName { get; set; } = "Farm Frenzy";
+        public static string companyName { get; set; } = "";
+        public static string identifier { get; set; } = "";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static bool QuitRequested { get; private set; }
+
+        public static void SetPersistentDataPath(string path) => persistentDataPath = path;
+        public static void SetStreamingAssetsPath(string path) => streamingAssetsPath = path;
+
+        public static void Quit() => Quit(0);
+
+        public static void Quit(int exitCode)
+        {
+            if (QuitRequested) return;
+            QuitRequested = true;
+            Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationQuit);
+            quitting?.Invoke();
+        }
+
+        public static void OpenURL(string url) => Debug.Log($"OpenURL: {url}");
+
+        internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
+
+        internal static void SetFocus(bool focus)
+        {
+            isFocused = focus;
+            focusChanged?.Invoke(focus);
+        }
+    }
+
+    public enum SystemLanguage
+    {
+        English = 10,
+        French = 14,
+        German = 15,
+        Italian = 21,
+        Japanese = 22,
+        Korean = 23,
+        Portuguese = 28,
+        Russian = 30,
+        Spanish = 34,
+        Chinese = 6,
+        Unknown = 43
+    }
+
+    public enum FullScreenMode
+    {
+        ExclusiveFullScreen,
+        FullScreenWindow,
+        MaximizedWindow,
+        Windowed
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static float dpi => 96f;
+        public static bool fullScreen { get; set; } = true;
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static int sleepTimeout { get; set; }
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution[] resolutions => new[] { currentResolution };
+
+        public static void SetResolution(int w, int h, bool fullscreen)
+        {
+            width = w;
+            height = h;
+            fullScreen = fullscreen;
+        }
+
+        public static void SetResolution(int w, int h, FullScreenMode mode)
+        {
+            width = w;
+            height = h;
+            fullScreenMode = mode;
+            fullScreen = mode != FullScreenMode.Windowed;
+        }
+    }
+}

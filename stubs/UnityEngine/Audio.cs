@@ -1,0 +1,217 @@
+// Stand-in for Unity's audio: AudioSource, AudioClip, AudioListener, UnityEngine.Audio.AudioMixer (Unity cannot be had here).
+// Nothing is heard; sources keep their settings and know whether a clip is still playing (clip length / pitch in unscaled time).
+// Host API: AudioClip.Create(name, lengthSamples, channels, frequency, stream) makes a blank clip of the given length.
+using System.Collections.Generic;
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        [SerializeField] private int _samples;
+        [SerializeField] private int _channels = 1;
+        [SerializeField] private int _frequency = 44100;
+
+        private AudioClip()
+        {
+        }
+
+        public float length => _frequency > 0 ? (float)_samples / _frequency : 0f;
+        public int samples => _samples;
+        public int channels => _channels;
+        public int frequency => _frequency;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, _samples = lengthSamples, _channels = channels, _frequency = frequency };
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause { get; set; }
+        public static float volume { get; set; } = 1f;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        [SerializeField] private AudioClip _clip;
+        [SerializeField] private float _volume = 1f;
+        [SerializeField] private float _pitch = 1f;
+        [SerializeField] private bool _loop;
+        [SerializeField] private bool _mute;
+        [SerializeField] private bool _playOnAwake = true;
+        [SerializeField] private AudioMixerGroup _outputAudioMixerGroup;
+        [SerializeField] private float _spatialBlend;
+        private bool _playing;
+        private bool _paused;
+        private float _position;
+        private float _lastUpdate;
+        private float _oneShotEnd;
+
+        public AudioClip clip { get => _clip; set => _clip = value; }
+        public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
+        public float pitch { get => _pitch; set => _pitch = value; }
+        public bool loop { get => _loop; set => _loop = value; }
+        public bool mute { get => _mute; set => _mute = value; }
+        public bool playOnAwake { get => _playOnAwake; set => _playOnAwake = value; }
+        public AudioMixerGroup outputAudioMixerGroup { get => _outputAudioMixerGroup; set => _outputAudioMixerGroup = value; }
+        public float spatialBlend { get => _spatialBlend; set => _spatialBlend = value; }
+        public bool ignoreListenerPause { get; set; }
+
+        public float time
+        {
+            get
+            {
+                Advance();
+                return _position;
+            }
+            set
+            {
+                Advance();
+                _position = value;
+            }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                Advance();
+                return (_playing && !_paused) || Time.unscaledTime < _oneShotEnd;
+            }
+        }
+
+        private void Advance()
+        {
+            float now = Time.unscaledTime;
+            if (_playing && !_paused && !(AudioListener.pause && !ignoreListenerPause))
+            {
+                _position += (now - _lastUpdate) * Mathf.Abs(_pitch);
+                float len = _clip != null ? _clip.length : 0f;
+                if (_position >= len)
+                {
+                    if (_loop && len > 0f) _position %= len;
+                    else
+                    {
+                        _playing = false;
+                        _position = 0f;
+                    }
+                }
+            }
+            _lastUpdate = now;
+        }
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
+            Advance();
+            _playing = _clip != null;
+            _paused = false;
+            _position = 0f;
+        }
+
+        public void Play(ulong delay) => Play();
+        public void PlayDelayed(float delay) => Play();
+
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null || !isActiveAndEnabled) return;
+            _oneShotEnd = Mathf.Max(_oneShotEnd, Time.unscaledTime + clip.length / Mathf.Max(Mathf.Abs(_pitch), 0.01f));
+        }
+
+        public void Stop()
+        {
+            _playing = false;
+            _paused = false;
+            _position = 0f;
+            _oneShotEnd = 0f;
+        }
+
+        public void Pause()
+        {
+            Advance();
+            _paused = true;
+        }
+
+        public void UnPause()
+        {
+            Advance();
+            _paused = false;
+        }
+
+        private void OnEnable()
+        {
+            if (_playOnAwake && _clip != null) Play();
+        }
+
+        private void OnDisable() => Stop();
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        [SerializeField] private List<string> _names = new List<string>();
+        [SerializeField] private List<float> _values = new List<float>();
+        [SerializeField] private List<AudioMixerGroup> _groups = new List<AudioMixerGroup>();
+
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+        public bool SetFloat(string name, float value)
+        {
+            int i = _names.IndexOf(name);
+            if (i >= 0) _values[i] = value;
+            else
+            {
+                _names.Add(name);
+                _values.Add(value);
+            }
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value)
+        {
+            int i = _names.IndexOf(name);
+            value = i >= 0 ? _values[i] : 0f;
+            return i >= 0;
+        }
+
+        public bool ClearFloat(string name)
+        {
+            int i = _names.IndexOf(name);
+            if (i < 0) return false;
+            _names.RemoveAt(i);
+            _values.RemoveAt(i);
+            return true;
+        }
+
+        public AudioMixerGroup AddGroup(string name)
+        {
+            var g = new AudioMixerGroup(this) { name = name };
+            _groups.Add(g);
+            return g;
+        }
+
+        public AudioMixerGroup[] FindMatchingGroups(string subPath) =>
+            _groups.FindAll(g => string.IsNullOrEmpty(subPath) || g.name.Contains(subPath)).ToArray();
+    }
+
+    public class AudioMixerGroup : Object
+    {
+        [SerializeField] private AudioMixer _audioMixer;
+
+        private AudioMixerGroup()
+        {
+        }
+
+        internal AudioMixerGroup(AudioMixer mixer) => _audioMixer = mixer;
+
+        public AudioMixer audioMixer => _audioMixer;
+    }
+}

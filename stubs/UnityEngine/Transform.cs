@@ -1,0 +1,263 @@
+// Stand-in for Unity's Transform and RectTransform: local TRS, parent chain, children (Unity cannot be had here).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World,
+        Self
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        private Vector3 _localPosition;
+        private Quaternion _localRotation = Quaternion.identity;
+        private Vector3 _localScale = Vector3.one;
+        private Transform _parent;
+        private readonly List<Transform> _children = new List<Transform>();
+
+        public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+        public Quaternion localRotation { get => _localRotation; set => _localRotation = value.normalized; }
+        public Vector3 localScale { get => _localScale; set => _localScale = value; }
+
+        public Vector3 position
+        {
+            get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
+            set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
+            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        }
+
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+
+        public Transform parent
+        {
+            get => _parent;
+            set => SetParent(value, true);
+        }
+
+        public Transform root => _parent == null ? this : _parent.root;
+        public int childCount => _children.Count;
+
+        public Transform GetChild(int index) => _children[index];
+        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
+
+        public void SetSiblingIndex(int index)
+        {
+            if (_parent == null) return;
+            _parent._children.Remove(this);
+            _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
+        }
+
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+        public bool IsChildOf(Transform other)
+        {
+            for (var t = this; t != null; t = t._parent)
+                if (ReferenceEquals(t, other)) return true;
+            return false;
+        }
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, _parent)) return;
+            if (p != null && p.IsChildOf(this))
+            {
+                Debug.LogError("Cannot make a transform a child of itself or of its descendants.");
+                return;
+            }
+            var pos = position;
+            var rot = rotation;
+            var scale = lossyScale;
+            GameObject.ChangeActivity(_gameObject, () =>
+            {
+                LinkParent(p);
+                if (!worldPositionStays) return;
+                position = pos;
+                rotation = rot;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            });
+        }
+
+        internal void LinkParent(Transform p)
+        {
+            if (_parent != null)
+            {
+                if (p == null) _gameObject._sceneHandle = root._gameObject._sceneHandle;
+                _parent._children.Remove(this);
+            }
+            _parent = p;
+            p?._children.Add(this);
+        }
+
+        internal void TakeOver(Transform old)
+        {
+            _localPosition = old._localPosition;
+            _localRotation = old._localRotation;
+            _localScale = old._localScale;
+            _parent = old._parent;
+            if (_parent != null) _parent._children[_parent._children.IndexOf(old)] = this;
+            _children.AddRange(old._children);
+            foreach (var c in _children) c._parent = this;
+            old._children.Clear();
+            old._parent = null;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (var c in _children.ToArray()) c.SetParent(null, true);
+        }
+
+        public Transform Find(string path)
+        {
+            var t = this;
+            foreach (var part in path.Split('/'))
+            {
+                Transform next = null;
+                foreach (var c in t._children)
+                {
+                    if (c._gameObject._name != part) continue;
+                    next = c;
+                    break;
+                }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var l = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
+            return _parent == null ? l : _parent.TransformPoint(l);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+
+        public Vector3 InverseTransformPoint(Vector3 w)
+        {
+            var l = _parent == null ? w : _parent.InverseTransformPoint(w);
+            return DivScale(Quaternion.Inverse(_localRotation) * (l - _localPosition), _localScale);
+        }
+
+        public Vector3 TransformVector(Vector3 v)
+        {
+            var l = _localRotation * Vector3.Scale(_localScale, v);
+            return _parent == null ? l : _parent.TransformVector(l);
+        }
+
+        public Vector3 InverseTransformVector(Vector3 v)
+        {
+            var l = _parent == null ? v : _parent.InverseTransformVector(v);
+            return DivScale(Quaternion.Inverse(_localRotation) * l, _localScale);
+        }
+
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+
+        public void Translate(Vector3 translation, Space relativeTo) =>
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
+
+        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            var q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = _localRotation * q;
+            else rotation = q * rotation;
+        }
+
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
+        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = _localRotation * q;
+            else rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var dir = worldPosition - position;
+            if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        private static float Div(float a, float b) => b == 0f ? 0f : a / b;
+        private static Vector3 DivScale(Vector3 v, Vector3 s) => new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        public enum Axis
+        {
+            Horizontal,
+            Vertical
+        }
+
+        public enum Edge
+        {
+            Left,
+            Right,
+            Top,
+            Bottom
+        }
+
+        [SerializeField] private Vector2 _anchoredPosition;
+        [SerializeField] private Vector2 _sizeDelta = new Vector2(100f, 100f);
+        [SerializeField] private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 _anchorMax = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 _pivot = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchoredPosition { get => _anchoredPosition; set => _anchoredPosition = value; }
+        public Vector3 anchoredPosition3D { get => new Vector3(_anchoredPosition.x, _anchoredPosition.y, localPosition.z); set => _anchoredPosition = value; }
+        public Vector2 sizeDelta { get => _sizeDelta; set => _sizeDelta = value; }
+        public Vector2 anchorMin { get => _anchorMin; set => _anchorMin = value; }
+        public Vector2 anchorMax { get => _anchorMax; set => _anchorMax = value; }
+        public Vector2 pivot { get => _pivot; set => _pivot = value; }
+        public Vector2 offsetMin { get => _anchoredPosition - Vector2.Scale(_sizeDelta, _pivot); set { var d = value - offsetMin; _sizeDelta -= d; _anchoredPosition += Vector2.Scale(d, Vector2.one - _pivot); } }
+        public Vector2 offsetMax { get => _anchoredPosition + Vector2.Scale(_sizeDelta, Vector2.one - _pivot); set { var d = value - offsetMax; _sizeDelta += d; _anchoredPosition += Vector2.Scale(d, _pivot); } }
+        public Rect rect => new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y);
+
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            if (axis == Axis.Horizontal) _sizeDelta.x = size;
+            else _sizeDelta.y = size;
+        }
+
+        public void GetWorldCorners(Vector3[] corners)
+        {
+            var r = rect;
+            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
+            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
+            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
+            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
+        }
+    }
+}

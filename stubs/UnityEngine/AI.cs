@@ -1,4 +1,6 @@
 // Stand-in for Unity's UnityEngine.AI: NavMeshAgent moving in a straight line toward its destination (Unity cannot be had here).
+// Each frame (PlayerLoop) an active, enabled, not stopped agent with a destination moves its transform toward it at speed * Time.deltaTime,
+// stopping at stoppingDistance, and turns to face its way along the ground plane.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -9,21 +11,14 @@ namespace UnityEngine.AI
 
         [SerializeField] private float _speed = 3.5f;
         [SerializeField] private float _stoppingDistance;
-        [SerializeField] private float _angularSpeed = 120f;
-        [SerializeField] private bool _updateRotation = true;
         private Vector3 _destination;
 
         public NavMeshAgent() => _all.Add(this);
 
         public float speed { get => _speed; set => _speed = value; }
         public float stoppingDistance { get => _stoppingDistance; set => _stoppingDistance = value; }
-        public float angularSpeed { get => _angularSpeed; set => _angularSpeed = value; }
-        public bool updateRotation { get => _updateRotation; set => _updateRotation = value; }
-        public bool updatePosition { get; set; } = true;
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
-        public bool pathPending => false;
-        public bool isOnNavMesh => isActiveAndEnabled;
         public Vector3 velocity { get; private set; }
         public Vector3 nextPosition => transform.position + velocity * Time.deltaTime;
 
@@ -47,16 +42,11 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void ResetPath()
-        {
-            hasPath = false;
-            velocity = Vector3.zero;
-        }
-
         public bool Warp(Vector3 newPosition)
         {
             transform.position = newPosition;
-            ResetPath();
+            hasPath = false;
+            velocity = Vector3.zero;
             return true;
         }
 
@@ -69,43 +59,17 @@ namespace UnityEngine.AI
 
         private void Step(float dt)
         {
-            if (!hasPath || isStopped || dt <= 0f)
-            {
-                velocity = Vector3.zero;
-                return;
-            }
+            velocity = Vector3.zero;
+            if (!hasPath || isStopped || dt <= 0f) return;
             var pos = transform.position;
             var to = _destination - pos;
             float dist = to.magnitude;
-            if (dist <= Mathf.Max(_stoppingDistance, 1e-4f))
-            {
-                velocity = Vector3.zero;
-                return;
-            }
+            if (dist <= Mathf.Max(_stoppingDistance, 1e-4f)) return;
             var dir = to / dist;
-            float step = Mathf.Min(_speed * dt, dist - _stoppingDistance);
             velocity = dir * _speed;
-            if (updatePosition) transform.position = pos + dir * step;
+            transform.position = pos + dir * Mathf.Min(_speed * dt, dist - _stoppingDistance);
             var flat = new Vector3(dir.x, 0f, dir.z);
-            if (_updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
-        }
-    }
-
-    public struct NavMeshHit
-    {
-        public Vector3 position { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
-    }
-
-    public static class NavMesh
-    {
-        public const int AllAreas = -1;
-
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, distance = 0f, hit = true };
-            return true;
+            if (flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 }

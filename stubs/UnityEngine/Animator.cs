@@ -19,23 +19,15 @@ namespace UnityEngine
 
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(_name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + (_name ?? ""));
         public bool IsName(string name) => name == _name || name == "Base Layer." + _name;
     }
 
-    public enum AnimatorControllerParameterType
+    internal enum AnimatorControllerParameterType
     {
         Float = 1,
         Int = 3,
         Bool = 4,
         Trigger = 9
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
     }
 
     public class Animator : Behaviour
@@ -45,7 +37,6 @@ namespace UnityEngine
         {
             public string Name;
             public float Length;
-            public bool Loop;
         }
 
         [Serializable]
@@ -69,7 +60,6 @@ namespace UnityEngine
 
         [SerializeField] private List<StateDef> _states = new List<StateDef>();
         [SerializeField] private List<EventDef> _events = new List<EventDef>();
-        [SerializeField] private RuntimeAnimatorController _controller;
         private readonly Dictionary<int, (AnimatorControllerParameterType type, float value)> _parameters = new Dictionary<int, (AnimatorControllerParameterType, float)>();
         private readonly List<Pending> _pending = new List<Pending>();
         private string _state;
@@ -78,9 +68,6 @@ namespace UnityEngine
         public Animator() => _all.Add(this);
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get => _controller; set => _controller = value; }
 
         public static int StringToHash(string name)
         {
@@ -93,8 +80,7 @@ namespace UnityEngine
             }
         }
 
-        public void DefineState(string stateName, float length, bool loop = true) =>
-            _states.Add(new StateDef { Name = stateName, Length = length, Loop = loop });
+        public void DefineState(string stateName, float length) => _states.Add(new StateDef { Name = stateName, Length = length });
 
         public void AddEvent(string parameter, float value, float delay, string methodName) =>
             _events.Add(new EventDef { Parameter = parameter, Value = value, Delay = delay, Method = methodName });
@@ -108,8 +94,6 @@ namespace UnityEngine
         public void SetInteger(int id, int value) => Set(id, AnimatorControllerParameterType.Int, value);
         public void SetFloat(string name, float value) => Set(StringToHash(name), AnimatorControllerParameterType.Float, value);
         public void SetFloat(int id, float value) => Set(id, AnimatorControllerParameterType.Float, value);
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public void SetFloat(int id, float value, float dampTime, float deltaTime) => SetFloat(id, value);
         public void SetTrigger(string name) => Set(StringToHash(name), AnimatorControllerParameterType.Trigger, 1f);
         public void SetTrigger(int id) => Set(id, AnimatorControllerParameterType.Trigger, 1f);
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
@@ -126,9 +110,9 @@ namespace UnityEngine
 
         private void Set(int id, AnimatorControllerParameterType type, float value)
         {
-            bool had = _parameters.TryGetValue(id, out var old);
+            float previous = _parameters.TryGetValue(id, out var old) ? old.value : 0f;
             _parameters[id] = (type, value);
-            if (type != AnimatorControllerParameterType.Trigger && had && old.value == value) return;
+            if (type != AnimatorControllerParameterType.Trigger && previous == value) return;
             if (!_names.TryGetValue(id, out var paramName)) return;
             _pending.RemoveAll(p => !p.Event.OnState && p.Event.Parameter == paramName);
             foreach (var e in _events)
@@ -155,9 +139,6 @@ namespace UnityEngine
                 if (e.OnState && e.Parameter == stateName) _pending.Add(new Pending { Event = e, Remaining = e.Delay - _stateTime });
         }
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) =>
-            Play(_names.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString(), layer, normalizedTime);
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var def = _states.FirstOrDefault(s => s.Name == _state) ?? _states.FirstOrDefault();
@@ -166,9 +147,7 @@ namespace UnityEngine
             {
                 _name = def?.Name ?? _state,
                 length = length,
-                normalizedTime = length > 0f ? _stateTime / length : 0f,
-                speed = speed,
-                loop = def?.Loop ?? true
+                normalizedTime = length > 0f ? _stateTime / length : 0f
             };
         }
 

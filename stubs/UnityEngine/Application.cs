@@ -1,7 +1,9 @@
 // Stand-in for Unity's Debug, Application and Screen (Unity cannot be had here).
-// Host API: Application.SetPersistentDataPath(path), Application.SetStreamingAssetsPath(path); Application.QuitRequested is set by Quit()
-// (which also raises Application.quitting); Application.logMessageReceived sees every Debug message.
+// Host API: Application.SetPersistentDataPath(path), Application.SetStreamingAssetsPath(path) (dataPath is its parent folder);
+// Application.Quit() sets Application.QuitRequested, sends OnApplicationQuit and raises Application.quitting;
+// Application.logMessageReceived sees every Debug message (they are also written to standard output).
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -22,9 +24,7 @@ namespace UnityEngine
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public static class Debug
@@ -34,10 +34,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
 
@@ -49,14 +47,6 @@ namespace UnityEngine
         public static void Assert(bool condition, object message)
         {
             if (!condition) Write(LogType.Assert, message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
-        {
         }
 
         private static void Write(LogType type, object message)
@@ -73,31 +63,21 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
         public static event Action quitting;
-        public static event Action<bool> focusChanged;
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool isFocused { get; private set; } = true;
         public static string persistentDataPath { get; private set; } = "";
         public static string streamingAssetsPath { get; private set; } = "";
-        public static string dataPath => streamingAssetsPath;
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Farm Frenzy";
-        public static string companyName { get; set; } = "";
-        public static string identifier { get; set; } = "";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static string dataPath => Path.GetDirectoryName(streamingAssetsPath) ?? "";
+        public static string productName => "Farm Frenzy";
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static bool QuitRequested { get; private set; }
 
         public static void SetPersistentDataPath(string path) => persistentDataPath = path;
         public static void SetStreamingAssetsPath(string path) => streamingAssetsPath = path;
 
-        public static void Quit() => Quit(0);
-
-        public static void Quit(int exitCode)
+        public static void Quit()
         {
             if (QuitRequested) return;
             QuitRequested = true;
@@ -105,19 +85,12 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
-        public static void OpenURL(string url) => Debug.Log($"OpenURL: {url}");
-
         internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
-
-        internal static void SetFocus(bool focus)
-        {
-            isFocused = focus;
-            focusChanged?.Invoke(focus);
-        }
     }
 
     public enum SystemLanguage
     {
+        Chinese = 6,
         English = 10,
         French = 14,
         German = 15,
@@ -127,7 +100,6 @@ namespace UnityEngine
         Portuguese = 28,
         Russian = 30,
         Spanish = 34,
-        Chinese = 6,
         Unknown = 43
     }
 
@@ -151,19 +123,9 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static int sleepTimeout { get; set; }
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-
-        public static void SetResolution(int w, int h, bool fullscreen)
-        {
-            width = w;
-            height = h;
-            fullScreen = fullscreen;
-        }
+        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 
         public static void SetResolution(int w, int h, FullScreenMode mode)
         {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's audio: AudioSource, AudioClip, AudioListener, UnityEngine.Audio.AudioMixer (Unity cannot be had here).
 // Nothing is heard; sources keep their settings and know whether a clip is still playing (clip length / pitch in unscaled time).
-// Host API: AudioClip.Create(name, lengthSamples, channels, frequency, stream) makes a blank clip of the given length.
+// Host API: AudioClip.Create(name, lengthSamples, channels, frequency, stream) makes a blank clip of the given length;
+// new AudioMixer() and mixer.AddGroup(name) make a mixer and its groups.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -17,9 +18,6 @@ namespace UnityEngine
         }
 
         public float length => _frequency > 0 ? (float)_samples / _frequency : 0f;
-        public int samples => _samples;
-        public int channels => _channels;
-        public int frequency => _frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, _samples = lengthSamples, _channels = channels, _frequency = frequency };
@@ -28,7 +26,6 @@ namespace UnityEngine
     public static class AudioListener
     {
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -40,7 +37,6 @@ namespace UnityEngine
         [SerializeField] private bool _mute;
         [SerializeField] private bool _playOnAwake = true;
         [SerializeField] private AudioMixerGroup _outputAudioMixerGroup;
-        [SerializeField] private float _spatialBlend;
         private bool _playing;
         private bool _paused;
         private float _position;
@@ -54,22 +50,6 @@ namespace UnityEngine
         public bool mute { get => _mute; set => _mute = value; }
         public bool playOnAwake { get => _playOnAwake; set => _playOnAwake = value; }
         public AudioMixerGroup outputAudioMixerGroup { get => _outputAudioMixerGroup; set => _outputAudioMixerGroup = value; }
-        public float spatialBlend { get => _spatialBlend; set => _spatialBlend = value; }
-        public bool ignoreListenerPause { get; set; }
-
-        public float time
-        {
-            get
-            {
-                Advance();
-                return _position;
-            }
-            set
-            {
-                Advance();
-                _position = value;
-            }
-        }
 
         public bool isPlaying
         {
@@ -83,7 +63,7 @@ namespace UnityEngine
         private void Advance()
         {
             float now = Time.unscaledTime;
-            if (_playing && !_paused && !(AudioListener.pause && !ignoreListenerPause))
+            if (_playing && !_paused && !AudioListener.pause)
             {
                 _position += (now - _lastUpdate) * Mathf.Abs(_pitch);
                 float len = _clip != null ? _clip.length : 0f;
@@ -113,9 +93,6 @@ namespace UnityEngine
             _position = 0f;
         }
 
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -138,12 +115,6 @@ namespace UnityEngine
             _paused = true;
         }
 
-        public void UnPause()
-        {
-            Advance();
-            _paused = false;
-        }
-
         private void OnEnable()
         {
             if (_playOnAwake && _clip != null) Play();
@@ -160,8 +131,6 @@ namespace UnityEngine.Audio
         [SerializeField] private List<string> _names = new List<string>();
         [SerializeField] private List<float> _values = new List<float>();
         [SerializeField] private List<AudioMixerGroup> _groups = new List<AudioMixerGroup>();
-
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         public bool SetFloat(string name, float value)
         {
@@ -182,24 +151,12 @@ namespace UnityEngine.Audio
             return i >= 0;
         }
 
-        public bool ClearFloat(string name)
-        {
-            int i = _names.IndexOf(name);
-            if (i < 0) return false;
-            _names.RemoveAt(i);
-            _values.RemoveAt(i);
-            return true;
-        }
-
         public AudioMixerGroup AddGroup(string name)
         {
             var g = new AudioMixerGroup(this) { name = name };
             _groups.Add(g);
             return g;
         }
-
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) =>
-            _groups.FindAll(g => string.IsNullOrEmpty(subPath) || g.name.Contains(subPath)).ToArray();
     }
 
     public class AudioMixerGroup : Object

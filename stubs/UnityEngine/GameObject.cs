@@ -45,7 +45,6 @@ namespace UnityEngine
         public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform.parent == null || _transform.parent._gameObject.activeInHierarchy);
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene => new Scene(_transform.root._gameObject._sceneHandle);
 
         public bool CompareTag(string t) => tag == t;
@@ -121,14 +120,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => _components.OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => _components.Where(type.IsInstanceOfType).ToArray();
 
@@ -196,50 +187,11 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = _transform; t != null; t = t.parent)
-                if (includeInactive || t._gameObject.activeInHierarchy) list.AddRange(t._gameObject._components.OfType<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Lifecycle.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            Lifecycle.SendMessage(this, methodName, value);
-            foreach (Transform child in _transform) child._gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                var parts = name.TrimStart('/').Split('/', 2);
-                foreach (var root in AllLive.OfType<GameObject>())
-                {
-                    if (root.transform.parent != null || root._name != parts[0] || !root.activeInHierarchy) continue;
-                    var t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                    if (t != null && t._gameObject.activeInHierarchy) return t._gameObject;
-                }
-                return null;
-            }
-            return AllLive.OfType<GameObject>().FirstOrDefault(g => g._name == name && g.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag) => AllLive.OfType<GameObject>().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         internal void DestroyComponent(Component c)
         {
@@ -300,7 +252,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
         public void GetComponents<T>(List<T> results) => _gameObject.GetComponents(results);
@@ -315,12 +266,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
         public T GetComponentInParent<T>(bool includeInactive) => _gameObject.GetComponentInParent<T>(includeInactive);
         public Component GetComponentInParent(Type type) => _gameObject.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => _gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

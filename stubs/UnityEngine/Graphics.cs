@@ -1,5 +1,6 @@
-// Stand-in for Unity's rendering-side objects: Shader, Material, Texture2D, Sprite, renderers, TextMesh, QualitySettings, SystemInfo, Cursor
-// (Unity cannot be had here). Nothing is drawn; the objects keep the values the game sets and reads.
+// Stand-in for Unity's rendering-side objects: Shader, Material, Texture2D, Sprite, renderers, TextMesh, RenderSettings, QualitySettings,
+// SystemInfo, Cursor (Unity cannot be had here). Nothing is drawn; the objects keep the values the game sets and reads.
+// Host API: Shader.Find(name), new Material(shader) (set material.color to give it a _Color), new Texture2D(w, h), Sprite.Create(...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,21 +22,11 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
-
         private Shader()
         {
         }
 
         public static Shader Find(string name) => new Shader { name = name };
-
-        public static int PropertyToID(string name)
-        {
-            if (!_ids.TryGetValue(name, out int id)) _ids[name] = id = _ids.Count + 1;
-            return id;
-        }
-
-        internal static string NameOf(int id) => _ids.First(p => p.Value == id).Key;
     }
 
     public class Material : Object
@@ -43,9 +34,6 @@ namespace UnityEngine
         [SerializeField] private Shader _shader;
         [SerializeField] private List<string> _colorNames = new List<string>();
         [SerializeField] private List<Color> _colors = new List<Color>();
-        [SerializeField] private List<string> _floatNames = new List<string>();
-        [SerializeField] private List<float> _floats = new List<float>();
-        [SerializeField] private Texture _mainTexture;
 
         private Material()
         {
@@ -59,17 +47,12 @@ namespace UnityEngine
             _shader = source._shader;
             _colorNames.AddRange(source._colorNames);
             _colors.AddRange(source._colors);
-            _floatNames.AddRange(source._floatNames);
-            _floats.AddRange(source._floats);
-            _mainTexture = source._mainTexture;
         }
 
         public Shader shader { get => _shader; set => _shader = value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => _mainTexture; set => _mainTexture = value; }
 
-        public bool HasProperty(string propertyName) => _colorNames.Contains(propertyName) || _floatNames.Contains(propertyName);
-        public bool HasProperty(int nameID) => HasProperty(Shader.NameOf(nameID));
+        public bool HasProperty(string propertyName) => _colorNames.Contains(propertyName);
 
         public void SetColor(string propertyName, Color value)
         {
@@ -82,36 +65,11 @@ namespace UnityEngine
             }
         }
 
-        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
-
         public Color GetColor(string propertyName)
         {
             int i = _colorNames.IndexOf(propertyName);
             return i >= 0 ? _colors[i] : new Color(0f, 0f, 0f, 0f);
         }
-
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
-
-        public void SetFloat(string propertyName, float value)
-        {
-            int i = _floatNames.IndexOf(propertyName);
-            if (i >= 0) _floats[i] = value;
-            else
-            {
-                _floatNames.Add(propertyName);
-                _floats.Add(value);
-            }
-        }
-
-        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
-
-        public float GetFloat(string propertyName)
-        {
-            int i = _floatNames.IndexOf(propertyName);
-            return i >= 0 ? _floats[i] : 0f;
-        }
-
-        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
     }
 
     public enum TextureFormat
@@ -122,27 +80,10 @@ namespace UnityEngine
         ARGB32 = 5
     }
 
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -162,16 +103,12 @@ namespace UnityEngine
         {
             _width = width;
             _height = height;
-            format = textureFormat;
         }
 
         public override int width { get => _width; set => _width = value; }
         public override int height { get => _height; set => _height = value; }
-        public TextureFormat format { get; private set; }
 
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-
-        // Reads the size from PNG or JPEG data, as Unity's decoder would; anything else fails like Unity (8x8 error texture).
+        // Takes the size from PNG or JPEG data, as Unity's decoder would; other data fails as in Unity (8x8 error texture).
         public bool LoadImage(byte[] data)
         {
             if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
@@ -190,22 +127,17 @@ namespace UnityEngine
                         continue;
                     }
                     int marker = data[i + 1];
-                    int len = (data[i + 2] << 8) | data[i + 3];
                     if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
                     {
                         _height = (data[i + 5] << 8) | data[i + 6];
                         _width = (data[i + 7] << 8) | data[i + 8];
                         return true;
                     }
-                    i += 2 + len;
+                    i += 2 + ((data[i + 2] << 8) | data[i + 3]);
                 }
             }
             _width = _height = 8;
             return false;
-        }
-
-        public void Apply()
-        {
         }
     }
 
@@ -222,10 +154,8 @@ namespace UnityEngine
 
         public Texture2D texture => _texture;
         public Rect rect => _rect;
-        public Rect textureRect => _rect;
         public Vector2 pivot => _pivot;
         public float pixelsPerUnit => _pixelsPerUnit;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(_rect.width / _pixelsPerUnit, _rect.height / _pixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
@@ -238,16 +168,10 @@ namespace UnityEngine
         [SerializeField] private bool _enabled = true;
         [SerializeField] private Material[] _sharedMaterials = new Material[0];
         [SerializeField] private ShadowCastingMode _shadowCastingMode = ShadowCastingMode.On;
-        [SerializeField] private bool _receiveShadows = true;
-        [SerializeField] private int _sortingOrder;
         private bool _instanced;
 
         public bool enabled { get => _enabled; set => _enabled = value; }
-        public bool isVisible => _enabled && _gameObject.activeInHierarchy;
         public ShadowCastingMode shadowCastingMode { get => _shadowCastingMode; set => _shadowCastingMode = value; }
-        public bool receiveShadows { get => _receiveShadows; set => _receiveShadows = value; }
-        public int sortingOrder { get => _sortingOrder; set => _sortingOrder = value; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public Material sharedMaterial
         {
@@ -270,6 +194,7 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, the first use of material(s) gives this renderer its own copies of the shared materials.
         public Material material
         {
             get => materials.FirstOrDefault();
@@ -291,8 +216,6 @@ namespace UnityEngine
             }
             set => sharedMaterials = value;
         }
-
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class MeshRenderer : Renderer
@@ -303,49 +226,18 @@ namespace UnityEngine
     {
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        [SerializeField] private Sprite _sprite;
-        [SerializeField] private Color _color = Color.white;
-
-        public Sprite sprite { get => _sprite; set => _sprite = value; }
-        public Color color { get => _color; set => _color = value; }
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
-    }
-
     public sealed class TextMesh : Component
     {
         [SerializeField] private string _text = "";
         [SerializeField] private Color _color = Color.white;
-        [SerializeField] private int _fontSize;
-        [SerializeField] private float _characterSize = 1f;
 
         public string text { get => _text; set => _text = value; }
         public Color color { get => _color; set => _color = value; }
-        public int fontSize { get => _fontSize; set => _fontSize = value; }
-        public float characterSize { get => _characterSize; set => _characterSize = value; }
-        public TextAnchor anchor { get; set; }
     }
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
-        public static Color ambientLight { get; set; } = Color.gray;
     }
 
     public static class QualitySettings
@@ -353,23 +245,17 @@ namespace UnityEngine
         private static int _level = 3;
 
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int vSyncCount { get; set; }
 
         public static int GetQualityLevel() => _level;
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => _level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static void SetQualityLevel(int index) => _level = Mathf.Clamp(index, 0, names.Length - 1);
     }
 
     // No graphics device exists here; the graphics figures are those of a modest desktop GPU.
     public static class SystemInfo
     {
         public static int processorCount => Environment.ProcessorCount;
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static int graphicsShaderLevel => 50;
         public static int graphicsMemorySize => 1024;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static string deviceModel => Environment.MachineName;
-        public static string deviceUniqueIdentifier => Environment.MachineName;
     }
 
     public enum CursorMode
@@ -378,19 +264,10 @@ namespace UnityEngine
         ForceSoftware
     }
 
-    public enum CursorLockMode
-    {
-        None,
-        Locked,
-        Confined
-    }
-
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
-        public static Texture2D Current { get; private set; }
+        public static Texture2D texture { get; private set; }
 
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Current = texture;
+        public static void SetCursor(Texture2D cursorTexture, Vector2 hotspot, CursorMode cursorMode) => texture = cursorTexture;
     }
 }

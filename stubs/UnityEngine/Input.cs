@@ -16,17 +16,6 @@ namespace UnityEngine
         private static Vector3 _wantedMouse;
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool anyKey => _held.Count > 0;
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (var k in _held)
-                    if (!_previous.Contains(k)) return true;
-                return false;
-            }
-        }
-        public static int touchCount => 0;
 
         public static bool GetKey(KeyCode key) => _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _held.Contains(key) && !_previous.Contains(key);

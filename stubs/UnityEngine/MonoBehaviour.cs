@@ -16,19 +16,8 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine, null);
+            var co = new Coroutine(this, routine);
             co.Step();
-            return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            var co = StartCoroutine(routine);
-            if (co != null) co.MethodName = methodName;
             return co;
         }
 
@@ -40,19 +29,11 @@ namespace UnityEngine
                 if (co.Owner == this && co.Root == routine) co.Stop();
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var co in Coroutine.Running.ToArray())
-                if (co.Owner == this && co.MethodName == methodName) co.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Coroutine.Running.ToArray())
                 if (co.Owner == this) co.Stop();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction
@@ -68,18 +49,16 @@ namespace UnityEngine
         private int _yieldFrame;
         private float _resumeAt;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
             Root = routine;
-            MethodName = methodName;
             _stack.Push(routine);
             Running.Add(this);
         }
 
         internal MonoBehaviour Owner { get; }
         internal IEnumerator Root { get; }
-        internal string MethodName { get; set; }
         internal bool Done { get; private set; }
 
         internal void Stop()
@@ -156,7 +135,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {

@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
 
         public byte[] data => _data;
         public string text => _data == null ? null : Encoding.UTF8.GetString(_data);
-        public bool isDone => _data != null;
 
         public void Dispose()
         {
@@ -31,8 +30,7 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         public UnityWebRequest(string url, string method)
@@ -47,11 +45,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
-        public bool isDone => result != Result.InProgress;
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-        public long responseCode { get; private set; }
-        public float downloadProgress => isDone ? 1f : 0f;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
 
@@ -61,7 +54,6 @@ namespace UnityEngine.Networking
             downloadHandler._data = data ?? Array.Empty<byte>();
             error = err;
             result = err == null ? Result.Success : Result.ConnectionError;
-            responseCode = err == null ? 200 : 0;
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             op.Complete();
             return op;
@@ -110,18 +102,7 @@ namespace UnityEngine
         public string error { get; }
         public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
         public bool isDone => true;
-        public float progress => 1f;
         public override bool keepWaiting => !isDone;
-
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
 
         public void LoadImageIntoTexture(Texture2D texture) => texture.LoadImage(bytes);
 

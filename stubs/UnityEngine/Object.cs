@@ -1,11 +1,13 @@
-// Stand-in for Unity's UnityEngine.Object and ScriptableObject: identity, fake-null, Destroy, Instantiate (tree clone with serialized fields), Find (Unity cannot be had here).
+// Stand-in for Unity's UnityEngine.Object and ScriptableObject: identity, fake-null, Destroy, Instantiate, FindObject(s)OfType (Unity cannot be had here).
+// Instantiate clones a GameObject tree with its components' serialized fields, remapping references inside the tree to the clones.
+// Host API: Object.AllLive lists every live (not destroyed) object in creation order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 using System.Runtime.CompilerServices;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -36,8 +38,6 @@ namespace UnityEngine
                 else _name = value;
             }
         }
-
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() => _id;
 
@@ -126,13 +126,13 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
         public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-        public static Object FindObjectOfType(Type type, bool includeInactive) => Find(type, includeInactive).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T), false).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Find(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Find(type, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => Find(type, includeInactive).ToArray();
+        public static Object FindObjectOfType(Type type, bool includeInactive) => FindLive(type, includeInactive).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindLive(typeof(T), false).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindLive(typeof(T), includeInactive).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => FindLive(type, false).ToArray();
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => FindLive(type, includeInactive).ToArray();
 
-        internal static IEnumerable<Object> Find(Type type, bool includeInactive)
+        internal static IEnumerable<Object> FindLive(Type type, bool includeInactive)
         {
             foreach (var o in AllLive)
             {
@@ -225,19 +225,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -248,10 +235,6 @@ namespace UnityEngine
             Lifecycle.Send(so, Lifecycle.Msg.Awake);
             Lifecycle.Send(so, Lifecycle.Msg.OnEnable);
             return so;
-        }
-
-        public void SetDirty()
-        {
         }
     }
 
@@ -283,8 +266,8 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetCustomAttribute<SerializeReference>() == null) continue;
-                    if (IsSerializable(f.FieldType) || f.GetCustomAttribute<SerializeReference>() != null) list.Add(f);
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (IsSerializable(f.FieldType)) list.Add(f);
                 }
             }
             return _fields[type] = list.ToArray();

@@ -119,15 +119,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Hits(ray, maxDistance, layerMask).OrderBy(h => h.distance).ToArray();
-
         private static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask)
         {
             foreach (var c in Collider.Active())
@@ -217,12 +208,6 @@ namespace UnityEngine
         {
             point = normal = default;
             return false;
-        }
-
-        public Vector3 ClosestPoint(Vector3 position)
-        {
-            var b = bounds;
-            return Vector3.Min(Vector3.Max(position, b.min), b.max);
         }
     }
 

@@ -33,11 +33,7 @@ namespace UnityEngine
             Object.ProcessPendingDestroys();
         }
 
-        public static void SetApplicationFocus(bool focus)
-        {
-            Application.SetFocus(focus);
-            Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationFocus, focus);
-        }
+        public static void SetApplicationFocus(bool focus) => Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationFocus, focus);
 
         public static void SetApplicationPause(bool pause) => Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationPause, pause);
     }
@@ -50,12 +46,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - SceneManager.LoadTime;
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
 
         public static float timeScale
         {

@@ -18,8 +18,8 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance) =>
             _registry.TryGetValue(path, out var o) && o && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.Find(typeof(T), true).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfTypeAll(Type type) => Object.Find(type, true).ToArray();
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindLive(typeof(T), true).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindLive(type, true).ToArray();
     }
 
     public static class Random

@@ -50,7 +50,6 @@ namespace UnityEngine.SceneManagement
         private static int? _pending;
 
         internal static int CreationHandle => _building != 0 ? _building : _active;
-        internal static float LoadTime { get; private set; }
         internal static (string name, int index) Info(int handle) => _scenes.TryGetValue(handle, out var i) ? i : (null, -1);
 
         public static int sceneCountInBuildSettings => _registered.Count;
@@ -91,7 +90,6 @@ namespace UnityEngine.SceneManagement
             _scenes.Remove(_active);
             _active = _nextHandle++;
             _scenes[_active] = (_registered[index].name, index);
-            LoadTime = Time.time;
             _building = _active;
             Lifecycle.Deferring = true;
             try

@@ -4,7 +4,6 @@
 // host fire onValueChanged as in Unity.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -13,83 +12,38 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color _color = Color.white;
         [SerializeField] private bool _raycastTarget = true;
-        [SerializeField] private Material _material;
 
         public virtual Color color { get => _color; set => _color = value; }
         public virtual bool raycastTarget { get => _raycastTarget; set => _raycastTarget = value; }
-        public virtual Material material { get => _material; set => _material = value; }
         public RectTransform rectTransform => transform as RectTransform;
 
         public virtual void SetNativeSize()
         {
         }
 
-        public void SetAllDirty()
-        {
-        }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            var c = _color;
-            c.a = alpha;
-            _color = c;
-        }
-
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) =>
-            _color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, _color.a);
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => _color.a = alpha;
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
         [SerializeField] private Sprite _sprite;
-        [SerializeField] private Type _type;
         [SerializeField] private float _fillAmount = 1f;
-        [SerializeField] private FillMethod _fillMethod = FillMethod.Radial360;
-        [SerializeField] private int _fillOrigin;
-        [SerializeField] private bool _fillClockwise = true;
-        [SerializeField] private bool _preserveAspect;
-        private Sprite _overrideSprite;
 
         public Sprite sprite { get => _sprite; set => _sprite = value; }
-        public Sprite overrideSprite { get => _overrideSprite != null ? _overrideSprite : _sprite; set => _overrideSprite = value; }
-        public Type type { get => _type; set => _type = value; }
         public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
-        public FillMethod fillMethod { get => _fillMethod; set => _fillMethod = value; }
-        public int fillOrigin { get => _fillOrigin; set => _fillOrigin = value; }
-        public bool fillClockwise { get => _fillClockwise; set => _fillClockwise = value; }
-        public bool preserveAspect { get => _preserveAspect; set => _preserveAspect = value; }
 
         public override void SetNativeSize()
         {
-            var s = overrideSprite;
-            if (s != null && rectTransform != null) rectTransform.sizeDelta = s.rect.size;
+            if (_sprite != null && rectTransform != null) rectTransform.sizeDelta = _sprite.rect.size;
         }
     }
 
     [Serializable]
-    public struct SpriteState : IEquatable<SpriteState>
+    public struct SpriteState
     {
         [SerializeField] private Sprite _highlightedSprite;
         [SerializeField] private Sprite _pressedSprite;
@@ -100,41 +54,21 @@ namespace UnityEngine.UI
         public Sprite pressedSprite { get => _pressedSprite; set => _pressedSprite = value; }
         public Sprite selectedSprite { get => _selectedSprite; set => _selectedSprite = value; }
         public Sprite disabledSprite { get => _disabledSprite; set => _disabledSprite = value; }
-
-        public bool Equals(SpriteState o) => _highlightedSprite == o._highlightedSprite && _pressedSprite == o._pressedSprite
-            && _selectedSprite == o._selectedSprite && _disabledSprite == o._disabledSprite;
     }
 
     public class Selectable : MonoBehaviour
     {
-        public enum Transition
-        {
-            None,
-            ColorTint,
-            SpriteSwap,
-            Animation
-        }
-
-        private static Selectable _selected;
-
         [SerializeField] private bool _interactable = true;
-        [SerializeField] private Transition _transition = Transition.ColorTint;
         [SerializeField] private SpriteState _spriteState;
         [SerializeField] private Graphic _targetGraphic;
 
         public bool interactable { get => _interactable; set => _interactable = value; }
-        public Transition transition { get => _transition; set => _transition = value; }
         public SpriteState spriteState { get => _spriteState; set => _spriteState = value; }
         public Graphic targetGraphic { get => _targetGraphic; set => _targetGraphic = value; }
         public Image image { get => _targetGraphic as Image; set => _targetGraphic = value; }
-        public static Selectable currentSelected => _selected;
-
-        public virtual bool IsInteractable() => _interactable;
-
-        public virtual void Select() => _selected = this;
 
         // What a pointer click needs: active in the hierarchy, enabled and interactable.
-        protected bool Clickable => isActiveAndEnabled && IsInteractable();
+        protected bool Clickable => isActiveAndEnabled && _interactable;
     }
 
     public class Button : Selectable
@@ -165,11 +99,9 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool _isOn;
         [SerializeField] private ToggleGroup _group;
-        [SerializeField] private Graphic _graphic;
         [SerializeField] private ToggleEvent _onValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
-        public Graphic graphic { get => _graphic; set => _graphic = value; }
 
         public ToggleGroup group
         {
@@ -178,8 +110,9 @@ namespace UnityEngine.UI
             {
                 _group?.UnregisterToggle(this);
                 _group = value;
-                if (_group != null && isActiveAndEnabled) _group.RegisterToggle(this);
-                if (_isOn && _group != null && isActiveAndEnabled) _group.NotifyToggleOn(this);
+                if (_group == null || !isActiveAndEnabled) return;
+                _group.RegisterToggle(this);
+                if (_isOn) _group.NotifyToggleOn(this);
             }
         }
 
@@ -189,13 +122,10 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        private void Set(bool value, bool notify)
+        internal void Set(bool value, bool notify)
         {
             if (_isOn == value) return;
             _isOn = value;
-            if (_graphic != null) _graphic.CrossFadeAlpha(value ? 1f : 0f, 0f, true);
             if (value && _group != null && isActiveAndEnabled) _group.NotifyToggleOn(this, notify);
             if (notify) _onValueChanged.Invoke(value);
         }
@@ -208,14 +138,14 @@ namespace UnityEngine.UI
             return true;
         }
 
-        protected virtual void OnEnable()
+        private void OnEnable()
         {
             if (_group == null) return;
             _group.RegisterToggle(this);
             if (_isOn) _group.NotifyToggleOn(this);
         }
 
-        protected virtual void OnDisable() => _group?.UnregisterToggle(this);
+        private void OnDisable() => _group?.UnregisterToggle(this);
     }
 
     public class ToggleGroup : MonoBehaviour
@@ -234,26 +164,12 @@ namespace UnityEngine.UI
 
         public void UnregisterToggle(Toggle toggle) => _toggles.Remove(toggle);
 
+        public IEnumerable<Toggle> ActiveToggles() => _toggles.FindAll(t => t.isOn);
+
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             foreach (var t in _toggles.ToArray())
-            {
-                if (t == toggle) continue;
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-        }
-
-        public bool AnyTogglesOn() => _toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => _toggles.Where(t => t.isOn);
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            foreach (var t in _toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
+                if (t != toggle) t.Set(false, sendCallback);
         }
     }
 
@@ -266,36 +182,23 @@ namespace UnityEngine.UI
 
         [SerializeField] private float _minValue;
         [SerializeField] private float _maxValue = 1f;
-        [SerializeField] private bool _wholeNumbers;
         [SerializeField] private float _value;
         [SerializeField] private SliderEvent _onValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
-        public float minValue { get => _minValue; set { _minValue = value; Set(_value, true); } }
-        public float maxValue { get => _maxValue; set { _maxValue = value; Set(_value, true); } }
-        public bool wholeNumbers { get => _wholeNumbers; set { _wholeNumbers = value; Set(_value, true); } }
+        public float minValue { get => _minValue; set { _minValue = value; this.value = _value; } }
+        public float maxValue { get => _maxValue; set { _maxValue = value; this.value = _value; } }
 
         public float value
         {
-            get => _wholeNumbers ? Mathf.Round(_value) : _value;
-            set => Set(value, true);
-        }
-
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(_minValue, _maxValue) ? 0f : Mathf.InverseLerp(_minValue, _maxValue, value);
-            set => this.value = Mathf.Lerp(_minValue, _maxValue, value);
-        }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
-        private void Set(float input, bool notify)
-        {
-            float v = Mathf.Clamp(input, Mathf.Min(_minValue, _maxValue), Mathf.Max(_minValue, _maxValue));
-            if (_wholeNumbers) v = Mathf.Round(v);
-            if (_value == v) return;
-            _value = v;
-            if (notify) _onValueChanged.Invoke(v);
+            get => _value;
+            set
+            {
+                float v = Mathf.Clamp(value, Mathf.Min(_minValue, _maxValue), Mathf.Max(_minValue, _maxValue));
+                if (_value == v) return;
+                _value = v;
+                _onValueChanged.Invoke(v);
+            }
         }
     }
 
@@ -307,18 +210,11 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private RectTransform _content;
-        [SerializeField] private RectTransform _viewport;
-        [SerializeField] private bool _horizontal = true;
-        [SerializeField] private bool _vertical = true;
         [SerializeField] private Vector2 _normalizedPosition;
         [SerializeField] private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
         public RectTransform content { get => _content; set => _content = value; }
-        public RectTransform viewport { get => _viewport; set => _viewport = value; }
-        public bool horizontal { get => _horizontal; set => _horizontal = value; }
-        public bool vertical { get => _vertical; set => _vertical = value; }
         public ScrollRectEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
-        public Vector2 velocity { get; set; }
 
         public Vector2 normalizedPosition
         {
@@ -343,25 +239,12 @@ namespace UnityEngine.UI
             get => _normalizedPosition.y;
             set => normalizedPosition = new Vector2(_normalizedPosition.x, value);
         }
-
-        public void StopMovement() => velocity = Vector2.zero;
     }
 
     public class CanvasScaler : MonoBehaviour
     {
-        public enum ScaleMode
-        {
-            ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
-        }
-
-        [SerializeField] private ScaleMode _uiScaleMode;
-        [SerializeField] private Vector2 _referenceResolution = new Vector2(800f, 600f);
         [SerializeField] private float _matchWidthOrHeight;
 
-        public ScaleMode uiScaleMode { get => _uiScaleMode; set => _uiScaleMode = value; }
-        public Vector2 referenceResolution { get => _referenceResolution; set => _referenceResolution = value; }
         public float matchWidthOrHeight { get => _matchWidthOrHeight; set => _matchWidthOrHeight = value; }
     }
 }

@@ -37,9 +37,9 @@ namespace FarmFrenzy.Level.Buildings
             
             Container.QueueForInject(world.GetOrCreateSystem<GrassFieldSystem>());
             Container.QueueForInject(world.GetOrCreateSystem<GrassSpawnSystem>());
-            Container.QueueForInject(world.GetOrCreateSystem<StateSystemIdle>());
+            Container.QueueForInject(world.GetOrCreateSystem<WaterPump.StateSystemIdle>());
             Container.QueueForInject(world.GetOrCreateSystem<GoodsGatherSystem>());
-            Container.QueueForInject(world.GetOrCreateSystem<StateSystemWork>());
+            Container.QueueForInject(world.GetOrCreateSystem<ProducerBuilding.StateSystemWork>());
             Container.QueueForInject(world.GetOrCreateSystem<Car.StateArriveSystem>());
             Container.QueueForInject(world.GetOrCreateSystem<Plane.StateArriveSystem>());
             Container.QueueForInject(world.GetOrCreateSystem<WarehouseBoxSortSystem>());

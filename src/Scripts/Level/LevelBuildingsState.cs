@@ -47,11 +47,11 @@ namespace FarmFrenzy.Level
 				
 				if (slotData.LevelBuilding1 != LevelBuilding.None || slotData.LevelBuilding2 != LevelBuilding.None)
 				{
-					if (i >= (int)LevelBuildingSlot.FirstFieldSlot)
+					if (i >= (int)LevelBuildingSlot.BuildingSlot1)
 					{
 						MonoBehaviour.Instantiate(_levelBuildingsPrefabs.BuildingGrass, slotTransformData.Position, slotTransformData.Rotation);
 
-						if (slotData.InitialState == LevelBuildingSlotState.Empty)
+						if (slotData.InitialState == LevelBuildingSlotInitialState.Empty)
 						{
 							var buildingSite =  MonoBehaviour.Instantiate(_levelBuildingsPrefabs.BuildingSite, slotTransformData.Position, slotTransformData.Rotation);
 							_levelBuildingsGameObjects[i] = buildingSite.GetComponent<GameObjectEntityProxy>();
@@ -59,7 +59,7 @@ namespace FarmFrenzy.Level
 					}
 				}
 
-				if (slotData.InitialState != LevelBuildingSlotState.Empty)
+				if (slotData.InitialState != LevelBuildingSlotInitialState.Empty)
 				{
 					var initialStateGrade = (LevelBuildingGrade) Mathf.Min((int) profileProvider.ActiveProfile.ProfileUpgrades.BuildingUpgrades.GetValue(slotData.InitialStateBuilding), (int) slotData.InitialStateGrade);
 					SpawnBuilding((LevelBuildingSlot) i, slotData.InitialStateBuilding, initialStateGrade);

@@ -55,7 +55,7 @@ namespace FarmFrenzy.LevelUI.RendererHighlight
     {
         protected override void OnUpdate()
         {
-            var deltaTime = Time.unscaledDeltaTime;
+            var deltaTime = UnityEngine.Time.unscaledDeltaTime;
 
             Entities
                 .WithAll<
@@ -81,7 +81,7 @@ namespace FarmFrenzy.LevelUI.RendererHighlight
     {
         protected override void OnUpdate()
         {
-            var deltaTime = Time.unscaledDeltaTime;
+            var deltaTime = UnityEngine.Time.unscaledDeltaTime;
 
             Entities
                 .WithAll<

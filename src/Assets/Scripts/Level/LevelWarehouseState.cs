@@ -64,7 +64,7 @@ namespace FarmFrenzy.Level
                 slotsCount += warehouseBoxSettings.SlotsCount;
             }
 
-            var warehouseBoxGrade = _levelBuildingsState.LevelBuildingsGrades[LevelBuilding.Warehouse];
+            var warehouseBoxGrade = _levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WarehouseSlot];
             var warehouseBoxesCount = _levelBuildingsTransformData.WarehouseBoxes.GetValue(warehouseBoxGrade).Count;
 
             var targetBox = -1;
@@ -161,7 +161,7 @@ namespace FarmFrenzy.Level
 
         public void TryAddBear(EntityCommandBuffer postUpdateCommands, Entity bearEntity, Transform bearTransform)
         {
-            var warehouseBoxGrade = _levelBuildingsState.LevelBuildingsGrades[LevelBuilding.Warehouse];
+            var warehouseBoxGrade = _levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WarehouseSlot];
             var warehouseBoxesCount = _levelBuildingsTransformData.WarehouseBoxes.GetValue(warehouseBoxGrade).Count;
 
             var warehouseBoxesQuery = _warehouseBoxesQuery.ToEntityArray(Allocator.Temp);

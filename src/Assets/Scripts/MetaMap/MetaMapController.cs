@@ -1,6 +1,7 @@
 using System;
 using FarmFrenzy.Common;
 using FarmFrenzy.Core;
+using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Meta;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap.MetaMap;
@@ -109,27 +110,27 @@ namespace FarmFrenzy.MetaMap
 
 		private void Awake()
 		{
-			_guides.Hide(immediately: true);
-			_buildingUpgradeDetailsWindow.Hide(immediately: true);
-			_mainScreenRect.Hide(immediately: true);
-			_profilesWindow.Hide(immediately: true);
-			_settingsWindow.Hide(immediately: true);
-			_newPlayerWindow.Hide(immediately: true);
-			_blackRect.Hide(immediately: true);
-			metaAnimalUpgradeWindow.Hide(immediately: true);
-			metaMainUpgradeWindow.Hide(immediately: true);
-			_metaBuildWindow.Hide(immediately: true);
-			_mainShopWindow.Hide(immediately: true);
-			_confirmationWindow.Hide(immediately: true);
-			_confirmationExitWindow.Hide(immediately: true);
-			_calendarWindow.Hide(immediately: true);
-			_mainScreenTop.Hide(immediately: true);
-			_mainScreenBottom.Hide(immediately: true);
-			_metaScreenTop.Hide(immediately: true);
-			_metaScreenBottom.Hide(immediately: true);
-			_extrasWindow.Hide(immediately: true);
-			_soundtrackWindow.Hide(immediately: true);
-			_wallpapersWindow.Hide(immediately: true);
+			_guides.Hide(immediate: true);
+			_buildingUpgradeDetailsWindow.Hide(immediate: true);
+			_mainScreenRect.Hide(immediate: true);
+			_profilesWindow.Hide(immediate: true);
+			_settingsWindow.Hide(immediate: true);
+			_newPlayerWindow.Hide(immediate: true);
+			_blackRect.Hide(immediate: true);
+			metaAnimalUpgradeWindow.Hide(immediate: true);
+			metaMainUpgradeWindow.Hide(immediate: true);
+			_metaBuildWindow.Hide(immediate: true);
+			_mainShopWindow.Hide(immediate: true);
+			_confirmationWindow.Hide(immediate: true);
+			_confirmationExitWindow.Hide(immediate: true);
+			_calendarWindow.Hide(immediate: true);
+			_mainScreenTop.Hide(immediate: true);
+			_mainScreenBottom.Hide(immediate: true);
+			_metaScreenTop.Hide(immediate: true);
+			_metaScreenBottom.Hide(immediate: true);
+			_extrasWindow.Hide(immediate: true);
+			_soundtrackWindow.Hide(immediate: true);
+			_wallpapersWindow.Hide(immediate: true);
 			if (_preloader.SceneLoadedFromPreloader)
 			{
 				Preloader preloader = _preloader;
@@ -192,7 +193,7 @@ namespace FarmFrenzy.MetaMap
 				PlayLevel();
 				return;
 			}
-			_mainScreenTop.Hide(immediately: false, delegate
+			_mainScreenTop.Hide(immediate: false, delegate
 			{
 				if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == LevelResult.Locked)
 				{
@@ -208,8 +209,8 @@ namespace FarmFrenzy.MetaMap
 					_metaScreenBottom.Show(false, null);
 				}
 			});
-			_mainScreenBottom.Hide(immediately: false, null);
-			_mainScreenRect.Hide(immediately: false, null);
+			_mainScreenBottom.Hide(immediate: false, null);
+			_mainScreenRect.Hide(immediate: false, null);
 		}
 
 		public void ExitGame()
@@ -239,7 +240,7 @@ namespace FarmFrenzy.MetaMap
 
 		public void HideGuides()
 		{
-			_guides.Hide(immediately: false, delegate
+			_guides.Hide(immediate: false, delegate
 			{
 				_extrasWindow.Show(false, null);
 			});
@@ -292,12 +293,12 @@ namespace FarmFrenzy.MetaMap
 				_mainScreenBottom.Show(false, null);
 			};
 			GameUiElement gameUiElement = ((_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == LevelResult.Locked) ? _calendarWindow : _metaScreenTop);
-			gameUiElement.Hide(immediately: false, callback);
+			gameUiElement.Hide(immediate: false, callback);
 			if (gameUiElement != _calendarWindow)
 			{
-				_calendarWindow.Hide(immediately: false, null);
+				_calendarWindow.Hide(immediate: false, null);
 			}
-			_metaScreenBottom.Hide(immediately: false, null);
+			_metaScreenBottom.Hide(immediate: false, null);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using FarmFrenzy.Common.Animation.Easing;
 using FarmFrenzy.Level;
-using FarmFrenzy.Level.Animals.Farm.Chickens;
 using FarmFrenzy.Level.Buildings.GrassField;
 using FarmFrenzy.Level.Buildings.WaterPump;
 using FarmFrenzy.Level.Common;

@@ -1,5 +1,4 @@
 using FarmFrenzy.Common.Spawn;
-using FarmFrenzy.Level;
 using Unity.Entities;
 using UnityEngine;
 using Zenject;

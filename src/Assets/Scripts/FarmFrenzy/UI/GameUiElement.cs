@@ -56,7 +56,7 @@ namespace FarmFrenzy.UI {
             (_animation as SlideAnimation)?.ResetSize();
         }
 
-        public virtual void Show(bool immediate, Action callback = null) {
+        public virtual void Show(bool immediate = false, Action callback = null) {
             ClearCoroutines();
             _currentAnimationTime = immediate ? _animationTime : _currentAnimationTime;
             gameObject.SetActive(true);
@@ -64,7 +64,7 @@ namespace FarmFrenzy.UI {
             _showCoroutine = StartCoroutine(ShowCoroutine());
         }
 
-        public virtual void Hide(bool immediate, Action callback = null) {
+        public virtual void Hide(bool immediate = false, Action callback = null) {
             ClearCoroutines();
             if (!gameObject.activeSelf) {
                 callback?.Invoke();

@@ -53,7 +53,7 @@ namespace FarmFrenzy.MetaMap
 
 		public override void Show()
 		{
-			_extrasMenu.Hide(immediately: false, delegate
+			_extrasMenu.Hide(immediate: false, delegate
 			{
 				base.Show();
 			});
@@ -61,7 +61,7 @@ namespace FarmFrenzy.MetaMap
 
 		public override void Hide()
 		{
-			Hide(immediately: false, delegate
+			Hide(immediate: false, delegate
 			{
 				_extrasMenu.Show(false, null);
 			});

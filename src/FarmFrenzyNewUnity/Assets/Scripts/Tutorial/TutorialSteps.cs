@@ -34,6 +34,9 @@ namespace FarmFrenzy.Tutorial
         Meta56 = 29,
         Meta62 = 30,
         PurpleStars = 31,
-        Meta90 = 32
+        Meta90 = 32,
+        Meta18 = Meta6,
+        Meta24 = Meta25,
+        Meta32 = Meta90
     }
 }

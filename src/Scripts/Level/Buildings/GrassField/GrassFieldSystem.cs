@@ -81,7 +81,7 @@ namespace FarmFrenzy.Level.Buildings.GrassField
                 var dropPosition = pointerUpData.Hit.point;
                 dropPosition.y += 5;
                 PostUpdateCommands.AddComponent(fxEntity2,
-                    new FxSpawnData() {TransformData = new Common.TransformData(dropPosition), Type = FxType.WaterDrops});
+                    new FxSpawnData() {TransformData = new FarmFrenzy.Common.TransformData(dropPosition), Type = FxType.WaterDrops});
 
                 waterLevel -= grassCount;
                 consumedWater += grassCount;

@@ -1,3 +1,4 @@
+using FarmFrenzy.Common;
 using FarmFrenzy.Common.Input;
 using FarmFrenzy.FX;
 using FarmFrenzy.Level.Buildings.Warehouse;
@@ -50,7 +51,7 @@ namespace FarmFrenzy.Level.Buildings.ProducerBuilding
                         for (int j = 0; j < warehouseBoxes.Length; j++)
                         {
                             WarehouseBoxSettingsData warehouseBoxSettings = warehouseBoxes[j];
-                            if (warehouseBoxSettings.GoodsType == goodsCost.GoodsType)
+                            if ((int) warehouseBoxSettings.GoodsType == (int) goodsCost.GoodsType)
                             {
                                 sumOfAllGoods += warehouseBoxesCounts[j].Value;
                             }
@@ -74,13 +75,13 @@ namespace FarmFrenzy.Level.Buildings.ProducerBuilding
                         for (int j = 0; j < warehouseBoxes.Length; j++)
                         {
                             WarehouseBoxSettingsData warehouseBoxSettings = warehouseBoxes[j];
-                            if (warehouseBoxSettings.GoodsType == goodsCost.GoodsType)
+                            if ((int) warehouseBoxSettings.GoodsType == (int) goodsCost.GoodsType)
                             {
                                 var minBoxIndex = -1;
                                 for (int z = 0; z < warehouseBoxes.Length; z++)
                                 {
                                     WarehouseBoxSettingsData warehouseBoxSettingsData = warehouseBoxes[z];
-                                    if (warehouseBoxSettingsData.GoodsType == goodsCost.GoodsType && warehouseBoxesCounts[z].Value != 0)
+                                    if ((int) warehouseBoxSettingsData.GoodsType == (int) goodsCost.GoodsType && warehouseBoxesCounts[z].Value != 0)
                                     {
                                         if (minBoxIndex <= -1 || warehouseBoxesCounts[minBoxIndex].Value <= 0
                                             || warehouseBoxesCounts[minBoxIndex].Value >= warehouseBoxesCounts[z].Value)

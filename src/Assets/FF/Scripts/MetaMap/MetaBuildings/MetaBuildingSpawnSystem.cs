@@ -1,6 +1,5 @@
 using System.Linq;
 using FarmFrenzy.Common.Spawn;
-using FarmFrenzy.Level;
 using FarmFrenzy.MetaMap.Config;
 using Unity.Collections;
 using Unity.Entities;

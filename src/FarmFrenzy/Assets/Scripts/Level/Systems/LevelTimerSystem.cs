@@ -7,6 +7,6 @@ namespace FarmFrenzy.Level
     [UpdateInGroup(typeof(LevelSystemGroup))]
     public class LevelTimerSystem : ComponentSystem
     {
-        
+        protected override void OnUpdate() { }
     }
 }

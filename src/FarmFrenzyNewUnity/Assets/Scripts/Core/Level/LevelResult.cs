@@ -7,6 +7,8 @@ namespace FarmFrenzy.Core.Level
         Complete,
         TwoStars,
         ThreeStars,
-        PurpleStar
+        PurpleStar,
+        None = Locked,
+        NotPassed = Locked
     }
 }

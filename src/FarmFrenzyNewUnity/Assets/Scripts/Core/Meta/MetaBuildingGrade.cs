@@ -7,6 +7,8 @@ namespace FarmFrenzy.Core.Meta
         Grade2 = 2,
         Grade3 = 3,
         Grade4 = 4,
-        Grade5 = 5
+        Grade5 = 5,
+        Default = 6,
+        Prestige = 7
     }
 }

@@ -1,5 +1,4 @@
 using FarmFrenzy.Common.Spawn;
-using FarmFrenzy.Level;
 using FarmFrenzy.MetaMap.Config;
 using Unity.Entities;
 using Zenject;

@@ -1,5 +1,4 @@
 using System.Linq;
-using FarmFrenzy.Common.ECS;
 using FarmFrenzy.Configs;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;

@@ -1,7 +1,4 @@
-using FarmFrenzy.Common.ECS;
 using FarmFrenzy.Configs;
-using FarmFrenzy.Core.Level.Cinematic;
-using FarmFrenzy.Core.Player.PlayerWallet;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
 using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;

@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.LevelUI.FPSCounter
+{
+    public struct FpsCounterData : IComponentData
+    {
+    }
+}

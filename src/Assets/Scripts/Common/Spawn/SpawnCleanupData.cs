@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Spawn
+{
+    public struct SpawnCleanupData : IComponentData
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Input
+{
+    public struct PointerDownData : IComponentData
+    {
+    }
+}

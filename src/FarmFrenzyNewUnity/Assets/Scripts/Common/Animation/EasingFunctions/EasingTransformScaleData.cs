@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Common.Animation.Easing
+{
+    public struct EasingTransformScaleData : IComponentData
+    {
+    }
+}

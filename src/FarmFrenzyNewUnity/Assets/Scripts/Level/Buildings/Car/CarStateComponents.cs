@@ -1,0 +1,16 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Buildings.Car
+{
+    public struct CarIdleStateData : IComponentData
+    {
+    }
+
+    public struct CarArriveStateData : IComponentData
+    {
+    }
+
+    public struct CarArriveAnimationEndData : IComponentData
+    {
+    }
+}

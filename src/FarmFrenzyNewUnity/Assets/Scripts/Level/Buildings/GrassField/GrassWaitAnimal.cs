@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Buildings.GrassField
+{
+    public struct GrassWaitAnimal : IComponentData
+    {
+    }
+}

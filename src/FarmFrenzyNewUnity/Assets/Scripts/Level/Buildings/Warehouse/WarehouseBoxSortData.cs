@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Buildings.Warehouse
+{
+    public struct WarehouseBoxSortData : IComponentData
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.Level.Goals
+{
+    public struct GoalCompleteData : IComponentData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using FarmFrenzy.Core.Level;
+
+namespace FarmFrenzy.Tutorial
+{
+    public static class StarsState
+    {
+        public const LevelResult Two = LevelResult.TwoStars;
+    }
+}

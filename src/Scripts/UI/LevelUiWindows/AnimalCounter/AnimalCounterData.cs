@@ -1,0 +1,8 @@
+using Unity.Entities;
+
+namespace FarmFrenzy.LevelUI.AnimalCounter
+{
+    public struct AnimalCounterData : IComponentData
+    {
+    }
+}

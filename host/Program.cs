@@ -1,14 +1,42 @@
-// The start: does the Unity player's part for the game's scripts. It grows as the files of src/ come into the build.
+// The start: does the Unity player's part for the game's scripts, and no more. It sets the application's paths,
+// builds the project context from the game's installers, registers the scenes as builders, runs the frame loop and
+// takes a player's input as commands on standard input (see Commands and the README).
 using System;
+using System.IO;
+using Unity.Entities;
+using UnityEngine;
 
 namespace FarmFrenzy.Host
 {
     public static class Program
     {
+        public const float FrameTime = 1f / 30f;
+
         public static int Main(string[] args)
         {
-            Console.WriteLine("Farm Frenzy host: the game's scripts do not build whole yet; nothing to start.");
-            return 0;
+            var data = "userdata";
+            for (var i = 0; i < args.Length - 1; i++)
+                if (args[i] == "--data") data = args[i + 1];
+            Application.SetPersistentDataPath(Path.GetFullPath(data));
+            Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+            Directory.CreateDirectory(Application.persistentDataPath);
+
+            Start();
+            return new Commands(Console.In, Console.Out).Run();
+        }
+
+        // Loads the first scene with the project context installed, as the player does at launch.
+        public static void Start()
+        {
+            PlayerLoop.Updated += () => World.DefaultGameObjectInjectionWorld.Update();
+            ProjectAssets.CreateProjectContext();
+            Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadSceneNow(Scenes.Preloader);
+        }
+
+        public static void RunFrames(int count)
+        {
+            for (var i = 0; i < count; i++) PlayerLoop.RunFrame(FrameTime);
         }
     }
 }

@@ -17,7 +17,8 @@ namespace FarmFrenzy.Host
             var data = "userdata";
             for (var i = 0; i < args.Length - 1; i++)
                 if (args[i] == "--data") data = args[i + 1];
-            Application.SetPersistentDataPath(Path.GetFullPath(data));
+            // As on a Linux player, the data folder is the product's folder inside the company's (DIR).
+            Application.SetPersistentDataPath(Path.Combine(Path.GetFullPath(data), "Farm Frenzy"));
             Application.SetStreamingAssetsPath(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             Directory.CreateDirectory(Application.persistentDataPath);
 
@@ -25,11 +26,10 @@ namespace FarmFrenzy.Host
             return new Commands(Console.In, Console.Out).Run();
         }
 
-        // Loads the first scene with the project context installed, as the player does at launch.
+        // Loads the first scene, as the player does at launch; the project context is made with it (see Scenes).
         public static void Start()
         {
             PlayerLoop.Updated += () => World.DefaultGameObjectInjectionWorld.Update();
-            ProjectAssets.CreateProjectContext();
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadSceneNow(Scenes.Preloader);
         }

@@ -16,7 +16,13 @@ namespace FarmFrenzy.Host
 
         public static void Register()
         {
-            SceneManager.RegisterScene(Preloader, PreloaderScene.Build);
+            // As Zenject makes the project context when the first scene wakes, the objects its installers make
+            // belong to that scene unless they are kept.
+            SceneManager.RegisterScene(Preloader, () =>
+            {
+                ProjectAssets.CreateProjectContext();
+                PreloaderScene.Build();
+            });
             SceneManager.RegisterScene(Meta, MetaScene.Build);
             foreach (LevelWeather weather in Enum.GetValues(typeof(LevelWeather)))
                 SceneManager.RegisterScene(Level(weather), () => LevelScene.Build(weather));

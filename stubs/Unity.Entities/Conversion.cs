@@ -139,10 +139,10 @@ namespace Unity.Entities
                     continue;
                 }
                 var entity = conversion.CreateEntity(gameObject);
+                conversion.RunConverters(gameObject, entity);
                 foreach (var component in gameObject.GetComponents<Component>())
                     if (!(component is ConvertToEntity))
                         EntityManager.AddComponentObject(entity, component);
-                conversion.RunConverters(gameObject, entity);
             }
         }
     }

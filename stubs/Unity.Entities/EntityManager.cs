@@ -52,6 +52,15 @@ namespace Unity.Entities
     {
     }
 
+    // The authoring MonoBehaviour that Unity generates for a component marked [GenerateAuthoringComponent]:
+    // it adds its serialized value to the entity when the GameObject is converted.
+    public class GeneratedAuthoringComponent<T> : UnityEngine.MonoBehaviour, IConvertGameObjectToEntity where T : struct, IComponentData
+    {
+        public T Value;
+
+        public void Convert(Entity entity, EntityManager dstManager, GameObjectConversionSystem conversionSystem) => dstManager.AddComponentData(entity, Value);
+    }
+
     public struct ComponentType
     {
         public enum AccessMode

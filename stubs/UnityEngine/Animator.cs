@@ -160,6 +160,7 @@ namespace UnityEngine
 
         private void Step(float dt)
         {
+            if (_state == null && _states.Count > 0) Play(_states[0].Name);
             _stateTime += dt;
             if (_pending.Count == 0) return;
             foreach (var p in _pending.ToArray())

@@ -281,6 +281,7 @@ namespace UnityEngine
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer) return false;
             if (t.Assembly == typeof(object).Assembly) return false;
             if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return true;
+            if (t.IsValueType && typeof(Unity.Entities.IComponentData).IsAssignableFrom(t)) return true;
             return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Zenject's ProjectContext and SceneContext with their kernels (Zenject is not served by any registry here).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Zenject
@@ -85,7 +86,8 @@ namespace Zenject
                     }
                 }
             }
-            foreach (var target in targets)
+            // As Zenject does, children are injected before their parents.
+            foreach (var target in targets.OrderByDescending(DiContainer.Depth))
             {
                 _container.Inject(target);
             }

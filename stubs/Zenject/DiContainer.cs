@@ -248,10 +248,17 @@ namespace Zenject
 
         public void InjectGameObject(GameObject gameObject)
         {
-            foreach (var behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true).OrderByDescending(Depth))
             {
                 Inject(behaviour);
             }
+        }
+
+        internal static int Depth(Component component)
+        {
+            var depth = 0;
+            for (var t = component.transform.parent; t != null; t = t.parent) depth++;
+            return depth;
         }
 
         internal void InjectIfQueued(object target)

@@ -5,6 +5,8 @@ namespace FarmFrenzy.Common
 {
     public class GameObjectEntityProxy : MonoBehaviour, IConvertGameObjectToEntity
     {
+        [SerializeField] private ScriptableProxyInstaller[] _proxyInstallers = new ScriptableProxyInstaller[0];
+
         public Entity GameObjectEntity { get; private set; }
 
         protected EntityManager EntityManager { get; private set; }
@@ -13,6 +15,11 @@ namespace FarmFrenzy.Common
         {
             GameObjectEntity = entity;
             EntityManager = dstManager;
+
+            foreach (var proxyInstaller in _proxyInstallers)
+            {
+                proxyInstaller.Install(gameObject, entity, dstManager, conversionSystem);
+            }
         }
     }
 }

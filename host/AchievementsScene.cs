@@ -32,7 +32,7 @@ namespace FarmFrenzy.Host
                 var medal = Host.Build.Go(achievement.ToString(), stand.transform).At(new Vector3((i % 5 - 2) * 3f, i < count / 2 ? 1.5f : -1.5f, 0f));
                 medal.Add<BoxCollider>();
                 medal.Add<PointerColliderProxy>();
-                medal.Add<Authoring<AchievementClickData>>().Value = new AchievementClickData { Type = achievement };
+                medal.Add<GeneratedAuthoringComponent<AchievementClickData>>().Value = new AchievementClickData { Type = achievement };
                 medal.Add<ConvertToEntity>().ConversionMode = ConvertToEntity.Mode.ConvertAndInjectGameObject;
                 var grades = Host.Build.New<EnumedArray<GameObject, AchievementGrade>>();
                 foreach (AchievementGrade grade in Enum.GetValues(typeof(AchievementGrade)))
@@ -61,16 +61,6 @@ namespace FarmFrenzy.Host
                 .Set("_blackRect", blackRect);
             Host.Build.Button("Exit", screen.transform, screen.Exit).gameObject.Add<EscapeButton>();
             Host.Build.Wire(screen);
-        }
-
-        // What Unity generates for a [GenerateAuthoringComponent] component: a MonoBehaviour holding its value, adding it
-        // to the entity on conversion.
-        public class Authoring<T> : MonoBehaviour, IConvertGameObjectToEntity where T : struct, IComponentData
-        {
-            public T Value;
-
-            public void Convert(Entity entity, EntityManager dstManager, GameObjectConversionSystem conversionSystem) =>
-                dstManager.AddComponentData(entity, Value);
         }
     }
 }

@@ -35,8 +35,9 @@ namespace FarmFrenzy.Host
                 {
                     if (!Execute(line)) return 0;
                 }
-                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is FormatException)
+                catch (Exception e)
                 {
+                    // As Unity logs what a button's handler throws and plays on.
                     _out.WriteLine("! " + e.Message);
                 }
             }
@@ -131,7 +132,7 @@ namespace FarmFrenzy.Host
         // Finds the active object whose name or path ends with the given name or path.
         private static T Find<T>(string name) where T : Component
         {
-            var found = Active<T>().Where(c => c.name == name || Path(c.transform).EndsWith("/" + name)).ToList();
+            var found = Active<T>().Where(c => c.name == name || Path(c.transform) == name || Path(c.transform).EndsWith("/" + name)).ToList();
             if (found.Count == 0) throw new ArgumentException($"No active {typeof(T).Name} '{name}'.");
             if (found.Count > 1) throw new ArgumentException($"'{name}' names {found.Count} objects: " + string.Join(", ", found.Select(f => Path(f.transform))));
             return found[0];

@@ -121,13 +121,16 @@ namespace FarmFrenzy.Host
             }
 
             Build.Button("Menu", panel.transform, pause.Show);
+            // The bar and texts stand in the content, so they hide with it when the car or plane is back.
             var carInfo = Build.Ui("CarDeliveryInfo", panel.transform);
-            carInfo.Add<CarDeliveryInfo>().Set("_content", Element<GameUiElement>("Content", carInfo.transform));
-            carInfo.Wired<CarDeliveryInfo>();
+            var carContent = Element<GameUiElement>("Content", carInfo.transform);
+            carInfo.Add<CarDeliveryInfo>().Set("_content", carContent).Set("_bar", Build.Ui("Bar", carContent.transform).Add<Image>())
+                .Set("_etaText", Build.Text("EtaText", carContent.transform)).Set("_moneyText", Build.Text("MoneyText", carContent.transform));
             Convert(carInfo);
             var planeInfo = Build.Ui("PlaneDeliveryInfo", panel.transform);
-            planeInfo.Add<PlaneDeliveryInfo>().Set("_content", Element<GameUiElement>("Content", planeInfo.transform));
-            planeInfo.Wired<PlaneDeliveryInfo>();
+            var planeContent = Element<GameUiElement>("Content", planeInfo.transform);
+            planeInfo.Add<PlaneDeliveryInfo>().Set("_content", planeContent).Set("_bar", Build.Ui("Bar", planeContent.transform).Add<Image>())
+                .Set("_etaText", Build.Text("EtaText", planeContent.transform));
             Convert(planeInfo);
             return panel;
         }

@@ -163,7 +163,7 @@ namespace FarmFrenzy.Host
             var prefab = Build.Prefab(building.ToString() + grade);
             prefab.Add<BoxCollider>().size = new Vector3(4f, 3f, 4f);
             prefab.Add<PointerColliderProxy>();
-            prefab.Add<BuildingClickDataAuthoring>().Type = building;
+            prefab.Add<GeneratedAuthoringComponent<BuildingClickData>>().Value = new BuildingClickData { Type = building };
             prefab.Add<ConvertToEntity>().ConversionMode = ConvertToEntity.Mode.ConvertAndInjectGameObject;
             return prefab;
         }
@@ -181,16 +181,5 @@ namespace FarmFrenzy.Host
         private static AchievementsInstaller AchievementsInstaller() => Build.Asset<AchievementsInstaller>()
             .Set("_achievementsIcons", Build.New<AchievementsIcons>("_icons",
                 Enumed<EnumedArray<Sprite, AchievementGrade>, Achievement>(a => Enumed<Sprite, AchievementGrade>(g => Build.BlankSprite($"{a}{g}")))));
-    }
-
-    // What Unity generates from [GenerateAuthoringComponent] on BuildingClickData: puts the data on the converted entity.
-    public class BuildingClickDataAuthoring : MonoBehaviour, IConvertGameObjectToEntity
-    {
-        public MetaBuilding Type;
-
-        public void Convert(Entity entity, EntityManager dstManager, GameObjectConversionSystem conversionSystem)
-        {
-            dstManager.AddComponentData(entity, new BuildingClickData { Type = Type });
-        }
     }
 }

@@ -257,8 +257,9 @@ namespace UnityEngine
 
         internal static void RunAll(Msg msg)
         {
-            foreach (var b in Snapshot())
-                if (b._started && b._enableCalled && !b._destroyed) Send(b, msg);
+            // As in Unity, a behaviour enabled while the others update gets its first call in the next pass.
+            foreach (var b in Snapshot().Where(b => b._started && b._enableCalled && !b._destroyed).ToList())
+                if (b._enableCalled && !b._destroyed) Send(b, msg);
         }
 
         internal static void Broadcast(Msg msg, params object[] args)

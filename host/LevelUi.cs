@@ -176,6 +176,7 @@ namespace FarmFrenzy.Host
                     pump.Add<WaterpumpUIDisabler>();
                     var level = Build.Ui("WaterLevel", pump.transform);
                     level.Add<Image>();
+                    level.Add<GeneratedAuthoringComponent<WaterPumpUiLevelData>>().Value = new WaterPumpUiLevelData { LevelRatePerSecond = 1f };
                     Convert(level);
                     Build.Ui("Price", pump.transform).Wired<WaterPumpPrice>();
                 }

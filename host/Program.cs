@@ -29,7 +29,16 @@ namespace FarmFrenzy.Host
         // Loads the first scene, as the player does at launch; the project context is made with it (see Scenes).
         public static void Start()
         {
-            PlayerLoop.Updated += () => World.DefaultGameObjectInjectionWorld.Update();
+            // The default world's groups run where Unity's player loop has them: initialization before the scripts'
+            // Update, simulation after it, presentation after LateUpdate.
+            PlayerLoop.Initializing += () =>
+            {
+                var world = World.DefaultGameObjectInjectionWorld;
+                world.SetTime(new Unity.Core.TimeData(world.Time.ElapsedTime + Time.deltaTime, Time.deltaTime));
+                world.GetExistingSystem<InitializationSystemGroup>().Update();
+            };
+            PlayerLoop.Updated += () => World.DefaultGameObjectInjectionWorld.GetExistingSystem<SimulationSystemGroup>().Update();
+            PlayerLoop.LateUpdated += () => World.DefaultGameObjectInjectionWorld.GetExistingSystem<PresentationSystemGroup>().Update();
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadSceneNow(Scenes.Preloader);
         }

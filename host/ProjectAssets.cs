@@ -136,8 +136,8 @@ namespace FarmFrenzy.Host
             }
         }
 
-        // A prefab per meta building and grade (grade 0 is its construction site; Default and Prestige are the looks
-        // MetaBuildingsStartup asks for), a coin prefab, and where each building and coin stands on the map:
+        // A prefab per meta building and grade (grade 0 is its construction site), a coin prefab, and where each
+        // building and coin stands on the map:
         // two rows on the ground, the coins above and in front of their building.
         private static MetaBuildingsSpawnConfig MetaBuildingsSpawnConfig()
         {

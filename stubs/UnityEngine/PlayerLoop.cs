@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop, Time and the MonoBehaviour messages (Unity cannot be had here).
-// Host API: PlayerLoop.RunFrame(dt) runs one frame: Time, Input, pending scene load, Start, trigger physics, Update, coroutines,
-// NavMeshAgent moves, Animator clip events, PlayerLoop.Updated (hook the ECS world there), LateUpdate, WaitForEndOfFrame coroutines,
-// then the Destroy calls of the frame.
+// Host API: PlayerLoop.RunFrame(dt) runs one frame: Time, Input, pending scene load, PlayerLoop.Initializing, Start, trigger
+// physics, Update, coroutines, NavMeshAgent moves, Animator clip events, PlayerLoop.Updated, LateUpdate, PlayerLoop.LateUpdated,
+// WaitForEndOfFrame coroutines, then the Destroy calls of the frame (hook the ECS world's groups on the three events).
 // PlayerLoop.SetApplicationFocus(bool) / SetApplicationPause(bool) send OnApplicationFocus / OnApplicationPause to active behaviours.
 using System;
 using System.Collections;
@@ -14,13 +14,16 @@ namespace UnityEngine
 {
     public static class PlayerLoop
     {
+        public static event Action Initializing;
         public static event Action Updated;
+        public static event Action LateUpdated;
 
         public static void RunFrame(float deltaTime)
         {
             Time.Advance(deltaTime);
             Input.NewFrame();
             SceneManager.ProcessPending();
+            Initializing?.Invoke();
             Lifecycle.RunStarts();
             Physics.Step();
             Lifecycle.RunAll(Lifecycle.Msg.Update);
@@ -29,6 +32,7 @@ namespace UnityEngine
             Animator.StepAll();
             Updated?.Invoke();
             Lifecycle.RunAll(Lifecycle.Msg.LateUpdate);
+            LateUpdated?.Invoke();
             Coroutine.ResumeAll(true);
             Object.ProcessPendingDestroys();
         }

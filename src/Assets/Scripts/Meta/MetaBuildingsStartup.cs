@@ -1,5 +1,6 @@
 using FarmFrenzy.Core.Meta;
 using FarmFrenzy.Core.Profiles;
+using FarmFrenzy.MetaMap.MetaMap.Coin;
 using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;
 using Unity.Entities;
 using UnityEngine;
@@ -24,8 +25,19 @@ namespace FarmFrenzy.MetaMap
                 dstManager.AddComponentData(entity1, new MetaBuildingSpawnData()
                 {
                     Type = (MetaBuilding) i,
-                    Grade = i > 5 ? MetaBuildingGrade.Default : MetaBuildingGrade.Prestige
+                    Grade = value
                 });
+
+                // the coins the building earned on the days played since the last visit
+                if (activeProfile.ProfileWallet.UncollectedCoins[i] > 0)
+                {
+                    var coinEntity = dstManager.CreateEntity();
+                    dstManager.AddComponentData(coinEntity, new CoinSpawnData
+                    {
+                        Type = (MetaBuilding) i,
+                        CoinValue = activeProfile.ProfileWallet.UncollectedCoins[i]
+                    });
+                }
             }
         }
     }

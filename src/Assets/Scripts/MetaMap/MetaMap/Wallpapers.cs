@@ -31,7 +31,7 @@ namespace FarmFrenzy.MetaMap
 
 		private void OnEnable()
 		{
-			_documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+			_documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify);
 			if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
 				_documentsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Documents");

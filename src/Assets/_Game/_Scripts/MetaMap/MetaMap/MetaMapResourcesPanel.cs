@@ -25,6 +25,8 @@ namespace FarmFrenzy.MetaMap.MetaMap
 			if (_profileProvider == null || _profileProvider.ActiveProfile == null) return;
 			var profileWallet = _profileProvider.ActiveProfile.ProfileWallet;
 			_starsLabel.text = profileWallet.Stars.ToKString();
+			_coinsLabel.text = profileWallet.Coins.ToKString();
+			_vegetablesLabel.text = profileWallet.Vegetables.ToKString();
 			_purpleLabel.text = profileWallet.PurpleStars.ToKString();
 			_diamondsLabel.text = profileWallet.Diamonds.ToKString();
 		}

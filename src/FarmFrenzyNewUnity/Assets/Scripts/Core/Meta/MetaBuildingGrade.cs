@@ -7,8 +7,6 @@ namespace FarmFrenzy.Core.Meta
         Grade2 = 2,
         Grade3 = 3,
         Grade4 = 4,
-        Grade5 = 5,
-        Default = 6,
-        Prestige = 7
+        Grade5 = 5
     }
 }

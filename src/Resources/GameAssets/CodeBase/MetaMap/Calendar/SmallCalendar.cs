@@ -26,6 +26,9 @@ namespace FarmFrenzy.MetaMap.MetaMap.Calendar
 
         public void UpdateDay()
         {
+            int selectedLevel = _profileProvider.ActiveProfile.ProfileLevels.SelectedLevel;
+            _dayLabel.text = $"{_localizationProvider.GetString("ui_day")} {(selectedLevel + 1).ToString(CultureInfo.InvariantCulture)}";
+            _weatherIcon.sprite = _weatherIcons[(int) _levelsList.GetLevel(selectedLevel).LevelWeather];
         }
     }
 }

@@ -10,7 +10,15 @@ namespace FarmFrenzy.MetaMap.MetaMap.MetaBuildings
 
 		protected override void OnUpdate()
 		{
-			
+			if (_controller == null)
+			{
+				_controller = Object.FindObjectOfType<MetaMapController>();
+			}
+
+			Entities.WithAll<FarmFrenzy.Common.Input.PointerUpData>().ForEach((ref BuildingClickData buildingClickData) =>
+			{
+				_controller.ShowBuildingInfo(buildingClickData.Type);
+			});
 		}
 	}
 }

@@ -126,6 +126,7 @@ namespace FarmFrenzy.MetaMap.MetaMap.MainShop
             
             _profileProvider.ActiveProfile.ProfileWallet.Diamonds -= _buildingUpgradesPriceConfig.GetPrice(_levelBuilding, _levelBuildingGrade);
             _profileProvider.ActiveProfile.ProfileUpgrades.BuildingUpgrades.SetValue(_levelBuilding, _levelBuildingGrade);
+            _profileProvider.SaveActiveProfile();
 
             _metaMapResourcesPanel.UpdateLabels();
             

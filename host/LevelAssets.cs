@@ -160,7 +160,7 @@ namespace FarmFrenzy.Host
             if (recipe.product == null) return null;
             var settings = Build.New<ProducerBuildingSettingsData>("_goodsCount", 1 + g, "_goodsType", recipe.product.Value,
                 "_workTime", 8f - g, "_workBonusTimePerClick", 1f, "_totalHealth", 100f, "_healthRestorePerSecond", 10f,
-                "_healthLossPerClick", 10f, "_speedEffectModifier", 2f, "_speedEffectFadePerSecond", 0.5f, "_breakTime", 5f);
+                "_healthLossPerClick", 25f, "_speedEffectModifier", 2f, "_speedEffectFadePerSecond", 0.5f, "_breakTime", 5f);
             var cost = recipe.inputs.Select(input => Build.New<GoodsWithCount>("_goodsType", input, "_goodsCount", 1)).ToArray();
             return LevelPrefabs.Producer(building, grade, settings, cost);
         }

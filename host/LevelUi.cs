@@ -93,6 +93,10 @@ namespace FarmFrenzy.Host
             Escape(wiki.transform, "CloseWiki");
 
             TutorialWindow(root.transform);
+            // The frame counter's label, an entity that FpsCounterSystem writes to.
+            var fps = Build.Text("FpsCounter", root.transform).gameObject;
+            fps.Add<GeneratedAuthoringComponent<FarmFrenzy.LevelUI.FPSCounter.FpsCounterData>>();
+            Convert(fps);
 
             foreach (var element in root.GetComponentsInChildren<GameUiElement>(true))
                 Animated(element);

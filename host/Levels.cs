@@ -19,20 +19,22 @@ namespace FarmFrenzy.Host
             "_levels", new[] { Day1(), Day2(), Day3(), Day4(), Day5(), Day6() },
             "_levelsSeasons", new[] { Season("ui_season_spring", 3), Season("ui_season_summer", 3), Season("", 0) });
 
-        // A short first day: buy two ducks.
+        // A short first day: buy two ducks and pick up two eggs (its tutorial shows the field, ducks, pump, an egg and the goals).
         private static ScriptableLevelDescription Day1() => Level("Level1", LevelWeather.Normal, 250,
             Time(60, 90, 150, 10, 10, 10),
-            new[] { Goal(LevelGoal.DuckCount, 3) },
+            new[] { Goal(LevelGoal.DuckCount, 3), Goal(LevelGoal.EggGather, 2) },
             Animals((LevelAnimal.Duck, 1, true, true)),
             Slots((LevelBuildingSlot.BuildingSlot1, Slot(LevelBuilding.Bakery))),
             new[] { LevelGoods.Egg });
 
+        // The first bear half a minute in, as TutorialLevel2 (day 2) shows it; a dog can be bought against it.
         private static ScriptableLevelDescription Day2() => Level("Level2", LevelWeather.Hot, 300,
             Time(120, 180, 300, 10, 15, 20),
             new[] { Goal(LevelGoal.EggGather, 6), Goal(LevelGoal.MoneyCount, 500) },
-            Animals((LevelAnimal.Duck, 2, true, true), (LevelAnimal.Cat, 0, true, false)),
+            Animals((LevelAnimal.Duck, 2, true, true), (LevelAnimal.Cat, 0, true, false), (LevelAnimal.Dog, 0, true, false)),
             Slots((LevelBuildingSlot.BuildingSlot1, Slot(LevelBuilding.Bakery, LevelBuilding.Confectionary))),
-            new[] { LevelGoods.Egg, LevelGoods.Cake });
+            new[] { LevelGoods.Egg, LevelGoods.Cake },
+            new[] { Disaster(LevelDisasters.Bear, 30, new Vector3(0f, 0f, 15f), 0) });
 
         private static ScriptableLevelDescription Day3() => Level("Level3", LevelWeather.Rainy, 400,
             Time(150, 240, 360, 10, 15, 20),

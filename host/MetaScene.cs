@@ -97,7 +97,7 @@ namespace FarmFrenzy.Host
             Host.Build.Button("Profiles", mainScreenBottom.transform, profiles.Show);
             Host.Build.Button("Settings", mainScreenBottom.transform, settings.Show);
             Host.Build.Button("Extras", mainScreenBottom.transform, extras.Show);
-            Host.Build.Button("ExitGame", mainScreenBottom.transform, controller.ExitGame);
+            Host.Build.Button("ExitGame", mainScreenBottom.transform, controller.ExitGame).gameObject.Add<PCFeature>();
 
             // The calendar: one item a level, scrolled a season at a time; a locked level has no button.
             var items = new CalendarWindowItem[levels.LevelsCount];
@@ -149,6 +149,7 @@ namespace FarmFrenzy.Host
                 .Set("_fullscreenToggle", Toggle("FullscreenToggle", settings.transform, settings.OnFullscreenChanged))
                 .Set("_cursorToggle", Toggle("CursorToggle", settings.transform, settings.OnCursorChanged))
                 .Set("_tutorialToggle", Toggle("TutorialToggle", settings.transform, settings.OnTutorialChanged));
+            Host.Build.Text("Title", settings.transform).gameObject.Add<LocalizedTextMesh>().Set("_localizationKey", "ui_settings");
             Close(settings, settings.Hide);
             Host.Build.Wire(settings);
 
@@ -266,6 +267,15 @@ namespace FarmFrenzy.Host
 
             Host.Build.Wire(Element<AchievementsWindow>("AchievementsWindow", ui));
             TutorialWindow(ui);
+
+            // The map's tutorial steps that six days can reach (those of day 25 on read results this list doesn't have).
+            var tutorials = Host.Build.Go("Tutorials");
+            tutorials.Add<TutorialMeta1>();
+            tutorials.Add<TutorialMeta2>();
+            tutorials.Add<TutorialMeta3>();
+            tutorials.Add<TutorialMeta4>();
+            tutorials.Add<TutorialMeta5>();
+            tutorials.Add<TutorialPurpleStars>();
         }
 
         private static CalendarWindowItem CalendarItem(string name, Transform parent)

@@ -39,7 +39,10 @@ namespace FarmFrenzy.Core.Profiles
 
         public bool CompleteAchievement(Achievement achievement, AchievementGrade achievementGrade)
         {
-            return false;
+            if (_achievements.GetValue(achievement) >= achievementGrade) return false;
+            _achievements.SetValue(achievement, achievementGrade);
+            _checkAchievements = true;
+            return true;
         }
     }
 }

@@ -2,6 +2,7 @@ using Unity.Entities;
 
 namespace FarmFrenzy.LevelUI.FPSCounter
 {
+    [GenerateAuthoringComponent]
     public struct FpsCounterData : IComponentData
     {
     }

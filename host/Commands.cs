@@ -59,6 +59,9 @@ namespace FarmFrenzy.Host
                     break;
                 case "press":
                     var button = Find<Button>(arg);
+                    // A click reaches a button only through its image, as Unity's raycaster sees it.
+                    if (button.GetComponent<Image>() is Image image && !image.raycastTarget)
+                        throw new InvalidOperationException($"'{arg}' does not take clicks now.");
                     if (!button.Press()) throw new InvalidOperationException($"'{arg}' is not interactable now.");
                     Program.RunFrames(1);
                     break;
@@ -129,12 +132,17 @@ namespace FarmFrenzy.Host
             Program.RunFrames(2);
         }
 
-        // Finds the active object whose name or path ends with the given name or path.
+        // Finds the active object whose name or path ends with the given name or path; NAME#N takes the N-th of
+        // several that share a name.
         private static T Find<T>(string name) where T : Component
         {
+            var hash = name.LastIndexOf('#');
+            var index = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
+            if (hash > 0) name = name.Substring(0, hash);
             var found = Active<T>().Where(c => c.name == name || Path(c.transform) == name || Path(c.transform).EndsWith("/" + name)).ToList();
             if (found.Count == 0) throw new ArgumentException($"No active {typeof(T).Name} '{name}'.");
-            if (found.Count > 1) throw new ArgumentException($"'{name}' names {found.Count} objects: " + string.Join(", ", found.Select(f => Path(f.transform))));
+            if (index > 0) return found.Count >= index ? found[index - 1] : throw new ArgumentException($"'{name}' names only {found.Count} objects.");
+            if (found.Count > 1) throw new ArgumentException($"'{name}' names {found.Count} objects (take one with {name}#N): " + string.Join(", ", found.Select(f => Path(f.transform))));
             return found[0];
         }
 

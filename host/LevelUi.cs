@@ -102,7 +102,9 @@ namespace FarmFrenzy.Host
                 Animated(element);
             foreach (var button in root.GetComponentsInChildren<Button>(true))
             {
-                button.gameObject.Add<AudioSource>().clip = Build.BlankClip("Click");
+                var click = button.gameObject.Add<AudioSource>();
+                click.playOnAwake = false;
+                click.clip = Build.BlankClip("Click");
                 button.gameObject.Add<ButtonAudio>();
             }
         }

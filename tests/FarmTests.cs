@@ -1,4 +1,3 @@
-using System.Linq;
 using FarmFrenzy.Common;
 using FarmFrenzy.Common.Input;
 using FarmFrenzy.Core.Level;
@@ -16,13 +15,12 @@ using Unity.Core;
 using Unity.Entities;
 using UnityEngine;
 using Xunit;
-using Zenject;
 using Pump = FarmFrenzy.Level.Buildings.WaterPump;
 
 namespace FarmFrenzy.Tests
 {
-    // The field, the water pump and the producing animals: their systems in a World, injected from a container as the
-    // level's installers queue them.
+    // The field, the water pump and the producing animals: their systems in a World, given the level's states as the
+    // level's installers inject them.
     public class FarmTests
     {
         private double _elapsed;
@@ -36,20 +34,14 @@ namespace FarmFrenzy.Tests
                 .Set("_money", money).Set("_levelGoals", new LevelGoalDescription[0]).Set("_slotsSettings", slots);
             var state = new LevelState(world, level).Set("_started", true);
 
-            var container = new DiContainer();
-            container.BindInstance(world);
-            container.BindInstance(state);
-            container.BindInstance(new LevelWaterState(world));
-            container.BindInstance(new LevelBuildingsState(world, null,
-                new LevelBuildingsTransformData { BuildingSlots = new EnumedArray<TransformData, LevelBuildingSlot>() }, level, null));
-            container.BindInstance(new WeatherGrassSettings().Set("_grassHealthMin", 40f).Set("_grassHealthMax", 60f));
-            ComponentSystemBase[] systems =
+            var field = world.GetOrCreateSystem<GrassFieldSystem>();
+            field.Init(new LevelWaterState(world), new WeatherGrassSettings().Set("_grassHealthMin", 40f).Set("_grassHealthMax", 60f), state,
+                new LevelBuildingsState(world, null, new LevelBuildingsTransformData { BuildingSlots = new EnumedArray<TransformData, LevelBuildingSlot>() }, level, null));
+            var systems = new ComponentSystemBase[]
             {
-                world.GetOrCreateSystem<GrassFieldSystem>(), world.GetOrCreateSystem<Pump.StateTransitionSystem>(),
-                world.GetOrCreateSystem<Pump.StateSystemIdle>(), world.GetOrCreateSystem<Pump.StateSystemWork>(),
-                world.GetOrCreateSystem<PointerUpCleanupSystem>()
+                field, world.GetOrCreateSystem<Pump.StateTransitionSystem>(), world.GetOrCreateSystem<Pump.StateSystemIdle>().Set("_levelState", state),
+                world.GetOrCreateSystem<Pump.StateSystemWork>(), world.GetOrCreateSystem<PointerUpCleanupSystem>()
             };
-            foreach (var system in systems) container.Inject(system);
             return (world, state, systems);
         }
 

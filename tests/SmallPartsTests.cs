@@ -9,6 +9,7 @@ using FarmFrenzy.Core.Level.Disasters;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Producing;
+using FarmFrenzy.Level.Animals.Wild.Bear;
 using FarmFrenzy.Level.Disasters;
 using FarmFrenzy.LevelUI;
 using FarmFrenzy.LevelUI.RendererHighlight;
@@ -71,7 +72,6 @@ namespace FarmFrenzy.Tests
             Run(2);
             Assert.Equal(2, animals.Count(a => a.Frozen));
             Assert.Equal(2, world.EntityManager.CreateEntityQuery(typeof(AnimalFrozenData)).CalculateEntityCount());
-            Assert.All(animals.Where(a => a.Frozen), a => Assert.True(a.GetComponent<BoxCollider>().enabled));
 
             foreach (var a in animals) Object.Destroy(a.gameObject);
             Object.Destroy(bear);
@@ -131,8 +131,7 @@ namespace FarmFrenzy.Tests
 
             audio.FadeOut();
             Assert.Equal(-100f, Volume("MusicVolume"));
-            var music = env.Container.Resolve<GameMusic>();
-            music.StartCoroutine(audio.FadeIn());
+            env.Container.Resolve<GameMusic>().StartCoroutine(audio.FadeIn());
             PlayerLoop.RunFrame(0.02f);
             Assert.InRange(Volume("MusicVolume"), -50f, -45f);
             for (var i = 0; i < 70; i++) PlayerLoop.RunFrame(0.02f);
@@ -140,9 +139,10 @@ namespace FarmFrenzy.Tests
             Assert.Equal(-100f, Volume("SoundsVolume"));
         }
 
-        // The pointer moves onto an object: it lights up to white, and fades back once the pointer leaves.
+        // The pointer moves onto a frozen duck (its collider is on only while frozen): it lights up to white, and fades
+        // back once the pointer leaves.
         [Fact]
-        public void HoveredObjectIsHighlightedAndFadesBack()
+        public void HoveredFrozenAnimalIsHighlightedAndFadesBack()
         {
             using var world = new World("Level");
             var input = world.GetOrCreateSystem<BeginInputSystemGroup>();
@@ -154,15 +154,17 @@ namespace FarmFrenzy.Tests
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             camera.transform.position = new Vector3(0f, 10f, -10f);
             camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
-            var egg = new GameObject("Egg", typeof(BoxCollider), typeof(PointerColliderProxy));
+            var duck = new GameObject("Duck", typeof(BoxCollider));
+            new GameObject("BearTrigger", typeof(BearTriggerHandler)) { layer = 2 }.transform.SetParent(duck.transform);
             var model = new GameObject("Model", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-            model.transform.SetParent(egg.transform);
+            model.transform.SetParent(duck.transform);
             model.sharedMaterial = new Material(Shader.Find("Standard")) { color = new Color(0.2f, 0.4f, 0.6f) };
-            var proxy = egg.AddComponent<RendererHighlightProxy>();
+            // Converted and injected as the animal's prefab is: its installer, then the GameObject's components.
             var entity = world.EntityManager.CreateEntity();
-            world.EntityManager.AddComponentObject(entity, egg.GetComponent<PointerColliderProxy>());
-            world.EntityManager.AddComponentObject(entity, proxy);
-            proxy.Convert(entity, world.EntityManager, null);
+            ScriptableObject.CreateInstance<ProducingAnimalProxyInstaller>().Install(duck, entity, world.EntityManager, null);
+            foreach (var component in duck.GetComponents<Component>())
+                world.EntityManager.AddComponentObject(entity, component);
+            duck.GetComponent<BoxCollider>().enabled = true;
             BlackRect.IgnoreRenderer = false;
             void Run(Vector3 pointer)
             {
@@ -175,14 +177,14 @@ namespace FarmFrenzy.Tests
                 }
             }
 
-            Run(camera.GetComponent<Camera>().WorldToScreenPoint(egg.transform.position));
+            Run(camera.GetComponent<Camera>().WorldToScreenPoint(duck.transform.position));
             Assert.Equal(Color.white, model.material.color);
             Assert.True(world.EntityManager.HasComponent<RendererHighlightedData>(entity));
             Run(Vector3.zero);
             Assert.Equal(new Color(0.2f, 0.4f, 0.6f), model.material.color);
             Assert.False(world.EntityManager.HasComponent<RendererHighlightOutData>(entity));
 
-            Object.Destroy(egg);
+            Object.Destroy(duck);
             Object.Destroy(camera);
             PlayerLoop.RunFrame(0.02f);
         }

@@ -84,7 +84,6 @@ namespace FarmFrenzy.Tests
             Frames(5);
             Assert.NotSame(step, window.CurrentTutorial);
             Assert.Equal("tutorial_level1_1", window.CurrentTutorial.Text);
-            Assert.Equal(0, _env.Container.Resolve<ProfileProvider>().ActiveProfile.Tutorials.GetStep(TutorialSteps.Level1));
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace UnityEngine.AI
                 Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
                 return false;
             }
-            _destination = target;
+            _destination = new Vector3(target.x, transform.position.y, target.z); // the navmesh is the ground the agent stands on
             hasPath = true;
             return true;
         }

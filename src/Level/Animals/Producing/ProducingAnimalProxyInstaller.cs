@@ -17,7 +17,7 @@ namespace FarmFrenzy.Level.Animals.Producing
       EntityManager dstManager,
       GameObjectConversionSystem conversionSystem)
     {
-      gameObject.AddComponent<RendererHighlightProxy>();
+      gameObject.AddComponent<RendererHighlightProxy>().Convert(entity, dstManager, conversionSystem);
       gameObject.AddComponent<PointerColliderProxy>();
 
       gameObject.GetComponent<Collider>().enabled = false;

@@ -40,7 +40,7 @@ namespace FarmFrenzy.Common.Input
 					
                     if (pointerColliderProxy.Collider == hit.collider)
                     {
-                        if (false)
+                        if (_tutorialWindow?.CurrentTutorial != null && _tutorialWindow.CurrentTutorial.TutorialEntity != entity)
                         {
                             return;
                         }

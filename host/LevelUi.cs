@@ -97,6 +97,10 @@ namespace FarmFrenzy.Host
             var fps = Build.Text("FpsCounter", root.transform).gameObject;
             fps.Add<GeneratedAuthoringComponent<FarmFrenzy.LevelUI.FPSCounter.FpsCounterData>>();
             Convert(fps);
+            // The animals counter's label, which AnimalCounterSystem writes to.
+            var animals = Build.Text("AnimalCounter", root.transform).gameObject;
+            animals.Add<GeneratedAuthoringComponent<FarmFrenzy.LevelUI.AnimalCounter.AnimalCounterData>>();
+            Convert(animals);
 
             foreach (var element in root.GetComponentsInChildren<GameUiElement>(true))
                 Animated(element);

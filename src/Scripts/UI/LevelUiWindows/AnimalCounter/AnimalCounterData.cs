@@ -2,6 +2,7 @@ using Unity.Entities;
 
 namespace FarmFrenzy.LevelUI.AnimalCounter
 {
+    [GenerateAuthoringComponent]
     public struct AnimalCounterData : IComponentData
     {
     }

@@ -40,7 +40,8 @@ namespace FarmFrenzy.Host
             Time(150, 240, 360, 10, 15, 20),
             new[] { Goal(LevelGoal.PigCount, 4), Goal(LevelGoal.BaconGather, 5) },
             Animals((LevelAnimal.Duck, 1, true, true), (LevelAnimal.Pig, 2, true, true), (LevelAnimal.Cat, 0, true, false)),
-            Slots((LevelBuildingSlot.BuildingSlot1, Slot(LevelBuilding.Bakery, LevelBuilding.Confectionary)),
+            // the day's tutorial (TutorialLevel3) has the first workshop built on slot 6
+            Slots((LevelBuildingSlot.BuildingSlot6, Slot(LevelBuilding.Bakery, LevelBuilding.Confectionary)),
                 (LevelBuildingSlot.BuildingSlot2, Slot(LevelBuilding.Kitchen, LevelBuilding.BurgerJoint))),
             new[] { LevelGoods.Egg, LevelGoods.Bacon });
 

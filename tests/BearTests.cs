@@ -19,11 +19,11 @@ using FarmFrenzy.Level.Buildings.Warehouse;
 using FarmFrenzy.Level.Disasters;
 using GameOn.EnumedArray;
 using Unity.Collections;
-using Unity.Core;
 using Unity.Entities;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
+using static FarmFrenzy.Tests.LevelEnv;
 using Bears = FarmFrenzy.Level.Animals.Wild.Bear;
 using Dogs = FarmFrenzy.Level.Animals.Farm.Dog;
 using Object = UnityEngine.Object;
@@ -35,63 +35,54 @@ namespace FarmFrenzy.Tests
     // A click is the PointerUpData the pointer systems leave; the clips' events are called as the Animator would.
     public class BearTests : IDisposable
     {
-        private const float Frame = 1f / 30f;
-        private readonly World _world = new World("Level");
-        private readonly ProfilesEnv _profiles = new ProfilesEnv();
-        private readonly GameObject _prefabs = new GameObject("Prefabs");
-        private readonly ComponentSystemBase[] _systems;
+        private readonly LevelEnv _env = new LevelEnv();
         private readonly LevelState _level;
         private readonly LevelDisastersState _disasters;
         private readonly GameObject _bear;
-        private double _elapsed;
 
         public BearTests()
         {
-            World.DefaultGameObjectInjectionWorld = _world;
-            _prefabs.SetActive(false);
             _bear = BearPrefab();
             var description = ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_levelGoals", new LevelGoalDescription[0])
                 .Set("_disasters", new[] { new LevelDisasterSettings().Set("_disaster", LevelDisasters.Bear).Set("_timeFromStart", 30f).Set("_position", new Vector3(0f, 0f, 15f)) });
-            _level = new LevelState(_world, description).Set("_started", true);
-            _disasters = new LevelDisastersState(description, _level, new LevelDisastersPrefabs().Set("_prefabs", Enumed(LevelDisasters.Bear, _bear)));
+            _level = new LevelState(_env.World, description).Set("_started", true);
+            _disasters = new LevelDisastersState(description, _level, new LevelDisastersPrefabs().Set("_prefabs", One(LevelDisasters.Bear, _bear)));
 
             // A grade-1 warehouse with room for two box slots, a bear box's.
             var transforms = new LevelBuildingsTransformData
             {
                 BuildingSlots = new EnumedArray<TransformData, LevelBuildingSlot>(),
-                WarehouseBoxes = Enumed(LevelBuildingGrade.Grade1, new TransformDataArray { Count = 2 })
+                WarehouseBoxes = One(LevelBuildingGrade.Grade1, new TransformDataArray { Count = 2 })
             };
-            var slots = new EnumedArray<LevelBuildingSlotConfiguration, LevelBuildingSlot>();
-            foreach (LevelBuildingSlot slot in Enum.GetValues(typeof(LevelBuildingSlot))) slots.SetValue(slot, new LevelBuildingSlotConfiguration());
-            var buildings = new LevelBuildingsState(_world, null, transforms, ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_slotsSettings", slots), null);
-            var box = Prefab("BoxBear");
+            var buildings = new LevelBuildingsState(_env.World, null, transforms, ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_slotsSettings", EmptySlots()), null);
+            var box = _env.Prefab("BoxBear");
             box.AddComponent<ScriptableConverterBehaviour>().Set("_converter", ScriptableObject.CreateInstance<WarehouseBoxConverter>()
                 .Set("_settings", new WarehouseBoxSettingsData().Set("_capacity", 1).Set("_goodsType", LevelWarehouseBox.Bear).Set("_slotsCount", 2)));
-            _profiles.Container.BindInstance(new LevelWarehouseState(_world, new LevelWarehouseBoxesPrefabs().Set("_boxesPrefabs", Enumed(LevelWarehouseBox.Bear, box)),
+            _env.Container.BindInstance(new LevelWarehouseState(_env.World, new LevelWarehouseBoxesPrefabs().Set("_boxesPrefabs", One(LevelWarehouseBox.Bear, box)),
                 buildings, transforms, new AchievementsTracker()));
 
-            _systems = new[]
+            _env.Systems = new[]
             {
                 typeof(ConvertToEntitySystem), typeof(Bears.StateTransitionSystem), typeof(Bears.StateSystemFindDestination), typeof(Bears.StateSystemWalk),
                 typeof(DamageSystem), typeof(Bears.HealthSystem), typeof(StateSystemCaged), typeof(StateSystemDestroyCage), typeof(GatherSystem),
                 typeof(BearSpeedSystem), typeof(Dogs.StateTransitionSystem), typeof(Dogs.StateSystemFindDestination), typeof(Dogs.StateSystemWalk),
                 typeof(StateSystemBark), typeof(SetAnimalMovementTypeSystem), typeof(BearSystem), typeof(PointerUpCleanupSystem)
-            }.Select(type => _world.GetOrCreateSystem(type)).ToArray();
-            foreach (var system in _systems) _profiles.Container.Inject(system);
+            }.Select(type => _env.World.GetOrCreateSystem(type)).ToArray();
+            foreach (var system in _env.Systems) _env.Container.Inject(system);
         }
 
-        private EntityManager Manager => _world.EntityManager;
+        private EntityManager Manager => _env.Manager;
 
         [Fact]
         public void BearLandsAtItsTimeKillsWhatItMeetsIsCagedByClicksAndGatheredWhileTheWarehouseHasRoom()
         {
             _level.Set("_levelTime", 29f);
             _disasters.Tick();
-            Frames(1);
+            _env.Frames(1);
             Assert.Null(Object.FindObjectOfType<BearProxy>());
             var bear = Land();
             Assert.Equal(BearState.Walk, State(bear));
-            Frames(60);
+            _env.Frames(60);
             Assert.True(bear.KillCollider.enabled);
             Assert.NotEqual(new Vector3(0f, 0f, 15f), bear.transform.position);
 
@@ -102,7 +93,7 @@ namespace FarmFrenzy.Tests
             trigger.GetComponent<BearTriggerHandler>().EntityManager = Manager;
             trigger.GetComponent<BearTriggerHandler>().AnimalEntity = duck;
             trigger.transform.position = bear.transform.position;
-            Frames(2);
+            _env.Frames(2);
             Object.Destroy(trigger);
             Assert.Equal(ProducingAnimalState.Die, Manager.GetComponentData<ProducingAnimalTransitionData>(duck).State);
 
@@ -118,10 +109,10 @@ namespace FarmFrenzy.Tests
 
             // One clicked down on its parachute lands caged, and stays so: the bear box fills the warehouse.
             var second = Object.Instantiate(_bear, new Vector3(5f, 0f, 5f), Quaternion.identity).GetComponent<BearProxy>();
-            Frames(1);
+            _env.Frames(1);
             Click(second, 3);
             second.ParachuteFinish();
-            Frames(1);
+            _env.Frames(1);
             Click(second, 1);
             Assert.Equal(BearState.Caged, State(second));
             var fx = Manager.CreateEntityQuery(ComponentType.ReadOnly<FxSpawnData>()).ToComponentDataArray<FxSpawnData>(Allocator.Temp);
@@ -132,51 +123,44 @@ namespace FarmFrenzy.Tests
         public void DogHoldsTheBearInFearUntilItIsCagedAndTheBearBreaksOutOfTheCageInTime()
         {
             var bear = Land();
-            var dog = Prefab("Dog");
+            var dog = _env.Prefab("Dog");
             dog.AddComponent<NavMeshAgent>();
             dog.AddComponent<GameObjectEntityProxy>().Set("_proxyInstallers", new ScriptableProxyInstaller[] { Movement(6f), ScriptableObject.CreateInstance<DogConverter>() });
             var proxy = Object.Instantiate(dog, new Vector3(0f, 0f, -10f), Quaternion.identity).GetComponent<GameObjectEntityProxy>();
-            Frames(2);
+            _env.Frames(2);
             Assert.Equal(bear.GameObjectEntity, Manager.GetComponentData<DogWalkTargetData>(proxy.GameObjectEntity).BearEntity);
             Assert.True(Manager.HasComponent<BearAwaitsDog>(bear.GameObjectEntity));
 
-            for (var i = 0; i < 300 && Manager.GetComponentData<DogStateData>(proxy.GameObjectEntity).State != DogState.Bark; i++) Frames(1);
+            for (var i = 0; i < 300 && Manager.GetComponentData<DogStateData>(proxy.GameObjectEntity).State != DogState.Bark; i++) _env.Frames(1);
             Assert.Equal(DogState.Bark, Manager.GetComponentData<DogStateData>(proxy.GameObjectEntity).State);
             Assert.Equal(BearState.Fear, State(bear));
             Assert.False(bear.KillCollider.enabled);
             var held = bear.transform.position;
-            Frames(30);
+            _env.Frames(30);
             Assert.Equal(held, bear.transform.position);
 
             Click(bear, 3);
             Assert.Equal(BearState.Caged, State(bear));
-            Frames(2);
+            _env.Frames(2);
             Assert.Equal(Entity.Null, Manager.GetComponentData<DogWalkTargetData>(proxy.GameObjectEntity).BearEntity);
 
             // Past the grade-1 cage's time it breaks the cage; at the clip's end it walks again at full health.
-            Frames(65);
+            _env.Frames(65);
             Assert.Equal(BearState.DestroyCage, State(bear));
             bear.DestroyCage();
-            Frames(3);
+            _env.Frames(3);
             Assert.Equal(BearState.Walk, State(bear));
             Assert.Equal(100f, Manager.GetComponentData<BearHealthData>(bear.GameObjectEntity).Value);
             Assert.True(bear.KillCollider.enabled);
         }
 
-        public void Dispose()
-        {
-            foreach (var converted in Object.FindObjectsOfType<ConvertToEntity>()) Object.Destroy(converted.gameObject);
-            Object.Destroy(_prefabs);
-            PlayerLoop.RunFrame(Frame);
-            _profiles.Dispose();
-            _world.Dispose();
-        }
+        public void Dispose() => _env.Dispose();
 
         // The level's bear: click box and kinematic body on the root, the kill trigger (tag Bear) off until it lands,
         // health 100 losing 40 a click and restoring 5 a second, two seconds in a grade-1 cage.
         private GameObject BearPrefab()
         {
-            var bear = Prefab("Bear");
+            var bear = _env.Prefab("Bear");
             bear.AddComponent<BoxCollider>();
             bear.AddComponent<Rigidbody>().isKinematic = true;
             bear.AddComponent<NavMeshAgent>();
@@ -200,28 +184,13 @@ namespace FarmFrenzy.Tests
         {
             _level.Set("_levelTime", 30f);
             _disasters.Tick();
-            Frames(1);
+            _env.Frames(1);
             var bear = Object.FindObjectOfType<BearProxy>();
             Assert.Equal(BearState.Appear, State(bear));
             Assert.Equal(new Vector3(0f, 0f, 15f), bear.transform.position);
             bear.ParachuteFinish();
-            Frames(3);
+            _env.Frames(3);
             return bear;
-        }
-
-        private GameObject Prefab(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(_prefabs.transform);
-            go.AddComponent<ConvertToEntity>().ConversionMode = ConvertToEntity.Mode.ConvertAndInjectGameObject;
-            return go;
-        }
-
-        private static EnumedArray<T, TEnum> Enumed<T, TEnum>(TEnum key, T value) where TEnum : struct, Enum
-        {
-            var array = new EnumedArray<T, TEnum>();
-            array.SetValue(key, value);
-            return array;
         }
 
         private BearState State(BearProxy bear) => Manager.GetComponentData<BearStateData>(bear.GameObjectEntity).State;
@@ -231,18 +200,7 @@ namespace FarmFrenzy.Tests
             for (var i = 0; i < times; i++)
             {
                 Manager.AddComponent<PointerUpData>(bear.GameObjectEntity);
-                Frames(2);
-            }
-        }
-
-        private void Frames(int count)
-        {
-            for (var i = 0; i < count; i++)
-            {
-                PlayerLoop.RunFrame(Frame);
-                _elapsed += Frame;
-                _world.SetTime(new TimeData(_elapsed, Frame));
-                foreach (var system in _systems) system.Update();
+                _env.Frames(2);
             }
         }
     }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using FarmFrenzy.Common.Conversion;
-using FarmFrenzy.Core.Achievements;
 using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Level.Animals;
 using FarmFrenzy.Core.Level.Goods;
@@ -18,12 +16,11 @@ using FarmFrenzy.LevelUI.Delivery.Car;
 using FarmFrenzy.LevelUI.Delivery.Plane;
 using GameOn.EnumedArray;
 using TMPro;
-using Unity.Core;
 using Unity.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
+using static FarmFrenzy.Tests.LevelEnv;
 using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
@@ -33,82 +30,65 @@ namespace FarmFrenzy.Tests
     // eggs sell for 10 and cost 20.
     public class DeliveryTests : IDisposable
     {
-        private const float Frame = 1f / 30f;
-        private readonly World _world = new World("Level");
-        private readonly GameObject _prefabs = new GameObject("Prefabs");
-        private readonly ProfilesEnv _profiles = new ProfilesEnv();
-        private readonly DiContainer _container;
-        private readonly ComponentSystemBase[] _systems;
-        private readonly List<GameObject> _roots = new List<GameObject>();
-        private double _elapsed;
+        private readonly LevelEnv _env = new LevelEnv();
 
         public DeliveryTests()
         {
-            World.DefaultGameObjectInjectionWorld = _world;
-            _container = new DiContainer(_profiles.Container);
-            _prefabs.SetActive(false);
             var egg = new GameObject("Egg", typeof(GoodsProxy));
-            egg.transform.SetParent(_prefabs.transform);
-            var goods = new EnumedArray<GameObject, LevelGoods>();
-            goods.SetValue(LevelGoods.Egg, egg);
-            var prices = new EnumedArray<LevelStorePriceVariants, LevelWarehouseBox>();
-            prices.SetValue(LevelWarehouseBox.Egg, new LevelStorePriceVariants { SellPrice = 10, BuyPrice = 20 });
+            egg.transform.SetParent(_env.Prefabs);
             var level = ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_money", 100)
                 .Set("_levelGoals", new LevelGoalDescription[0]).Set("_planeDeliveryGoods", new[] { LevelGoods.Egg });
 
-            _container.BindInstance(_world);
-            _container.Bind<ILevelDescription>().FromInstance(level);
-            _container.Bind<AchievementsTracker>().AsSingle();
-            _container.BindInterfacesAndSelfTo<LevelState>().AsSingle();
-            _container.BindInstance(new LevelGoodsPrefabs().Set("_prefabs", goods));
-            _container.Bind<LevelGoodsState>().AsSingle();
-            _container.BindInstance(new LevelWarehouseBoxesPrices().Set("_prices", prices));
-            _container.BindInstance(new LevelAnimalsPrices());
-            _container.BindInstance(new DeliveryIcons().Set("_warehouseBoxCardIcons", new EnumedArray<Sprite, LevelWarehouseBox>())
+            var container = _env.BindLevel(level);
+            container.BindInstance(new LevelGoodsPrefabs().Set("_prefabs", One(LevelGoods.Egg, egg)));
+            container.Bind<LevelGoodsState>().AsSingle();
+            container.BindInstance(new LevelWarehouseBoxesPrices().Set("_prices", One(LevelWarehouseBox.Egg, new LevelStorePriceVariants { SellPrice = 10, BuyPrice = 20 })));
+            container.BindInstance(new LevelAnimalsPrices());
+            container.BindInstance(new DeliveryIcons().Set("_warehouseBoxCardIcons", new EnumedArray<Sprite, LevelWarehouseBox>())
                 .Set("_warehouseBoxSlotIcons", new EnumedArray<Sprite, LevelWarehouseBox>()));
 
             // The car's and plane's state systems in their groups; the arrive systems injected as LevelBuildingsInstaller does.
-            _systems = new ComponentSystemBase[]
+            _env.Systems = new ComponentSystemBase[]
             {
-                _world.GetOrCreateSystem<ConvertToEntitySystem>(),
+                _env.World.GetOrCreateSystem<ConvertToEntitySystem>(),
                 Group<CarSystemGroup>(typeof(Level.Buildings.Car.StateTransitionSystem), typeof(StateRideSystem), typeof(Level.Buildings.Car.StateArriveSystem)),
                 Group<PlaneSystemGroup>(typeof(Level.Buildings.Plane.StateTransitionSystem), typeof(StateFlightSystem),
                     typeof(Level.Buildings.Plane.StateArriveSystem), typeof(StateArriveAnimationEndSystem))
             };
         }
 
-        private int Money => _container.Resolve<LevelState>().Money;
+        private int Money => _env.Container.Resolve<LevelState>().Money;
 
         [Fact]
         public void CarTakesTheSoldGoodsAndPaysThemWhenItsArriveAnimationEnds()
         {
             var car = Building<CarAnimatorProxy>(ScriptableObject.CreateInstance<CarConverter>()
                 .Set("_carSettingsData", new CarSettingsData().Set("_rideTime", 1f).Set("_capacity", 2)));
-            var box = _world.EntityManager.CreateEntity();
-            _world.EntityManager.AddComponentData(box, new WarehouseBoxSettingsData().Set("_capacity", 10).Set("_goodsType", LevelWarehouseBox.Egg));
-            _world.EntityManager.AddComponentData(box, new WarehouseBoxCurrentBoxesCountData { Value = 3 });
+            var box = _env.Manager.CreateEntity();
+            _env.Manager.AddComponentData(box, new WarehouseBoxSettingsData().Set("_capacity", 10).Set("_goodsType", LevelWarehouseBox.Egg));
+            _env.Manager.AddComponentData(box, new WarehouseBoxCurrentBoxesCountData { Value = 3 });
             var window = Ui<CarDeliveryWindow>("CarWindow", null);
             var page = new GameObject("Page1", typeof(RectTransform));
             page.transform.SetParent(window.transform);
             window.Set("_sellSlotsPages", new[] { page }).Set("_sellSlots", new[] { Ui<CarSellSlot>("SellSlot", page.transform) })
                 .Set("_carSlots", new[] { Ui<CarDeliverySlot>("CarSlot1", window.transform), Ui<CarDeliverySlot>("CarSlot2", window.transform) });
-            _container.InjectGameObject(window.gameObject);
-            Frames(1);
+            _env.Container.InjectGameObject(window.gameObject);
+            _env.Frames(1);
 
             window.Show();
             window.GetComponentInChildren<CarSellSlot>().SellOne();
             window.GetComponentInChildren<CarSellSlot>().SellOne();
             window.MakeSell();
-            Assert.Equal(1, _world.EntityManager.GetComponentData<WarehouseBoxCurrentBoxesCountData>(box).Value);
-            Frames(45);
+            Assert.Equal(1, _env.Manager.GetComponentData<WarehouseBoxCurrentBoxesCountData>(box).Value);
+            _env.Frames(45);
             Assert.Equal(100, Money);
 
             car.ArriveAnimationComplete();
-            Frames(3);
+            _env.Frames(3);
             Assert.Equal(120, Money);
-            var entity = Singleton<CarSettingsData>();
-            Assert.True(_world.EntityManager.HasComponent<CarIdleStateData>(entity));
-            Assert.False(_world.EntityManager.HasComponent<CarRideMoneyData>(entity));
+            var entity = _env.Singleton<CarSettingsData>();
+            Assert.True(_env.Manager.HasComponent<CarIdleStateData>(entity));
+            Assert.False(_env.Manager.HasComponent<CarRideMoneyData>(entity));
         }
 
         [Fact]
@@ -121,11 +101,11 @@ namespace FarmFrenzy.Tests
             Assert.Equal(60, Money);
             Assert.Empty(Object.FindObjectsOfType<GoodsProxy>());
 
-            Frames(45);
+            _env.Frames(45);
             Assert.Equal(2, Object.FindObjectsOfType<GoodsProxy>().Length);
             plane.ArriveAnimationComplete();
-            Frames(3);
-            Assert.True(_world.EntityManager.HasComponent<PlaneIdleStateData>(Singleton<PlaneSettingsData>()));
+            _env.Frames(3);
+            Assert.True(_env.Manager.HasComponent<PlaneIdleStateData>(_env.Singleton<PlaneSettingsData>()));
         }
 
         // Ten eggs cost 200 (the card's button is off for them, the window checks again when ordering).
@@ -135,27 +115,24 @@ namespace FarmFrenzy.Tests
             var (window, _) = Plane();
             window.GetComponentInChildren<PlaneGoodsSlot>().Buy(1);
             window.MakeOrder();
-            Frames(45);
+            _env.Frames(45);
 
             Assert.Equal(100, Money);
             Assert.Empty(Object.FindObjectsOfType<GoodsProxy>());
-            Assert.True(_world.EntityManager.HasComponent<PlaneIdleStateData>(Singleton<PlaneSettingsData>()));
+            Assert.True(_env.Manager.HasComponent<PlaneIdleStateData>(_env.Singleton<PlaneSettingsData>()));
         }
 
         public void Dispose()
         {
-            foreach (var go in _roots.Concat(Object.FindObjectsOfType<GoodsProxy>().Select(g => g.gameObject))) Object.Destroy(go);
-            Object.Destroy(_prefabs);
-            PlayerLoop.RunFrame(Frame);
-            _world.Dispose();
-            _profiles.Dispose();
+            _env.Roots.AddRange(Object.FindObjectsOfType<GoodsProxy>().Select(g => g.gameObject));
+            _env.Dispose();
         }
 
         // The car or plane as the level's prefab has it: its converter, its animator proxy, converted with its GameObject.
         private T Building<T>(ScriptableConverter converter) where T : Component
         {
             var go = new GameObject(typeof(T).Name);
-            _roots.Add(go);
+            _env.Roots.Add(go);
             go.AddComponent<ScriptableConverterBehaviour>().Set("_converter", converter);
             var proxy = go.AddComponent<T>();
             go.AddComponent<ConvertToEntity>().ConversionMode = ConvertToEntity.Mode.ConvertAndInjectGameObject;
@@ -180,8 +157,8 @@ namespace FarmFrenzy.Tests
             slot.Set("_orderButtons", new[] { Order(1), Order(10) });
             window.Set("orderCounts", new[] { 1, 10 }).Set("_goodsSlots", new[] { slot })
                 .Set("_planeSlots", new[] { Ui<PlaneDeliverySlot>("PlaneSlot1", window.transform), Ui<PlaneDeliverySlot>("PlaneSlot2", window.transform) });
-            _container.InjectGameObject(window.gameObject);
-            Frames(1);
+            _env.Container.InjectGameObject(window.gameObject);
+            _env.Frames(1);
             window.Show();
             return (window, plane);
         }
@@ -195,7 +172,7 @@ namespace FarmFrenzy.Tests
             else
             {
                 go.SetActive(false);
-                _roots.Add(go);
+                _env.Roots.Add(go);
             }
             var component = go.AddComponent<T>();
             foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -210,27 +187,14 @@ namespace FarmFrenzy.Tests
 
         private ComponentSystemGroup Group<T>(params Type[] systems) where T : ComponentSystemGroup
         {
-            var group = _world.GetOrCreateSystem<T>();
+            var group = _env.World.GetOrCreateSystem<T>();
             foreach (var system in systems)
             {
-                group.AddSystemToUpdateList(_world.GetOrCreateSystem(system));
-                _container.Inject(_world.GetExistingSystem(system));
+                group.AddSystemToUpdateList(_env.World.GetOrCreateSystem(system));
+                _env.Container.Inject(_env.World.GetExistingSystem(system));
             }
             group.SortSystemUpdateList();
             return group;
-        }
-
-        private Entity Singleton<T>() => _world.EntityManager.CreateEntityQuery(ComponentType.ReadOnly<T>()).GetSingletonEntity();
-
-        private void Frames(int count)
-        {
-            for (var i = 0; i < count; i++)
-            {
-                PlayerLoop.RunFrame(Frame);
-                _elapsed += Frame;
-                _world.SetTime(new TimeData(_elapsed, Frame));
-                foreach (var system in _systems) system.Update();
-            }
         }
     }
 }

@@ -28,10 +28,8 @@ namespace FarmFrenzy.Tests
         private static (World world, LevelState state, ComponentSystemBase[] systems) Level(int money)
         {
             var world = new World("level");
-            var slots = new EnumedArray<LevelBuildingSlotConfiguration, LevelBuildingSlot>();
-            for (var i = 0; i < slots.Length; i++) slots.SetValue((LevelBuildingSlot)i, new LevelBuildingSlotConfiguration());
             var level = ScriptableObject.CreateInstance<ScriptableLevelDescription>()
-                .Set("_money", money).Set("_levelGoals", new LevelGoalDescription[0]).Set("_slotsSettings", slots);
+                .Set("_money", money).Set("_levelGoals", new LevelGoalDescription[0]).Set("_slotsSettings", LevelEnv.EmptySlots());
             var state = new LevelState(world, level).Set("_started", true);
 
             var field = world.GetOrCreateSystem<GrassFieldSystem>();

@@ -16,8 +16,7 @@ using Unity.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
+using static FarmFrenzy.Tests.LevelEnv;
 
 namespace FarmFrenzy.Tests
 {
@@ -26,14 +25,11 @@ namespace FarmFrenzy.Tests
     // achievements tracker count the day and save the grade it reaches.
     public class LevelCompleteTests
     {
-        private const float Frame = 1f / 30f;
-
         [Fact]
         public void MetGoalsCompleteTheDaySavingItsResultTheNextDayAndAnAchievementGrade()
         {
-            using var env = new ProfilesEnv();
-            using var world = new World("Level");
-            World.DefaultGameObjectInjectionWorld = world;
+            using var env = new LevelEnv();
+            var world = env.World;
             var provider = env.Container.Resolve<ProfileProvider>();
             provider.CreateProfile("Ann");
             var profile = provider.ActiveProfile;
@@ -45,13 +41,9 @@ namespace FarmFrenzy.Tests
                 .Set("_levelTimeParameters", new LevelTimeParameters().Set("_timeDeveloper", 60f).Set("_time3", 90f).Set("_time2", 150f)
                     .Set("_diamonds1", 10).Set("_diamonds2", 20).Set("_diamonds3", 30));
 
-            var container = new DiContainer(env.Container);
-            container.Bind<ILevelDescription>().FromInstance(level);
-            container.BindInstance(world);
+            var container = env.BindLevel(level);
             container.BindInstance(new MetaConfig().Set("_houseModifiers", new[] { 1f }).Set("_duckIncomes", new[] { 0 })
                 .Set("_pigIncomes", new[] { 0 }).Set("_cowsIncomes", new[] { 0 }).Set("_horseIncomes", new[] { 0 }));
-            container.Bind<AchievementsTracker>().AsSingle();
-            container.BindInterfacesAndSelfTo<LevelState>().AsSingle();
             var goalSystems = new ComponentSystemBase[] { world.GetOrCreateSystem<GoalMoneySystem>(), world.GetOrCreateSystem<GoalCompleteSystem>() };
             container.Inject(goalSystems[0]);
             var state = container.Resolve<LevelState>();
@@ -63,6 +55,7 @@ namespace FarmFrenzy.Tests
             // The complete window as the level's UI holds it, with its labels, tapes and four stars.
             var go = Ui("WinWindow", null);
             go.SetActive(false);
+            env.Roots.Add(go);
             var labels = new[] { "_timeLabel", "_diamondsLabel", "_levelLabel" }.ToDictionary(f => f, f => Ui(f, go.transform).AddComponent<TextMeshProUGUI>());
             var window = go.AddComponent<LevelCompleteWindow>().Set("_tapeImage", Ui("Tape", go.transform).AddComponent<Image>())
                 .Set("_tapeSprites", Enumerable.Range(0, 3).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray())
@@ -71,53 +64,45 @@ namespace FarmFrenzy.Tests
             container.InjectGameObject(go);
             go.SetActive(true);
 
-            try
+            // 70 seconds in with the money short of the goal: the day goes on.
+            state.StartLevel();
+            for (var t = 0f; t < 70.5f; t += Frame)
             {
-                // 70 seconds in with the money short of the goal: the day goes on.
-                state.StartLevel();
-                for (var t = 0f; t < 70.5f; t += Frame)
-                {
-                    PlayerLoop.RunFrame(Frame);
-                    state.Tick();
-                }
-                void GoalFrames()
-                {
-                    for (var i = 0; i < 2; i++)
-                        foreach (var system in goalSystems) system.Update();
-                }
-
-                GoalFrames();
-                Assert.True(windows.IsEmptyIgnoreFilter);
-
-                state.AddMoney(50); // the goal is marked met in one frame, the window asked for in the next
-                GoalFrames();
-                Assert.Equal(LevelWindowType.Complete, windows.ToComponentDataArray<ShowWindowData>(Allocator.Temp).Single().WindowType);
-
-                // Under 90 s: three stars, the diamonds of all three grades, the next day opened, and the fifth day
-                // without goods brings the bronze grade; all of it saved.
-                window.Show();
-                Assert.Equal(("01:10", "60"), (labels["_timeLabel"].text, labels["_diamondsLabel"].text));
-                Assert.EndsWith(" 1", labels["_levelLabel"].text);
-                Assert.Equal(new[] { (Achievement.Goods, AchievementGrade.Bronze) }, completed);
-                var saved = env.NewProvider().ActiveProfile;
-                Assert.Equal(new[] { LevelResult.ThreeStars, LevelResult.Unlocked }, saved.ProfileLevels.LevelResults);
-                Assert.Equal((60, 3), (saved.ProfileWallet.Diamonds, saved.ProfileWallet.Stars));
-                Assert.Equal(AchievementGrade.Bronze, saved.ProfileAchievements.GetAchievementGrade(Achievement.Goods));
-                Assert.True(saved.ProfileAchievements.CheckAchievements);
-
-                // The same day again, no faster: only the first grade's diamonds; the result and the grade stay as they were.
-                window.Show();
-                Assert.Equal("10", labels["_diamondsLabel"].text);
-                Assert.Single(completed);
-                saved = env.NewProvider().ActiveProfile;
-                Assert.Equal((LevelResult.ThreeStars, 6), (saved.ProfileLevels.LevelResults[0], saved.ProfileAchievements.LevelsWithGoods));
-                Assert.Equal(AchievementGrade.Bronze, saved.ProfileAchievements.GetAchievementGrade(Achievement.Goods));
-            }
-            finally
-            {
-                Object.Destroy(go);
                 PlayerLoop.RunFrame(Frame);
+                state.Tick();
             }
+            void GoalFrames()
+            {
+                for (var i = 0; i < 2; i++)
+                    foreach (var system in goalSystems) system.Update();
+            }
+
+            GoalFrames();
+            Assert.True(windows.IsEmptyIgnoreFilter);
+
+            state.AddMoney(50); // the goal is marked met in one frame, the window asked for in the next
+            GoalFrames();
+            Assert.Equal(LevelWindowType.Complete, windows.ToComponentDataArray<ShowWindowData>(Allocator.Temp).Single().WindowType);
+
+            // Under 90 s: three stars, the diamonds of all three grades, the next day opened, and the fifth day
+            // without goods brings the bronze grade; all of it saved.
+            window.Show();
+            Assert.Equal(("01:10", "60"), (labels["_timeLabel"].text, labels["_diamondsLabel"].text));
+            Assert.EndsWith(" 1", labels["_levelLabel"].text);
+            Assert.Equal(new[] { (Achievement.Goods, AchievementGrade.Bronze) }, completed);
+            var saved = env.Profiles.NewProvider().ActiveProfile;
+            Assert.Equal(new[] { LevelResult.ThreeStars, LevelResult.Unlocked }, saved.ProfileLevels.LevelResults);
+            Assert.Equal((60, 3), (saved.ProfileWallet.Diamonds, saved.ProfileWallet.Stars));
+            Assert.Equal(AchievementGrade.Bronze, saved.ProfileAchievements.GetAchievementGrade(Achievement.Goods));
+            Assert.True(saved.ProfileAchievements.CheckAchievements);
+
+            // The same day again, no faster: only the first grade's diamonds; the result and the grade stay as they were.
+            window.Show();
+            Assert.Equal("10", labels["_diamondsLabel"].text);
+            Assert.Single(completed);
+            saved = env.Profiles.NewProvider().ActiveProfile;
+            Assert.Equal((LevelResult.ThreeStars, 6), (saved.ProfileLevels.LevelResults[0], saved.ProfileAchievements.LevelsWithGoods));
+            Assert.Equal(AchievementGrade.Bronze, saved.ProfileAchievements.GetAchievementGrade(Achievement.Goods));
         }
 
         private static GameObject Ui(string name, Transform parent)

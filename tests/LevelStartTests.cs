@@ -13,12 +13,10 @@ using FarmFrenzy.LevelUI.Briefing;
 using FarmFrenzy.UI;
 using GameOn.EnumedArray;
 using TMPro;
-using Unity.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
+using static FarmFrenzy.Tests.LevelEnv;
 
 namespace FarmFrenzy.Tests
 {
@@ -26,23 +24,21 @@ namespace FarmFrenzy.Tests
     // briefing on a time-pausing shade, the top panel's timer and money; the level state ticked as the scene's kernel does.
     public class LevelStartTests
     {
-        private const float Frame = 1f / 30f;
-
         [Fact]
         public void RainyDayStartsFromTheBriefingAndItsTimerStopsUnderThePause()
         {
-            using var env = new ProfilesEnv();
-            using var world = new World("Level");
-            World.DefaultGameObjectInjectionWorld = world;
+            using var env = new LevelEnv();
+            var world = env.World;
             var rainy = Level(LevelWeather.Rainy).Set("_money", 400)
                 .Set("_levelGoals", new[] { new LevelGoalDescription().Set("_type", LevelGoal.PigCount).Set("_targetValue", 4) });
             env.Container.Resolve<ProfileProvider>().ActiveProfile.ProfileLevels.SelectedLevel = 1;
-            var container = new DiContainer(env.Container);
+            var container = env.Container;
             container.BindInstance(new LevelsList().Set("_levels", new[] { Level(LevelWeather.Normal), rainy }));
             container.BindInstance(new RainSettingsData().Set("_minTimeBetweenGrassAppear", 4f).Set("_maxTimeBetweenGrassAppear", 8f));
             container.BindInstance(new GoalsIcons().Set("_icons", new EnumedArray<Sprite, LevelGoal>()));
             container.Bind<AchievementsTracker>().AsSingle();
             var scene = new GameObject("Level");
+            env.Roots.Add(scene);
             var ambient = scene.AddComponent<Animator>();
             ambient.DefineState("Day", 300f);
             container.Install(scene.AddComponent<LevelInstaller>().Set("_ambientAnimator", ambient));
@@ -56,6 +52,7 @@ namespace FarmFrenzy.Tests
             // The level's UI, injected before it wakes; the windows start hidden as LevelUiController hides them.
             var ui = new GameObject("LevelUi", typeof(RectTransform));
             ui.SetActive(false);
+            env.Roots.Add(ui);
             var shade = Ui<BlackRect>("BlackRect", ui).Set("_changeTimeScale", true);
             var shade2 = Ui<BlackRect>("BlackRect2", ui).Set("_changeTimeScale", true).Set("_otherRect", shade);
             shade.Set("_otherRect", shade2);
@@ -83,6 +80,7 @@ namespace FarmFrenzy.Tests
             var controller = new GameObject("Controller").AddComponent<LevelUiController>().Set("_topPanel", top)
                 .Set("_bottomPanel", bottom).Set("_levelObjectsUi", levelObjects);
             controller.enabled = false;
+            env.Roots.Add(controller.gameObject);
             briefing.Set("_levelUiController", controller);
             container.InjectGameObject(ui);
             ui.SetActive(true);
@@ -127,10 +125,6 @@ namespace FarmFrenzy.Tests
             {
                 TimeScaleManager.ChangeScene();
                 BlackRect.IgnoreRenderer = false;
-                Object.Destroy(ui);
-                Object.Destroy(scene);
-                Object.Destroy(controller.gameObject);
-                PlayerLoop.RunFrame(Frame);
             }
         }
 
@@ -138,14 +132,5 @@ namespace FarmFrenzy.Tests
             .Set("_levelWeather", weather).Set("_levelGoals", new LevelGoalDescription[0])
             .Set("_levelTimeParameters", new LevelTimeParameters().Set("_timeDeveloper", 150f).Set("_time3", 240f).Set("_time2", 360f)
                 .Set("_diamonds1", 10).Set("_diamonds2", 15).Set("_diamonds3", 20));
-
-        private static T Ui<T>(string name, GameObject parent) where T : Component
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            var component = go.GetComponent<T>() ?? go.AddComponent<T>();
-            if (component is GameUiElement element) element.Set("_animationTime", 0.1f).Set("_animationType", GameUiElementAnimation.Scale);
-            return component;
-        }
     }
 }

@@ -21,7 +21,6 @@ using FarmFrenzy.UI;
 using GameOn.EnumedArray;
 using TMPro;
 using Unity.Collections;
-using Unity.Core;
 using Unity.Entities;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,17 +33,15 @@ namespace FarmFrenzy.Tests
     // meta systems, the controller with its build window, the shop's windows. A click is the PointerUpData the pointer systems add.
     public class MetaBuildingsTests : IDisposable
     {
-        private const float Frame = 1f / 30f;
-        private readonly ProfilesEnv _env = new ProfilesEnv();
-        private readonly World _world = new World("Meta");
+        private readonly LevelEnv _meta = new LevelEnv(world: "Meta");
         private readonly GameObject _scene = new GameObject("Scene");
+        private readonly ProfilesEnv _env;
         private readonly ProfileProvider _provider;
-        private ComponentSystemBase[] _systems = new ComponentSystemBase[0];
-        private double _elapsed;
 
         public MetaBuildingsTests()
         {
-            World.DefaultGameObjectInjectionWorld = _world;
+            _meta.Roots.Add(_scene);
+            _env = _meta.Profiles;
             _provider = _env.Container.Resolve<ProfileProvider>();
             _provider.CreateProfile("Ann");
             _provider.ActiveProfile.ProfileWallet.UncollectedCoins = new int[Enum.GetValues(typeof(MetaBuilding)).Length];
@@ -107,21 +104,21 @@ namespace FarmFrenzy.Tests
             var startup = Go("MetaBuildingsStartup", _scene);
             startup.AddComponent<ConvertToEntity>();
             _env.Container.Inject(startup.AddComponent<MetaBuildingsStartup>());
-            _systems = new[]
+            _meta.Systems = new[]
             {
                 typeof(ConvertToEntitySystem), typeof(MetaBuildingSpawnSystem), typeof(CoinSpawnSystem), typeof(BuildingClickSystem), typeof(CoinClickSystem),
                 typeof(MetaBuildingAppearSystem), typeof(MetaBuildingDisappearSystem), typeof(CoinAppearSystem), typeof(CoinDisappearSystem), typeof(PointerUpCleanupSystem)
-            }.Select(_world.GetOrCreateSystem).ToArray();
-            Frames(6);
+            }.Select(_meta.World.GetOrCreateSystem).ToArray();
+            _meta.Frames(6);
 
             Assert.Equal("DuckHouse2(Clone)", Building(MetaBuilding.DuckHouse).name);
             Assert.Equal("House0(Clone)", Building(MetaBuilding.House).name);
-            var coins = _world.EntityManager.CreateEntityQuery(typeof(CoinData), typeof(Transform));
+            var coins = _meta.Manager.CreateEntityQuery(typeof(CoinData), typeof(Transform));
             var coin = coins.ToEntityArray(Allocator.Temp).Single();
-            Assert.Equal(new CoinData { BuildingType = MetaBuilding.DuckHouse, Value = 30 }, _world.EntityManager.GetComponentData<CoinData>(coin));
+            Assert.Equal(new CoinData { BuildingType = MetaBuilding.DuckHouse, Value = 30 }, _meta.Manager.GetComponentData<CoinData>(coin));
 
             Click(coin);
-            Frames(6);
+            _meta.Frames(6);
             Assert.Equal(0, coins.CalculateEntityCount());
             Assert.Equal(30, _env.NewProvider().ActiveProfile.ProfileWallet.Coins);
             Assert.Equal(0, _env.NewProvider().ActiveProfile.ProfileWallet.UncollectedCoins[(int)MetaBuilding.DuckHouse]);
@@ -133,7 +130,7 @@ namespace FarmFrenzy.Tests
             buildWindow.Hide(true);
             Click(Entity(MetaBuilding.House));
             Assert.True(buy.Press());
-            Frames(6);
+            _meta.Frames(6);
             var saved = _env.NewProvider().ActiveProfile;
             Assert.Equal(1, saved.ProfileWallet.Stars);
             Assert.Equal(MetaBuildingGrade.Grade1, saved.ProfileUpgrades.MetaBuildingLevels.GetValue(MetaBuilding.House));
@@ -164,10 +161,10 @@ namespace FarmFrenzy.Tests
 
             window.Show();
             Assert.True(slot.Button.Press());
-            Frames(6);
+            _meta.Frames(6);
             Assert.True(details.activeSelf);
             Assert.True(buy.Press());
-            Frames(6);
+            _meta.Frames(6);
             var saved = _env.NewProvider().ActiveProfile;
             Assert.Equal(40, saved.ProfileWallet.Diamonds);
             Assert.Equal(LevelBuildingGrade.Grade2, saved.ProfileUpgrades.BuildingUpgrades.GetValue(LevelBuilding.Bakery));
@@ -175,27 +172,16 @@ namespace FarmFrenzy.Tests
             Assert.False(slot.Button.Press()); // Grade3 costs 50
         }
 
-        private GameObject Building(MetaBuilding type) => _world.EntityManager.GetComponentObject<Transform>(Entity(type)).gameObject;
+        private GameObject Building(MetaBuilding type) => _meta.Manager.GetComponentObject<Transform>(Entity(type)).gameObject;
 
-        private Entity Entity(MetaBuilding type) => _world.EntityManager.CreateEntityQuery(typeof(BuildingClickData), typeof(Transform))
-            .ToEntityArray(Allocator.Temp).Single(e => _world.EntityManager.GetComponentData<BuildingClickData>(e).Type == type
-                                                       && !_world.EntityManager.HasComponent<MetaBuildingDisappearData>(e));
+        private Entity Entity(MetaBuilding type) => _meta.Manager.CreateEntityQuery(typeof(BuildingClickData), typeof(Transform))
+            .ToEntityArray(Allocator.Temp).Single(e => _meta.Manager.GetComponentData<BuildingClickData>(e).Type == type
+                                                       && !_meta.Manager.HasComponent<MetaBuildingDisappearData>(e));
 
         private void Click(Entity entity)
         {
-            _world.EntityManager.AddComponentData(entity, new PointerUpData());
-            Frames(1);
-        }
-
-        private void Frames(int count)
-        {
-            for (var i = 0; i < count; i++)
-            {
-                PlayerLoop.RunFrame(Frame);
-                _world.SetTime(new TimeData(_elapsed += Frame, Frame));
-                foreach (var system in _systems)
-                    system.Update();
-            }
+            _meta.Manager.AddComponentData(entity, new PointerUpData());
+            _meta.Frames(1);
         }
 
         private static EnumedArray<TValue, TEnum> Enumed<TValue, TEnum>(Func<TEnum, TValue> value) where TEnum : struct, Enum
@@ -221,13 +207,6 @@ namespace FarmFrenzy.Tests
             return go;
         }
 
-        public void Dispose()
-        {
-            foreach (var converted in Object.FindObjectsOfType<ConvertToEntity>()) Object.Destroy(converted.gameObject);
-            Object.Destroy(_scene);
-            PlayerLoop.RunFrame(Frame);
-            _world.Dispose();
-            _env.Dispose();
-        }
+        public void Dispose() => _meta.Dispose();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using FarmFrenzy.Core.Achievements;
 using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.Common.Input;
@@ -17,8 +16,7 @@ using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
+using static FarmFrenzy.Tests.LevelEnv;
 
 namespace FarmFrenzy.Tests
 {
@@ -27,9 +25,7 @@ namespace FarmFrenzy.Tests
     // grass field and a water pump that the camera sees.
     public class TutorialTests : IDisposable
     {
-        private const float Frame = 1f / 30f;
-        private readonly ProfilesEnv _env = new ProfilesEnv();
-        private readonly World _world = new World("Level");
+        private readonly LevelEnv _env = new LevelEnv();
         private readonly GameObject _scene = new GameObject("Scene");
         private readonly Action _initialization;
         private readonly Action _presentation;
@@ -38,12 +34,13 @@ namespace FarmFrenzy.Tests
 
         public TutorialTests()
         {
-            World.DefaultGameObjectInjectionWorld = _world;
-            var input = new ComponentSystemBase[] { _world.GetOrCreateSystem<PointerOverSystem>(), _world.GetOrCreateSystem<PointerDownSystem>(), _world.GetOrCreateSystem<PointerUpSystem>() };
-            var cleanup = _world.GetOrCreateSystem<PointerUpCleanupSystem>();
+            _env.Roots.Add(_scene);
+            var world = _env.World;
+            var input = new ComponentSystemBase[] { world.GetOrCreateSystem<PointerOverSystem>(), world.GetOrCreateSystem<PointerDownSystem>(), world.GetOrCreateSystem<PointerUpSystem>() };
+            var cleanup = world.GetOrCreateSystem<PointerUpCleanupSystem>();
             PlayerLoop.Initializing += _initialization = () =>
             {
-                _world.SetTime(new TimeData(_elapsed += Frame, Frame));
+                world.SetTime(new TimeData(_elapsed += Frame, Frame));
                 foreach (var system in input) system.Update();
             };
             PlayerLoop.LateUpdated += _presentation = () => cleanup.Update();
@@ -77,7 +74,7 @@ namespace FarmFrenzy.Tests
             Frames(20);
             Assert.Same(step, window.CurrentTutorial);
             Assert.Equal(field, step.TutorialEntity);
-            Assert.False(_world.EntityManager.HasComponent<PointerOverData>(pump));
+            Assert.False(_env.Manager.HasComponent<PointerOverData>(pump));
 
             // The field's click passes the step; the next grass step follows it.
             Click(Vector3.zero);
@@ -107,21 +104,18 @@ namespace FarmFrenzy.Tests
         {
             PlayerLoop.Initializing -= _initialization;
             PlayerLoop.LateUpdated -= _presentation;
-            Object.Destroy(_scene);
-            PlayerLoop.RunFrame(Frame);
-            TimeScaleManager.ChangeScene();
-            _world.Dispose();
             _env.Dispose();
+            TimeScaleManager.ChangeScene();
         }
 
         // The level's objects and UI, injected before they wake, and the level started as the briefing starts it.
         private (TutorialWindow, Button, Entity, Entity) StartDayOne()
         {
             var field = Clickable("GrassField", Vector3.zero, 20f);
-            _world.EntityManager.AddComponentData(field, new GrassFieldData());
-            _world.EntityManager.AddComponentData(field, new NonUniformScale { Value = new float3(60f, 1f, 60f) });
+            _env.Manager.AddComponentData(field, new GrassFieldData());
+            _env.Manager.AddComponentData(field, new NonUniformScale { Value = new float3(60f, 1f, 60f) });
             var pump = Clickable("WaterPump", new Vector3(15f, 0f, 0f), 4f);
-            _world.EntityManager.AddComponentData(pump, new WaterPumpSettingsData());
+            _env.Manager.AddComponentData(pump, new WaterPumpSettingsData());
 
             var ui = new GameObject("LevelUi", typeof(RectTransform));
             ui.transform.SetParent(_scene.transform);
@@ -137,11 +131,7 @@ namespace FarmFrenzy.Tests
                 .Set("_arrowPrefab", Ui<GameUiElement>("Arrow", arrows).gameObject).Set("_cloud", cloud)
                 .Set("_closeButtonImage", closeImage).Set("_label", Ui<TextMeshProUGUI>("Label", cloud.gameObject));
 
-            var container = new DiContainer(_env.Container);
-            container.BindInstance(_world);
-            container.BindInstance<ILevelDescription>(ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_levelGoals", new LevelGoalDescription[0]));
-            container.Bind<AchievementsTracker>().AsSingle();
-            container.Bind<LevelState>().AsSingle();
+            var container = _env.BindLevel(ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_levelGoals", new LevelGoalDescription[0]));
             var tutorials = new GameObject("Tutorials");
             tutorials.transform.SetParent(_scene.transform);
             tutorials.SetActive(false);
@@ -161,9 +151,9 @@ namespace FarmFrenzy.Tests
             go.transform.SetParent(_scene.transform);
             go.transform.position = position;
             go.AddComponent<BoxCollider>().size = new Vector3(size, 1f, size);
-            var entity = _world.EntityManager.CreateEntity();
-            _world.EntityManager.AddComponentObject(entity, go.AddComponent<PointerColliderProxy>());
-            _world.EntityManager.AddComponentObject(entity, go.transform);
+            var entity = _env.Manager.CreateEntity();
+            _env.Manager.AddComponentObject(entity, go.AddComponent<PointerColliderProxy>());
+            _env.Manager.AddComponentObject(entity, go.transform);
             return entity;
         }
 
@@ -181,15 +171,6 @@ namespace FarmFrenzy.Tests
         private static void Frames(int count)
         {
             for (var i = 0; i < count; i++) PlayerLoop.RunFrame(Frame);
-        }
-
-        private static T Ui<T>(string name, GameObject parent) where T : Component
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            var component = go.GetComponent<T>() ?? go.AddComponent<T>();
-            if (component is GameUiElement element) element.Set("_animationTime", 0.1f).Set("_animationType", GameUiElementAnimation.Scale);
-            return component;
         }
     }
 }

@@ -55,8 +55,8 @@ namespace FarmFrenzy.Host
                 .Set("_icon", Host.Build.Ui("Icon", details.transform).Add<Image>())
                 .Set("_grade", Host.Build.Text("Grade", details.transform))
                 .Set("_text", Host.Build.Text("Text", details.transform))
-                .Set("_achievementsIcons", MetaScene.Enumed<EnumedArray<Sprite, AchievementGrade>, Achievement>(a =>
-                    MetaScene.Enumed<Sprite, AchievementGrade>(g => Host.Build.BlankSprite($"{a}{g}"))))
+                .Set("_achievementsIcons", Host.Build.Enumed<EnumedArray<Sprite, AchievementGrade>, Achievement>(a =>
+                    Host.Build.Enumed<Sprite, AchievementGrade>(g => Host.Build.BlankSprite($"{a}{g}"))))
                 .Set("_achievements", medals)
                 .Set("_blackRect", blackRect);
             Host.Build.Button("Exit", screen.transform, screen.Exit).gameObject.Add<EscapeButton>();

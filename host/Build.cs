@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using FarmFrenzy.UI;
+using GameOn.EnumedArray;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -78,6 +79,15 @@ namespace FarmFrenzy.Host
             for (var i = 0; i < fieldsAndValues.Length; i += 2)
                 FindField(typeof(T), (string)fieldsAndValues[i]).SetValue(boxed, fieldsAndValues[i + 1]);
             return (T)boxed;
+        }
+
+        // An EnumedArray holding a value for each member of the enum.
+        public static EnumedArray<TValue, TEnum> Enumed<TValue, TEnum>(Func<TEnum, TValue> value) where TEnum : struct, Enum
+        {
+            var array = New<EnumedArray<TValue, TEnum>>();
+            foreach (TEnum member in Enum.GetValues(typeof(TEnum)))
+                array.SetValue(member, value(member));
+            return array;
         }
 
         public static FieldInfo FindField(Type type, string name)

@@ -62,10 +62,10 @@ namespace FarmFrenzy.Host
 
         // The FX are spawned on the meta map too (coins, achievements), so its context can install this one alone.
         public static FxInstaller FxInstaller() => _fxInstaller ??= Build.Asset<FxInstaller>()
-            .Set("_fxPrefabs", Build.New<FxPrefabs>("_prefabs", Enumed<GameObject, FxType>(LevelPrefabs.Fx)));
+            .Set("_fxPrefabs", Build.New<FxPrefabs>("_prefabs", Build.Enumed<GameObject, FxType>(LevelPrefabs.Fx)));
 
         private static LevelPricesInstaller Prices() => Build.Asset<LevelPricesInstaller>()
-            .Set("_levelAnimalsPrices", Build.New<LevelAnimalsPrices>("_animalPrices", Enumed<LevelStorePriceVariants, LevelAnimal>(animal =>
+            .Set("_levelAnimalsPrices", Build.New<LevelAnimalsPrices>("_animalPrices", Build.Enumed<LevelStorePriceVariants, LevelAnimal>(animal =>
             {
                 var buy = animal switch
                 {
@@ -74,9 +74,9 @@ namespace FarmFrenzy.Host
                 };
                 return new LevelStorePriceVariants { BuyPrice = buy, SellPrice = buy / 2 };
             })))
-            .Set("_levelBuildingsPrices", Build.New<LevelBuildingsPrices>("_prices", Enumed<EnumedArray<int, LevelBuildingGrade>, LevelBuilding>(building =>
-                Enumed<int, LevelBuildingGrade>(grade => BuildingPrice(building) << (int)grade))))
-            .Set("_levelWarehouseBoxesPrices", Build.New<LevelWarehouseBoxesPrices>("_prices", Enumed<LevelStorePriceVariants, LevelWarehouseBox>(box =>
+            .Set("_levelBuildingsPrices", Build.New<LevelBuildingsPrices>("_prices", Build.Enumed<EnumedArray<int, LevelBuildingGrade>, LevelBuilding>(building =>
+                Build.Enumed<int, LevelBuildingGrade>(grade => BuildingPrice(building) << (int)grade))))
+            .Set("_levelWarehouseBoxesPrices", Build.New<LevelWarehouseBoxesPrices>("_prices", Build.Enumed<LevelStorePriceVariants, LevelWarehouseBox>(box =>
                 new LevelStorePriceVariants { SellPrice = BoxSellPrice(box), BuyPrice = box == LevelWarehouseBox.Bear ? 0 : BoxSellPrice(box) * 2 })));
 
         // Grade 1 price; each grade costs twice the one before. The standing buildings are only ever upgraded.
@@ -100,7 +100,7 @@ namespace FarmFrenzy.Host
         private static LevelAnimalsInstaller Animals()
         {
             var movement = Movement(3f, 3f, 6f);
-            var prefabs = Enumed<GameObject, LevelAnimal>(animal => animal switch
+            var prefabs = Build.Enumed<GameObject, LevelAnimal>(animal => animal switch
             {
                 LevelAnimal.Duck => LevelPrefabs.ProducingAnimal(animal, movement, Producing(LevelGoods.Egg, 0), null),
                 LevelAnimal.Pig => LevelPrefabs.ProducingAnimal(animal, movement, Producing(LevelGoods.Bacon, 1), null),
@@ -125,15 +125,15 @@ namespace FarmFrenzy.Host
 
         private static LevelBuildingsInstaller Buildings()
         {
-            var prefabs = Enumed<EnumedArray<GameObject, LevelBuildingGrade>, LevelBuilding>(building =>
-                Enumed<GameObject, LevelBuildingGrade>(grade => BuildingPrefab(building, grade)));
+            var prefabs = Build.Enumed<EnumedArray<GameObject, LevelBuildingGrade>, LevelBuilding>(building =>
+                Build.Enumed<GameObject, LevelBuildingGrade>(grade => BuildingPrefab(building, grade)));
             return Build.Asset<LevelBuildingsInstaller>()
                 .Set("_levelBuildingsPrefabs", Build.New<LevelBuildingsPrefabs>("_prefabs", prefabs,
                     "_buildingGrass", LevelPrefabs.BuildingGrass(), "_buildingSite", LevelPrefabs.BuildingSite()))
                 .Set("_levelBuildingsTransformData", TransformData())
                 .Set("_levelGrassPrefabs", Build.New<LevelGrassPrefabs>("_grassPrefabs", new[] { LevelPrefabs.Grass("Grass1"), LevelPrefabs.Grass("Grass2") }))
                 .Set("_levelWarehouseBoxesPrefabs", Build.New<LevelWarehouseBoxesPrefabs>("_boxesPrefabs",
-                    Enumed<GameObject, LevelWarehouseBox>(box => LevelPrefabs.WarehouseBox(box, Build.New<WarehouseBoxSettingsData>(
+                    Build.Enumed<GameObject, LevelWarehouseBox>(box => LevelPrefabs.WarehouseBox(box, Build.New<WarehouseBoxSettingsData>(
                         "_capacity", box == LevelWarehouseBox.Bear ? 1 : 10, "_goodsType", box, "_slotsCount", box == LevelWarehouseBox.Bear ? 2 : 1)))));
         }
 
@@ -185,18 +185,18 @@ namespace FarmFrenzy.Host
         {
             var data = new LevelBuildingsTransformData
             {
-                BuildingSlots = Enumed<TransformData, LevelBuildingSlot>(slot => slot == LevelBuildingSlot.GrassField
+                BuildingSlots = Build.Enumed<TransformData, LevelBuildingSlot>(slot => slot == LevelBuildingSlot.GrassField
                     ? new TransformData(SlotPositions[(int)slot], Quaternion.identity, FieldSize)
                     : Place(SlotPositions[(int)slot])),
-                BuildingsProductionPoints = Enumed<EnumedArray<TransformData, LevelBuildingProductionPoint>, LevelBuildingSlot>(slot =>
+                BuildingsProductionPoints = Build.Enumed<EnumedArray<TransformData, LevelBuildingProductionPoint>, LevelBuildingSlot>(slot =>
                 {
                     var position = SlotPositions[(int)slot];
                     var toField = new Vector3(-position.x, 0f, -position.z).normalized;
                     var across = new Vector3(toField.z, 0f, -toField.x);
-                    return Enumed<TransformData, LevelBuildingProductionPoint>(point =>
+                    return Build.Enumed<TransformData, LevelBuildingProductionPoint>(point =>
                         Place(new Vector3(position.x, 0f, position.z) + toField * 8f + across * (2f * ((int)point - 2))));
                 }),
-                WarehouseBoxes = Enumed<TransformDataArray, LevelBuildingGrade>(grade =>
+                WarehouseBoxes = Build.Enumed<TransformDataArray, LevelBuildingGrade>(grade =>
                 {
                     var boxes = new TransformDataArray { Count = WarehouseSlots[(int)grade] };
                     for (var i = 0; i < boxes.Count; i++)
@@ -214,7 +214,7 @@ namespace FarmFrenzy.Host
             var timeToGather = new GoodsTimeToGatherData { Value = 15f, FallValue = 10f };
             var appear = new EasingSettingsData { TotalTime = 0.3f, Function = EasingFunction.Ease.EaseOutBack, StartValue = 0f, EndValue = 1f };
             return Build.Asset<LevelGoodsInstaller>().Set("_levelGoodsPrefabs", Build.New<LevelGoodsPrefabs>("_prefabs",
-                Enumed<GameObject, LevelGoods>(goods => LevelPrefabs.Goods(goods, timeToGather, appear))));
+                Build.Enumed<GameObject, LevelGoods>(goods => LevelPrefabs.Goods(goods, timeToGather, appear))));
         }
 
         // The bear (five quick clicks cage it); the cold has no prefab, it freezes the animals where they are.
@@ -223,14 +223,14 @@ namespace FarmFrenzy.Host
             var bear = Build.New<BearSettingsData>("_totalHealth", 100f, "_healthLossPerClick", 25f, "_healthRestorePerSecond", 5f,
                 "_idleInCageTime", 15f, "_idleInCageTime2", 20f, "_idleInCageTime3", 25f, "_idleInCageTime4", 30f, "_idleInCageTime5", 35f,
                 "_destroyCageTime", 5f);
-            var prefabs = Enumed<GameObject, LevelDisasters>(disaster =>
+            var prefabs = Build.Enumed<GameObject, LevelDisasters>(disaster =>
                 disaster == LevelDisasters.Bear ? LevelPrefabs.Bear(bear, Movement(3f, 3f, 5f)) : null);
             return Build.Asset<LevelDisastersInstaller>().Set("_levelDisastersPrefabs", Build.New<LevelDisastersPrefabs>("_prefabs", prefabs));
         }
 
         private static LevelUiIconsInstaller UiIcons() => Build.Asset<LevelUiIconsInstaller>()
             .Set("_goalsIcons", Build.New<GoalsIcons>("_icons", Sprites<LevelGoal>("Goal")))
-            .Set("_buyBuildingIcons", Build.New<BuyBuildingIcons>("_icons", Enumed<ButtonSprites, LevelBuilding>(building =>
+            .Set("_buyBuildingIcons", Build.New<BuyBuildingIcons>("_icons", Build.Enumed<ButtonSprites, LevelBuilding>(building =>
                 Build.New<ButtonSprites>("_normalSprite", Build.BlankSprite("Buy" + building)))))
             .Set("_deliveryIcons", Build.New<DeliveryIcons>(
                 "_animalCardIcons", Sprites<LevelAnimal>("Card"), "_warehouseBoxCardIcons", Sprites<LevelWarehouseBox>("Card"),
@@ -242,7 +242,7 @@ namespace FarmFrenzy.Host
         private static LevelWeatherInstaller Weather() => Build.Asset<LevelWeatherInstaller>()
             .Set("_weatherGrassSettings", Build.New<WeatherGrassSettings>("_grassHealthMax", 60f, "_grassHealthMin", 40f,
                 "_grassAppearTime", 0.5f, "_grassAppearEasing", EasingFunction.Ease.EaseOutBack,
-                "_grassHealthLossPerSecond", Enumed<float, LevelWeather>(weather => weather switch
+                "_grassHealthLossPerSecond", Build.Enumed<float, LevelWeather>(weather => weather switch
                 {
                     LevelWeather.Hot => 2f, LevelWeather.Rainy => 0.5f, LevelWeather.Cold => 1.5f, _ => 1f
                 })))
@@ -252,14 +252,6 @@ namespace FarmFrenzy.Host
             "_minTimeBetweenGrassAppear", 4f, "_maxTimeBetweenGrassAppear", 8f, "_minGrassHealth", 40f, "_maxGrassHealth", 60f);
 
         private static EnumedArray<Sprite, TEnum> Sprites<TEnum>(string prefix) where TEnum : struct, Enum =>
-            Enumed<Sprite, TEnum>(value => Build.BlankSprite(prefix + value));
-
-        private static EnumedArray<T, TEnum> Enumed<T, TEnum>(Func<TEnum, T> value) where TEnum : struct, Enum
-        {
-            var array = Build.New<EnumedArray<T, TEnum>>();
-            foreach (TEnum key in Enum.GetValues(typeof(TEnum)))
-                array.SetValue(key, value(key));
-            return array;
-        }
+            Build.Enumed<Sprite, TEnum>(value => Build.BlankSprite(prefix + value));
     }
 }

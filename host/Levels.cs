@@ -99,7 +99,7 @@ namespace FarmFrenzy.Host
             Build.New<LevelGoalDescription>("_type", type, "_targetValue", target);
 
         private static EnumedArray<LevelAnimalSettings, LevelAnimal> Animals(params (LevelAnimal animal, int initial, bool canBuy, bool canSell)[] settings) =>
-            ProjectAssets.Enumed<LevelAnimalSettings, LevelAnimal>(animal =>
+            Build.Enumed<LevelAnimalSettings, LevelAnimal>(animal =>
             {
                 foreach (var s in settings)
                     if (s.animal == animal)
@@ -110,7 +110,7 @@ namespace FarmFrenzy.Host
         // Every day has the grass field, water pump, car, plane and warehouse standing; the producer slots given are
         // offered (empty unless said). Initial grades are capped by the profile's upgrades, so the cap is the top grade.
         private static EnumedArray<LevelBuildingSlotConfiguration, LevelBuildingSlot> Slots(params (LevelBuildingSlot slot, LevelBuildingSlotConfiguration configuration)[] producers) =>
-            ProjectAssets.Enumed<LevelBuildingSlotConfiguration, LevelBuildingSlot>(slot =>
+            Build.Enumed<LevelBuildingSlotConfiguration, LevelBuildingSlot>(slot =>
             {
                 switch (slot)
                 {

@@ -204,8 +204,8 @@ namespace FarmFrenzy.Host
             Host.Build.Wire(mainUpgrade);
             var animalUpgradeButton = Host.Build.Button("BuyUpgrade", animalUpgrade.transform, animalUpgrade.BuyUpgrade);
             animalUpgrade.Set("_metaMapResourcesPanel", resources)
-                .Set("_animalBigSprites", Enumed<Sprite, MetaBuilding>(b => Host.Build.BlankSprite(b + "Big")))
-                .Set("_animalSmallSprites", Enumed<Sprite, MetaBuilding>(b => Host.Build.BlankSprite(b + "Small")))
+                .Set("_animalBigSprites", Host.Build.Enumed<Sprite, MetaBuilding>(b => Host.Build.BlankSprite(b + "Big")))
+                .Set("_animalSmallSprites", Host.Build.Enumed<Sprite, MetaBuilding>(b => Host.Build.BlankSprite(b + "Small")))
                 .Set("_buyAnimalButton", Host.Build.Button("BuyAnimal", animalUpgrade.transform, animalUpgrade.BuyAnimal))
                 .Set("_upgradeButton", animalUpgradeButton)
                 .Set("_upgradeContainer", animalUpgradeButton.gameObject);
@@ -231,10 +231,10 @@ namespace FarmFrenzy.Host
                 .Set("_mainDescription", Host.Build.Text("MainDescription", mainContainer.transform))
                 .Set("_buyButton", Host.Build.Button("Buy", details.transform, details.Buy))
                 .Set("_producingIcons", producingIcons)
-                .Set("_buildingsSprites", Enumed<EnumedArray<Sprite, LevelBuildingGrade>, LevelBuilding>(b =>
-                    Enumed<Sprite, LevelBuildingGrade>(g => Host.Build.BlankSprite($"{b}{g}"))))
-                .Set("_goodsSprites", Enumed<Sprite, LevelBuilding>(b => Host.Build.BlankSprite(b + "Goods")))
-                .Set("_disabledGoodsSprites", Enumed<Sprite, LevelBuilding>(b => Host.Build.BlankSprite(b + "GoodsDisabled")));
+                .Set("_buildingsSprites", Host.Build.Enumed<EnumedArray<Sprite, LevelBuildingGrade>, LevelBuilding>(b =>
+                    Host.Build.Enumed<Sprite, LevelBuildingGrade>(g => Host.Build.BlankSprite($"{b}{g}"))))
+                .Set("_goodsSprites", Host.Build.Enumed<Sprite, LevelBuilding>(b => Host.Build.BlankSprite(b + "Goods")))
+                .Set("_disabledGoodsSprites", Host.Build.Enumed<Sprite, LevelBuilding>(b => Host.Build.BlankSprite(b + "GoodsDisabled")));
             Close(details, details.Hide);
             Host.Build.Wire(details);
 
@@ -363,14 +363,6 @@ namespace FarmFrenzy.Host
             for (var i = 0; i < count; i++)
                 sprites[i] = Host.Build.BlankSprite("blank" + i);
             return sprites;
-        }
-
-        public static EnumedArray<TValue, TEnum> Enumed<TValue, TEnum>(Func<TEnum, TValue> value) where TEnum : struct, Enum
-        {
-            var array = Host.Build.New<EnumedArray<TValue, TEnum>>();
-            foreach (TEnum e in Enum.GetValues(typeof(TEnum)))
-                array.SetValue(e, value(e));
-            return array;
         }
     }
 }

@@ -42,15 +42,6 @@ namespace FarmFrenzy.Host
                 LevelAssets.FxInstaller());
         }
 
-        // An EnumedArray holding a value for each member of the enum.
-        public static EnumedArray<TValue, TEnum> Enumed<TValue, TEnum>(Func<TEnum, TValue> value) where TEnum : struct, Enum
-        {
-            var array = new EnumedArray<TValue, TEnum>();
-            foreach (TEnum member in Enum.GetValues(typeof(TEnum)))
-                array.SetValue(member, value(member));
-            return array;
-        }
-
         private static ProfilesInstaller ProfilesInstaller(int levelsCount)
         {
             var startProfile = Build.Asset<StartProfile>()
@@ -69,13 +60,13 @@ namespace FarmFrenzy.Host
             "_profileLevels", Build.New<ProfileLevels>("_selectedLevel", 0,
                 "_levelResults", Enumerable.Range(0, levelsCount).Select(i => i == 0 ? LevelResult.Unlocked : LevelResult.Locked).ToArray()),
             "_profileUpgrades", Build.New<ProfileUpgrades>(
-                "_buildingUpgrades", Enumed<LevelBuildingGrade, LevelBuilding>(_ => LevelBuildingGrade.Grade1),
-                "_metaBuildingLevels", Enumed<MetaBuildingGrade, MetaBuilding>(_ => MetaBuildingGrade.Grade0),
-                "_animalCounts", Enumed<int, MetaBuilding>(_ => 0)),
+                "_buildingUpgrades", Build.Enumed<LevelBuildingGrade, LevelBuilding>(_ => LevelBuildingGrade.Grade1),
+                "_metaBuildingLevels", Build.Enumed<MetaBuildingGrade, MetaBuilding>(_ => MetaBuildingGrade.Grade0),
+                "_animalCounts", Build.Enumed<int, MetaBuilding>(_ => 0)),
             "_profileWallet", Build.New<ProfileWallet>("_uncollectedCoins", new int[MetaBuildingsCount]),
             "_profileApplicationSettings", Build.New<ProfileApplicationSettings>("_soundVolume", 0.8f, "_musicVolume", 0.6f),
-            "_profileAchievements", Build.New<ProfileAchievements>("_achievements", Enumed<AchievementGrade, Achievement>(_ => AchievementGrade.None)),
-            "_tutorials", Build.New<ProfileTutorials>("_steps", Enumed<int, TutorialSteps>(_ => 0)));
+            "_profileAchievements", Build.New<ProfileAchievements>("_achievements", Build.Enumed<AchievementGrade, Achievement>(_ => AchievementGrade.None)),
+            "_tutorials", Build.New<ProfileTutorials>("_steps", Build.Enumed<int, TutorialSteps>(_ => 0)));
 
         // The editor's "Test" profile: every day open and a full wallet.
         private static Profile TestProfile(int levelsCount)
@@ -93,7 +84,7 @@ namespace FarmFrenzy.Host
 
         private static MetaInstaller MetaInstaller() => Build.Asset<MetaInstaller>()
             .Set("_buildingUpgradesPrice", Build.New<BuildingUpgradesPriceConfig>("_prices",
-                Enumed<EnumedArray<int, LevelBuildingGrade>, LevelBuilding>(_ => Enumed<int, LevelBuildingGrade>(UpgradePrice))))
+                Build.Enumed<EnumedArray<int, LevelBuildingGrade>, LevelBuilding>(_ => Build.Enumed<int, LevelBuildingGrade>(UpgradePrice))))
             .Set("_metaConfig", MetaConfig())
             .Set("_metaBuildingsSpawnConfig", MetaBuildingsSpawnConfig());
 
@@ -103,7 +94,7 @@ namespace FarmFrenzy.Host
         // Arrays by meta grade 0..5. The house and garden start on stars, the animal houses on stars and a vegetable
         // from the garden; later grades cost coins, which the animal houses earn after each day.
         private static MetaConfig MetaConfig() => Build.New<MetaConfig>(
-            "_buildingPrices", Enumed<EnumedArray<MetaPrice, MetaBuildingGrade>, MetaBuilding>(b => Enumed<MetaPrice, MetaBuildingGrade>(g => MetaPrice(b, g))),
+            "_buildingPrices", Build.Enumed<EnumedArray<MetaPrice, MetaBuildingGrade>, MetaBuilding>(b => Build.Enumed<MetaPrice, MetaBuildingGrade>(g => MetaPrice(b, g))),
             "_duckPrices", new[] { 0, 50, 75, 100, 150, 200 },
             "_pigPrices", new[] { 0, 100, 150, 200, 300, 400 },
             "_cowPrices", new[] { 0, 150, 225, 300, 450, 600 },
@@ -144,7 +135,7 @@ namespace FarmFrenzy.Host
             var positions = Enumerable.Range(0, MetaBuildingsCount).Select(i => new Vector3((i % 7 - 3) * 6f, 0f, i / 7 * 8f)).ToArray();
             var rotations = Enumerable.Repeat(Quaternion.identity, MetaBuildingsCount).ToArray();
             return Build.New<MetaBuildingsSpawnConfig>(
-                "_prefabs", Enumed<EnumedArray<GameObject, MetaBuildingGrade>, MetaBuilding>(b => Enumed<GameObject, MetaBuildingGrade>(g => MetaBuildingPrefab(b, g))),
+                "_prefabs", Build.Enumed<EnumedArray<GameObject, MetaBuildingGrade>, MetaBuilding>(b => Build.Enumed<GameObject, MetaBuildingGrade>(g => MetaBuildingPrefab(b, g))),
                 "_coinPrefab", CoinPrefab(),
                 "_appearEasing", EasingFunction.Ease.EaseOutBack,
                 "_appearTime", 0.5f,
@@ -180,6 +171,6 @@ namespace FarmFrenzy.Host
 
         private static AchievementsInstaller AchievementsInstaller() => Build.Asset<AchievementsInstaller>()
             .Set("_achievementsIcons", Build.New<AchievementsIcons>("_icons",
-                Enumed<EnumedArray<Sprite, AchievementGrade>, Achievement>(a => Enumed<Sprite, AchievementGrade>(g => Build.BlankSprite($"{a}{g}")))));
+                Build.Enumed<EnumedArray<Sprite, AchievementGrade>, Achievement>(a => Build.Enumed<Sprite, AchievementGrade>(g => Build.BlankSprite($"{a}{g}")))));
     }
 }

@@ -22,10 +22,6 @@ namespace TMPro
     {
     }
 
-    public class TextMeshPro : TMP_Text
-    {
-    }
-
     public class TMP_InputField : Selectable
     {
         [Serializable]

@@ -7,8 +7,6 @@ namespace Unity.Collections
 {
     public enum Allocator
     {
-        Invalid,
-        None,
         Temp,
         TempJob,
         Persistent
@@ -16,7 +14,6 @@ namespace Unity.Collections
 
     public enum NativeArrayOptions
     {
-        UninitializedMemory,
         ClearMemory
     }
 
@@ -45,8 +42,6 @@ namespace Unity.Collections
             get => Array[index];
             set => Array[index] = value;
         }
-
-        public T[] ToArray() => (T[])Array.Clone();
 
         public void Dispose() => _array = null;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject-to-entity conversion (IConvertGameObjectToEntity, ConvertToEntity, GameObjectEntity) (Unity cannot be had here).
+// Stand-in for Unity's GameObject-to-entity conversion (IConvertGameObjectToEntity, ConvertToEntity) (Unity cannot be had here).
 using System;
 using System.Collections.Generic;
 using Unity.Mathematics;
@@ -144,28 +144,6 @@ namespace Unity.Entities
                     if (!(component is ConvertToEntity))
                         EntityManager.AddComponentObject(entity, component);
             }
-        }
-    }
-
-    // Gives its GameObject an entity in the default world holding the GameObject's components, while enabled.
-    public class GameObjectEntity : MonoBehaviour
-    {
-        public Entity Entity { get; private set; }
-        public EntityManager EntityManager { get; private set; }
-
-        private void OnEnable()
-        {
-            EntityManager = World.DefaultGameObjectInjectionWorld.EntityManager;
-            Entity = EntityManager.CreateEntity();
-            foreach (var component in GetComponents<Component>())
-                if (!(component is GameObjectEntity))
-                    EntityManager.AddComponentObject(Entity, component);
-        }
-
-        private void OnDisable()
-        {
-            if (EntityManager.World.IsCreated && EntityManager.Exists(Entity)) EntityManager.DestroyEntity(Entity);
-            Entity = Entity.Null;
         }
     }
 }

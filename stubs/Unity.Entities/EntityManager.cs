@@ -130,8 +130,6 @@ namespace Unity.Entities
             return _data.Items.Count - 1;
         }
 
-        public void RemoveAt(int index) => _data.Items.RemoveAt(index);
-        public void Clear() => _data.Items.Clear();
         public NativeArray<T> ToNativeArray(Allocator allocator) => new NativeArray<T>(_data.Items.ToArray(), allocator);
 
         public List<T>.Enumerator GetEnumerator() => _data.Items.GetEnumerator();
@@ -370,7 +368,6 @@ namespace Unity.Entities
         public T GetComponentObject<T>(Entity entity) => (T)GetValue(entity, typeof(T));
 
         public EntityQuery CreateEntityQuery(params ComponentType[] requiredComponents) => EntityQuery.FromTypes(this, requiredComponents);
-        public EntityQuery CreateEntityQuery(params EntityQueryDesc[] queriesDesc) => EntityQuery.FromDescs(this, queriesDesc);
 
         internal Archetype ArchetypeOf(Entity entity) => SlotOf(entity).Archetype;
 

@@ -66,7 +66,6 @@ namespace Unity.Mathematics
 
         public static readonly quaternion identity = new quaternion(0f, 0f, 0f, 1f);
 
-        public static implicit operator Quaternion(quaternion q) => new Quaternion(q.value.x, q.value.y, q.value.z, q.value.w);
         public static implicit operator quaternion(Quaternion q) => new quaternion(q.x, q.y, q.z, q.w);
 
         public bool Equals(quaternion o) => value.Equals(o.value);
@@ -108,11 +107,9 @@ namespace Unity.Mathematics
 
     public static class math
     {
-        public static int abs(int x) => Math.Abs(x);
         public static float abs(float x) => Math.Abs(x);
         public static int min(int a, int b) => Math.Min(a, b);
         public static float min(float a, float b) => Math.Min(a, b);
-        public static int max(int a, int b) => Math.Max(a, b);
         public static float max(float a, float b) => Math.Max(a, b);
         public static float round(float x) => MathF.Round(x, MidpointRounding.ToEven);
         public static float3 cross(float3 a, float3 b) => new float3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);

@@ -1,8 +1,8 @@
 // Stand-in for Unity's Unity.Entities systems side: World, systems, groups and their ordering (Unity cannot be had here).
 // Host/tests: World.DefaultGameObjectInjectionWorld is made on first use with every system of the loaded assemblies;
-// World.Update() runs Initialization, Simulation and Presentation. new World(name) is an empty world whose
-// GetOrCreateSystem<T>() makes single systems; SetTime(new TimeData(elapsed, delta)) then system.Update() runs one.
-// World.DisposeAllWorlds() drops every world, so the next use of the default world builds a fresh one.
+// World.Update() runs Initialization, Simulation and Presentation (the host runs the three groups at their places in the
+// player loop instead). new World(name) is an empty world whose GetOrCreateSystem<T>() makes single systems;
+// SetTime(new TimeData(elapsed, delta)) then system.Update() runs one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +69,6 @@ namespace Unity.Entities
 
     public class World : IDisposable
     {
-        private static readonly List<World> _all = new List<World>();
         private static World _default;
         private readonly Dictionary<Type, ComponentSystemBase> _systems = new Dictionary<Type, ComponentSystemBase>();
         private readonly List<ComponentSystemBase> _systemList = new List<ComponentSystemBase>();
@@ -78,7 +77,6 @@ namespace Unity.Entities
         {
             Name = name;
             EntityManager = new EntityManager(this);
-            _all.Add(this);
         }
 
         public static World DefaultGameObjectInjectionWorld
@@ -131,15 +129,7 @@ namespace Unity.Entities
             _systems.Clear();
             EntityManager.Clear();
             IsCreated = false;
-            _all.Remove(this);
             if (_default == this) _default = null;
-        }
-
-        public static void DisposeAllWorlds()
-        {
-            foreach (var world in _all.ToArray())
-                world.Dispose();
-            _default = null;
         }
 
         public override string ToString() => Name;
@@ -310,8 +300,6 @@ namespace Unity.Entities
     public abstract class ComponentSystemGroup : ComponentSystem
     {
         private readonly List<ComponentSystemBase> _systems = new List<ComponentSystemBase>();
-
-        public IReadOnlyList<ComponentSystemBase> Systems => _systems;
 
         public void AddSystemToUpdateList(ComponentSystemBase system)
         {

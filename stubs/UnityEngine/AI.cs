@@ -16,7 +16,6 @@ namespace UnityEngine.AI
         public NavMeshAgent() => _all.Add(this);
 
         public float speed { get => _speed; set => _speed = value; }
-        public float stoppingDistance { get => _stoppingDistance; set => _stoppingDistance = value; }
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; private set; }
@@ -39,14 +38,6 @@ namespace UnityEngine.AI
             }
             _destination = new Vector3(target.x, transform.position.y, target.z); // the navmesh is the ground the agent stands on
             hasPath = true;
-            return true;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            hasPath = false;
-            velocity = Vector3.zero;
             return true;
         }
 

@@ -15,11 +15,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string _name;
-
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => name == _name || name == "Base Layer." + _name;
     }
 
     internal enum AnimatorControllerParameterType
@@ -88,25 +85,10 @@ namespace UnityEngine
         public void AddStateEvent(string stateName, float delay, string methodName) =>
             _events.Add(new EventDef { Parameter = stateName, Delay = delay, Method = methodName, OnState = true });
 
-        public void SetBool(string name, bool value) => Set(StringToHash(name), AnimatorControllerParameterType.Bool, value ? 1f : 0f);
         public void SetBool(int id, bool value) => Set(id, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
-        public void SetInteger(string name, int value) => Set(StringToHash(name), AnimatorControllerParameterType.Int, value);
         public void SetInteger(int id, int value) => Set(id, AnimatorControllerParameterType.Int, value);
-        public void SetFloat(string name, float value) => Set(StringToHash(name), AnimatorControllerParameterType.Float, value);
         public void SetFloat(int id, float value) => Set(id, AnimatorControllerParameterType.Float, value);
-        public void SetTrigger(string name) => Set(StringToHash(name), AnimatorControllerParameterType.Trigger, 1f);
         public void SetTrigger(int id) => Set(id, AnimatorControllerParameterType.Trigger, 1f);
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => _parameters[id] = (AnimatorControllerParameterType.Trigger, 0f);
-
-        public bool GetBool(string name) => Get(StringToHash(name)) != 0f;
-        public bool GetBool(int id) => Get(id) != 0f;
-        public int GetInteger(string name) => (int)Get(StringToHash(name));
-        public int GetInteger(int id) => (int)Get(id);
-        public float GetFloat(string name) => Get(StringToHash(name));
-        public float GetFloat(int id) => Get(id);
-
-        private float Get(int id) => _parameters.TryGetValue(id, out var p) ? p.value : 0f;
 
         private void Set(int id, AnimatorControllerParameterType type, float value)
         {
@@ -127,7 +109,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -145,7 +126,6 @@ namespace UnityEngine
             float length = def?.Length ?? 1f;
             return new AnimatorStateInfo
             {
-                _name = def?.Name ?? _state,
                 length = length,
                 normalizedTime = length > 0f ? _stateTime / length : 0f
             };

@@ -31,23 +31,16 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip _clip;
-        [SerializeField] private float _volume = 1f;
         [SerializeField] private float _pitch = 1f;
         [SerializeField] private bool _loop;
-        [SerializeField] private bool _mute;
         [SerializeField] private bool _playOnAwake = true;
         [SerializeField] private AudioMixerGroup _outputAudioMixerGroup;
         private bool _playing;
-        private bool _paused;
         private float _position;
         private float _lastUpdate;
-        private float _oneShotEnd;
 
         public AudioClip clip { get => _clip; set => _clip = value; }
-        public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
-        public float pitch { get => _pitch; set => _pitch = value; }
         public bool loop { get => _loop; set => _loop = value; }
-        public bool mute { get => _mute; set => _mute = value; }
         public bool playOnAwake { get => _playOnAwake; set => _playOnAwake = value; }
         public AudioMixerGroup outputAudioMixerGroup { get => _outputAudioMixerGroup; set => _outputAudioMixerGroup = value; }
 
@@ -56,14 +49,14 @@ namespace UnityEngine
             get
             {
                 Advance();
-                return (_playing && !_paused) || Time.unscaledTime < _oneShotEnd;
+                return _playing;
             }
         }
 
         private void Advance()
         {
             float now = Time.unscaledTime;
-            if (_playing && !_paused && !AudioListener.pause)
+            if (_playing && !AudioListener.pause)
             {
                 _position += (now - _lastUpdate) * Mathf.Abs(_pitch);
                 float len = _clip != null ? _clip.length : 0f;
@@ -89,30 +82,13 @@ namespace UnityEngine
             }
             Advance();
             _playing = _clip != null;
-            _paused = false;
             _position = 0f;
-        }
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled) return;
-            _oneShotEnd = Mathf.Max(_oneShotEnd, Time.unscaledTime + clip.length / Mathf.Max(Mathf.Abs(_pitch), 0.01f));
         }
 
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _position = 0f;
-            _oneShotEnd = 0f;
-        }
-
-        public void Pause()
-        {
-            Advance();
-            _paused = true;
         }
 
         private void OnEnable()
@@ -153,7 +129,7 @@ namespace UnityEngine.Audio
 
         public AudioMixerGroup AddGroup(string name)
         {
-            var g = new AudioMixerGroup(this) { name = name };
+            var g = new AudioMixerGroup { name = name };
             _groups.Add(g);
             return g;
         }
@@ -161,14 +137,8 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        [SerializeField] private AudioMixer _audioMixer;
-
-        private AudioMixerGroup()
+        internal AudioMixerGroup()
         {
         }
-
-        internal AudioMixerGroup(AudioMixer mixer) => _audioMixer = mixer;
-
-        public AudioMixer audioMixer => _audioMixer;
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
     [Serializable]
     internal sealed class PersistentCall
     {
@@ -46,12 +44,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] private List<PersistentCall> _persistentCalls = new List<PersistentCall>();
         private readonly List<Delegate> _calls = new List<Delegate>();
-
-        public int GetPersistentEventCount() => _persistentCalls.Count;
-        public Object GetPersistentTarget(int index) => _persistentCalls[index].Target;
-        public string GetPersistentMethodName(int index) => _persistentCalls[index].MethodName;
-
-        public void RemoveAllListeners() => _calls.Clear();
 
         protected void AddCall(Delegate call)
         {
@@ -95,8 +87,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-        public void AddPersistentListener(UnityAction<T0> call) => AddPersistentCall(call, true);
         public void AddPersistentListener(UnityAction call) => AddPersistentCall(call, false);
 
         public void Invoke(T0 arg0)

@@ -10,9 +10,7 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode
     {
         Off,
-        On,
-        TwoSided,
-        ShadowsOnly
+        On
     }
 }
 
@@ -49,7 +47,6 @@ namespace UnityEngine
             _colors.AddRange(source._colors);
         }
 
-        public Shader shader { get => _shader; set => _shader = value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public bool HasProperty(string propertyName) => _colorNames.Contains(propertyName);
@@ -74,16 +71,12 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -105,8 +98,8 @@ namespace UnityEngine
             _height = height;
         }
 
-        public override int width { get => _width; set => _width = value; }
-        public override int height { get => _height; set => _height = value; }
+        public int width { get => _width; set => _width = value; }
+        public int height { get => _height; set => _height = value; }
 
         // Takes the size from PNG or JPEG data, as Unity's decoder would; other data fails as in Unity (8x8 error texture).
         public bool LoadImage(byte[] data)
@@ -154,8 +147,6 @@ namespace UnityEngine
 
         public Texture2D texture => _texture;
         public Rect rect => _rect;
-        public Vector2 pivot => _pivot;
-        public float pixelsPerUnit => _pixelsPerUnit;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
@@ -165,12 +156,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool _enabled = true;
         [SerializeField] private Material[] _sharedMaterials = new Material[0];
         [SerializeField] private ShadowCastingMode _shadowCastingMode = ShadowCastingMode.On;
         private bool _instanced;
 
-        public bool enabled { get => _enabled; set => _enabled = value; }
         public ShadowCastingMode shadowCastingMode { get => _shadowCastingMode; set => _shadowCastingMode = value; }
 
         public Material sharedMaterial
@@ -229,10 +218,8 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         [SerializeField] private string _text = "";
-        [SerializeField] private Color _color = Color.white;
 
         public string text { get => _text; set => _text = value; }
-        public Color color { get => _color; set => _color = value; }
     }
 
     public static class RenderSettings
@@ -246,7 +233,6 @@ namespace UnityEngine
 
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 
-        public static int GetQualityLevel() => _level;
         public static void SetQualityLevel(int index) => _level = Mathf.Clamp(index, 0, names.Length - 1);
     }
 
@@ -260,8 +246,7 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
     public static class Cursor

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Input and KeyCode (Unity cannot be had here).
 // Host API: Input.SetMousePosition(pos), Input.SetMouseButton(button, held), Input.SetKey(key, held) change the held state;
-// Input.PressMouseButton(button) / Input.PressKey(key) hold for the next frame and release on the one after.
-// The new state is taken at the start of each PlayerLoop.RunFrame; GetXDown/GetXUp are true for exactly that one frame.
+// Input.PressKey(key) holds it for the next frame and releases it on the one after.
+// The new state is taken at the start of each PlayerLoop.RunFrame; GetKeyUp is true for exactly that one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,15 +18,11 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKey(KeyCode key) => _held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => _held.Contains(key) && !_previous.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !_held.Contains(key) && _previous.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(Mouse(button));
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(Mouse(button));
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(Mouse(button));
 
         public static void SetMousePosition(Vector3 position) => _wantedMouse = position;
         public static void SetMouseButton(int button, bool held) => SetKey(Mouse(button), held);
-        public static void PressMouseButton(int button) => PressKey(Mouse(button));
 
         public static void SetKey(KeyCode key, bool held)
         {
@@ -58,24 +54,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
-        Pause = 19,
         Escape = 27,
         Space = 32,
-        Delete = 127,
-        KeypadEnter = 271,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        Insert = 277,
-        Home = 278,
-        End = 279,
-        PageUp = 280,
-        PageDown = 281,
         Alpha0 = 48,
         Alpha1 = 49,
         Alpha2 = 50,
@@ -112,30 +97,6 @@ namespace UnityEngine
         X = 120,
         Y = 121,
         Z = 122,
-        F1 = 282,
-        F2 = 283,
-        F3 = 284,
-        F4 = 285,
-        F5 = 286,
-        F6 = 287,
-        F7 = 288,
-        F8 = 289,
-        F9 = 290,
-        F10 = 291,
-        F11 = 292,
-        F12 = 293,
-        RightShift = 303,
-        LeftShift = 304,
-        RightControl = 305,
-        LeftControl = 306,
-        RightAlt = 307,
-        LeftAlt = 308,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325,
-        Mouse3 = 326,
-        Mouse4 = 327,
-        Mouse5 = 328,
-        Mouse6 = 329
+        Mouse0 = 323
     }
 }

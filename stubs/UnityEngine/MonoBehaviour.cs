@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -22,12 +21,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Coroutine.Running.ToArray())
-                if (co.Owner == this && co.Root == routine) co.Stop();
-        }
 
         public void StopAllCoroutines()
         {
@@ -52,13 +45,11 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
-            Root = routine;
             _stack.Push(routine);
             Running.Add(this);
         }
 
         internal MonoBehaviour Owner { get; }
-        internal IEnumerator Root { get; }
         internal bool Done { get; private set; }
 
         internal void Stop()
@@ -130,28 +121,13 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        private Action<AsyncOperation> _completed;
-
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone) value(this);
-                else _completed += value;
-            }
-            remove => _completed -= value;
-        }
 
         internal void Complete()
         {
             isDone = true;
             progress = 1f;
-            _completed?.Invoke(this);
-            _completed = null;
         }
     }
 

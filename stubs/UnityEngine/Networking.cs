@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] _data;
 
-        public byte[] data => _data;
         public string text => _data == null ? null : Encoding.UTF8.GetString(_data);
 
         public void Dispose()
@@ -29,8 +28,7 @@ namespace UnityEngine.Networking
         {
             InProgress,
             Success,
-            ConnectionError,
-            ProtocolError
+            ConnectionError
         }
 
         public UnityWebRequest(string url, string method)
@@ -100,7 +98,6 @@ namespace UnityEngine
         public string url { get; }
         public byte[] bytes { get; }
         public string error { get; }
-        public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
         public bool isDone => true;
         public override bool keepWaiting => !isDone;
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Camera, Physics, colliders and Rigidbody: ray casts against collider shapes and trigger enter/exit (Unity cannot be had here).
 // Camera projection: the camera looks along its transform's forward; screen pixels (0..Screen.width, 0..Screen.height) map to the view
-// through fieldOfView (vertical, perspective) or orthographicSize, so ScreenPointToRay(WorldToScreenPoint(p)) passes through p.
+// through fieldOfView (vertical, perspective), so ScreenPointToRay(WorldToScreenPoint(p)) passes through p.
 // Triggers: each frame, before Update, overlapping collider pairs (one isTrigger, one with a Rigidbody on it or a parent) get
 // OnTriggerEnter(other) when they start to overlap and OnTriggerExit(other) when they stop (world bounds overlap).
 using System.Collections.Generic;
@@ -8,48 +8,23 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         private static readonly List<Camera> _all = new List<Camera>();
 
         [SerializeField] private float _fieldOfView = 60f;
-        [SerializeField] private bool _orthographic;
-        [SerializeField] private float _orthographicSize = 5f;
         [SerializeField] private float _nearClipPlane = 0.3f;
-        [SerializeField] private float _farClipPlane = 1000f;
-        [SerializeField] private Color _backgroundColor = Color.black;
-        [SerializeField] private int _cullingMask = -1;
-        [SerializeField] private float _depth;
 
         public Camera() => _all.Add(this);
 
         public static Camera main => _all.Where(c => !c._destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera")).FirstOrDefault();
-        public static Camera[] allCameras => _all.Where(c => !c._destroyed && c.isActiveAndEnabled).ToArray();
 
         public float fieldOfView { get => _fieldOfView; set => _fieldOfView = value; }
-        public bool orthographic { get => _orthographic; set => _orthographic = value; }
-        public float orthographicSize { get => _orthographicSize; set => _orthographicSize = value; }
-        public float nearClipPlane { get => _nearClipPlane; set => _nearClipPlane = value; }
-        public float farClipPlane { get => _farClipPlane; set => _farClipPlane = value; }
-        public Color backgroundColor { get => _backgroundColor; set => _backgroundColor = value; }
-        public int cullingMask { get => _cullingMask; set => _cullingMask = value; }
-        public float depth { get => _depth; set => _depth = value; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         private Vector2 HalfExtent(float distance)
         {
-            float h = _orthographic ? _orthographicSize : Mathf.Tan(_fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+            float h = Mathf.Tan(_fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
             return new Vector2(h * aspect, h);
         }
 
@@ -59,12 +34,6 @@ namespace UnityEngine
         {
             var ndc = ToNdc(pos);
             var t = transform;
-            if (_orthographic)
-            {
-                var e = HalfExtent(1f);
-                var origin = t.position + t.rotation * new Vector3(ndc.x * e.x, ndc.y * e.y, _nearClipPlane);
-                return new Ray(origin, t.forward);
-            }
             var h = HalfExtent(1f);
             var local = new Vector3(ndc.x * h.x, ndc.y * h.y, 1f);
             return new Ray(t.position + t.rotation * (local * _nearClipPlane), t.rotation * local);
@@ -74,17 +43,9 @@ namespace UnityEngine
         {
             var t = transform;
             var local = Quaternion.Inverse(t.rotation) * (position - t.position);
-            var e = HalfExtent(_orthographic ? 1f : local.z);
+            var e = HalfExtent(local.z);
             float nx = e.x == 0f ? 0f : local.x / e.x, ny = e.y == 0f ? 0f : local.y / e.y;
             return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, local.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            var ndc = ToNdc(position);
-            var e = HalfExtent(position.z);
-            var t = transform;
-            return t.position + t.rotation * new Vector3(ndc.x * e.x, ndc.y * e.y, position.z);
         }
     }
 
@@ -94,8 +55,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
@@ -104,7 +63,6 @@ namespace UnityEngine
         private static readonly HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -164,14 +122,9 @@ namespace UnityEngine
     {
         [SerializeField] private bool _isKinematic;
         [SerializeField] private bool _useGravity = true;
-        [SerializeField] private float _mass = 1f;
 
         public bool isKinematic { get => _isKinematic; set => _isKinematic = value; }
         public bool useGravity { get => _useGravity; set => _useGravity = value; }
-        public float mass { get => _mass; set => _mass = value; }
-        public Vector3 velocity { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public void MovePosition(Vector3 p) => transform.position = p;
     }
 
     public class Collider : Component
@@ -266,7 +219,6 @@ namespace UnityEngine
         [SerializeField] private Vector3 _center;
         [SerializeField] private float _radius = 0.5f;
 
-        public Vector3 center { get => _center; set => _center = value; }
         public float radius { get => _radius; set => _radius = value; }
 
         private float WorldRadius

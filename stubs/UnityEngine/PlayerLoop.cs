@@ -2,7 +2,7 @@
 // Host API: PlayerLoop.RunFrame(dt) runs one frame: Time, Input, pending scene load, PlayerLoop.Initializing, Start, trigger
 // physics, Update, coroutines, NavMeshAgent moves, Animator clip events, PlayerLoop.Updated, LateUpdate, PlayerLoop.LateUpdated,
 // WaitForEndOfFrame coroutines, then the Destroy calls of the frame (hook the ECS world's groups on the three events).
-// PlayerLoop.SetApplicationFocus(bool) / SetApplicationPause(bool) send OnApplicationFocus / OnApplicationPause to active behaviours.
+// PlayerLoop.SetApplicationFocus(bool) sends OnApplicationFocus to active behaviours.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,8 +38,6 @@ namespace UnityEngine
         }
 
         public static void SetApplicationFocus(bool focus) => Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationFocus, focus);
-
-        public static void SetApplicationPause(bool pause) => Lifecycle.Broadcast(Lifecycle.Msg.OnApplicationPause, pause);
     }
 
     public static class Time
@@ -80,7 +78,6 @@ namespace UnityEngine
             OnDisable,
             OnDestroy,
             OnApplicationFocus,
-            OnApplicationPause,
             OnApplicationQuit
         }
 
@@ -113,7 +110,7 @@ namespace UnityEngine
                 ms = new MethodInfo[Enum.GetValues(typeof(Msg)).Length];
                 foreach (Msg m in Enum.GetValues(typeof(Msg)))
                 {
-                    var args = m == Msg.OnApplicationFocus || m == Msg.OnApplicationPause ? new[] { typeof(bool) } : Type.EmptyTypes;
+                    var args = m == Msg.OnApplicationFocus ? new[] { typeof(bool) } : Type.EmptyTypes;
                     for (var t = type; t != null && t != typeof(Object) && ms[(int)m] == null; t = t.BaseType)
                         ms[(int)m] = t.GetMethod(m.ToString(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
                 }

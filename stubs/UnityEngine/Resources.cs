@@ -13,20 +13,16 @@ namespace UnityEngine
         public static void Register(string path, Object obj) => _registry[path] = obj;
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance) =>
             _registry.TryGetValue(path, out var o) && o && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindLive(typeof(T), true).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindLive(type, true).ToArray();
     }
 
     public static class Random
     {
         private static System.Random _random = new System.Random();
-
-        public static void InitState(int seed) => _random = new System.Random(seed);
 
         public static float value => (float)_random.NextDouble();
 

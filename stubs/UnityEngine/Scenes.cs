@@ -15,10 +15,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get; }
         public string name => SceneManager.Info(handle).name;
-        public int buildIndex => SceneManager.Info(handle).index;
-        public bool isLoaded => SceneManager.Info(handle).name != null;
-        public bool IsValid() => handle != 0;
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -26,8 +22,6 @@ namespace UnityEngine.SceneManagement
             return Object.AllLive.OfType<GameObject>().Where(g => g.transform.parent == null && g._sceneHandle == h).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object obj) => obj is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
@@ -52,19 +46,9 @@ namespace UnityEngine.SceneManagement
         internal static int CreationHandle => _building != 0 ? _building : _active;
         internal static (string name, int index) Info(int handle) => _scenes.TryGetValue(handle, out var i) ? i : (null, -1);
 
-        public static int sceneCountInBuildSettings => _registered.Count;
-
         public static void RegisterScene(string name, Action build) => _registered.Add((name, build));
 
-        public static Scene GetActiveScene() => new Scene(_active);
-
         public static void LoadScene(string sceneName) => _pending = IndexOf(sceneName);
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= _registered.Count) throw new ArgumentException($"Scene with build index {sceneBuildIndex} is not registered.");
-            _pending = sceneBuildIndex;
-        }
 
         public static void LoadSceneNow(string sceneName) => Load(IndexOf(sceneName));
 

@@ -1,7 +1,6 @@
 // Stand-in for Unity's uGUI (UnityEngine.UI) (Unity cannot be had here). Nothing is drawn; components keep state and raise their events.
 // Host API: Button.Press() clicks a button (onClick runs only when the button is active in the hierarchy, enabled and interactable;
-// returns whether it ran), Toggle.Press() clicks a toggle the same way; Toggle.isOn / Slider.value / ScrollRect positions set by the
-// host fire onValueChanged as in Unity.
+// returns whether it ran); Toggle.isOn / Slider.value set by the host fire onValueChanged as in Unity.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -16,12 +15,6 @@ namespace UnityEngine.UI
         public virtual Color color { get => _color; set => _color = value; }
         public virtual bool raycastTarget { get => _raycastTarget; set => _raycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-
-        public virtual void SetNativeSize()
-        {
-        }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => _color.a = alpha;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -36,7 +29,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get => _sprite; set => _sprite = value; }
         public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (_sprite != null && rectTransform != null) rectTransform.sizeDelta = _sprite.rect.size;
         }
@@ -45,15 +38,6 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        [SerializeField] private Sprite _highlightedSprite;
-        [SerializeField] private Sprite _pressedSprite;
-        [SerializeField] private Sprite _selectedSprite;
-        [SerializeField] private Sprite _disabledSprite;
-
-        public Sprite highlightedSprite { get => _highlightedSprite; set => _highlightedSprite = value; }
-        public Sprite pressedSprite { get => _pressedSprite; set => _pressedSprite = value; }
-        public Sprite selectedSprite { get => _selectedSprite; set => _selectedSprite = value; }
-        public Sprite disabledSprite { get => _disabledSprite; set => _disabledSprite = value; }
     }
 
     public class Selectable : MonoBehaviour
@@ -64,7 +48,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get => _interactable; set => _interactable = value; }
         public SpriteState spriteState { get => _spriteState; set => _spriteState = value; }
-        public Graphic targetGraphic { get => _targetGraphic; set => _targetGraphic = value; }
         public Image image { get => _targetGraphic as Image; set => _targetGraphic = value; }
 
         // What a pointer click needs: active in the hierarchy, enabled and interactable.
@@ -103,19 +86,6 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
 
-        public ToggleGroup group
-        {
-            get => _group;
-            set
-            {
-                _group?.UnregisterToggle(this);
-                _group = value;
-                if (_group == null || !isActiveAndEnabled) return;
-                _group.RegisterToggle(this);
-                if (_isOn) _group.NotifyToggleOn(this);
-            }
-        }
-
         public bool isOn
         {
             get => _isOn;
@@ -130,14 +100,6 @@ namespace UnityEngine.UI
             if (notify) _onValueChanged.Invoke(value);
         }
 
-        public bool Press()
-        {
-            if (!Clickable) return false;
-            if (_isOn && _group != null && !_group.allowSwitchOff && _group.IsRegistered(this)) return true;
-            isOn = !_isOn;
-            return true;
-        }
-
         private void OnEnable()
         {
             if (_group == null) return;
@@ -150,12 +112,7 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : MonoBehaviour
     {
-        [SerializeField] private bool _allowSwitchOff;
         private readonly List<Toggle> _toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get => _allowSwitchOff; set => _allowSwitchOff = value; }
-
-        internal bool IsRegistered(Toggle t) => _toggles.Contains(t);
 
         public void RegisterToggle(Toggle toggle)
         {
@@ -186,8 +143,6 @@ namespace UnityEngine.UI
         [SerializeField] private SliderEvent _onValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
-        public float minValue { get => _minValue; set { _minValue = value; this.value = _value; } }
-        public float maxValue { get => _maxValue; set { _maxValue = value; this.value = _value; } }
 
         public float value
         {
@@ -204,17 +159,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
-        [SerializeField] private RectTransform _content;
         [SerializeField] private Vector2 _normalizedPosition;
-        [SerializeField] private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
-
-        public RectTransform content { get => _content; set => _content = value; }
-        public ScrollRectEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
 
         public Vector2 normalizedPosition
         {
@@ -224,14 +169,7 @@ namespace UnityEngine.UI
                 var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
                 if (v == _normalizedPosition) return;
                 _normalizedPosition = v;
-                _onValueChanged.Invoke(v);
             }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get => _normalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, _normalizedPosition.y);
         }
 
         public float verticalNormalizedPosition

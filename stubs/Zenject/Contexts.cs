@@ -12,7 +12,6 @@ namespace Zenject
         private DiContainer _container;
 
         public static ProjectContext Instance => _instance != null ? _instance : Create();
-        public static bool HasInstance => _instance != null;
 
         public DiContainer Container => _container;
 
@@ -61,7 +60,6 @@ namespace Zenject
 
         public List<ScriptableObjectInstaller> ScriptableObjectInstallers => _scriptableObjectInstallers;
         public List<MonoInstaller> Installers => _monoInstallers;
-        public DiContainer Container => _container;
 
         private void Awake()
         {

@@ -137,9 +137,7 @@ namespace Zenject
             DefaultParent = defaultParent;
         }
 
-        public DiContainer ParentContainer => _parent;
         public Transform DefaultParent { get; set; }
-        public bool RootsResolved => _rootsResolved;
 
         public Binding Bind<TContract>()
         {

@@ -26,6 +26,7 @@ using FarmFrenzy.UI;
 using TMPro;
 using Unity.Entities;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -302,17 +303,7 @@ namespace FarmFrenzy.Host
                 }
             }
 
-            var carSlots = new CarDeliverySlot[DeliverySlots];
-            for (var i = 0; i < DeliverySlots; i++)
-            {
-                var slot = carSlots[i] = Build.Ui("CarSlot" + (i + 1), window.transform).Add<CarDeliverySlot>();
-                var content = Build.Ui("Content", slot.transform);
-                slot.Set("_content", content)
-                    .Set("_icon", Build.Ui("Icon", content.transform).Add<Image>())
-                    .Set("_countLabel", Build.Text("Count", content.transform))
-                    .Set("_button", Build.Button("ClearSlot", content.transform, slot.ClearSlot))
-                    .Set("_emptySprite", Build.BlankSprite("EmptySlot"));
-            }
+            var carSlots = DeliverySlotsOf<CarDeliverySlot>("CarSlot", window.transform, slot => slot.ClearSlot);
 
             window.Set("_sellSlotsPages", pages).Set("_sellSlots", slots).Set("_carSlots", carSlots)
                 .Set("_orderButton", Build.Button("MakeSell", window.transform, window.MakeSell))
@@ -349,17 +340,7 @@ namespace FarmFrenzy.Host
                     .Set("_priceText", Build.Text("Price", content.transform));
             }
 
-            var planeSlots = new PlaneDeliverySlot[DeliverySlots];
-            for (var i = 0; i < DeliverySlots; i++)
-            {
-                var slot = planeSlots[i] = Build.Ui("PlaneSlot" + (i + 1), window.transform).Add<PlaneDeliverySlot>();
-                var content = Build.Ui("Content", slot.transform);
-                slot.Set("_content", content)
-                    .Set("_icon", Build.Ui("Icon", content.transform).Add<Image>())
-                    .Set("_countLabel", Build.Text("Count", content.transform))
-                    .Set("_button", Build.Button("ClearSlot", content.transform, slot.ClearSlot))
-                    .Set("_emptySprite", Build.BlankSprite("EmptySlot"));
-            }
+            var planeSlots = DeliverySlotsOf<PlaneDeliverySlot>("PlaneSlot", window.transform, slot => slot.ClearSlot);
 
             window.Set("orderCounts", PlaneOrderCounts.ToArray()).Set("_goodsSlots", goodsSlots).Set("_planeSlots", planeSlots)
                 .Set("_orderButton", Build.Button("MakeOrder", window.transform, window.MakeOrder));
@@ -367,6 +348,24 @@ namespace FarmFrenzy.Host
             Unbutton(window, "Show");
             Build.Button("Hide", window.transform, window.Hide).gameObject.Add<EscapeButton>();
             return window;
+        }
+
+        // The slots of what the car or the plane carries: an icon, a count and a button that clears the slot.
+        private static T[] DeliverySlotsOf<T>(string name, Transform parent, Func<T, UnityAction> clear) where T : MonoBehaviour
+        {
+            var slots = new T[DeliverySlots];
+            for (var i = 0; i < DeliverySlots; i++)
+            {
+                var slot = slots[i] = Build.Ui(name + (i + 1), parent).Add<T>();
+                var content = Build.Ui("Content", slot.transform);
+                slot.Set("_content", content)
+                    .Set("_icon", Build.Ui("Icon", content.transform).Add<Image>())
+                    .Set("_countLabel", Build.Text("Count", content.transform))
+                    .Set("_button", Build.Button("ClearSlot", content.transform, clear(slot)))
+                    .Set("_emptySprite", Build.BlankSprite("EmptySlot"));
+            }
+
+            return slots;
         }
 
         private static LevelCompleteWindow CompleteWindow(Transform parent, BlackRect shade)

@@ -124,7 +124,8 @@ namespace FarmFrenzy.Host
         // Fills what Unity's deserialization never leaves null: arrays, lists, strings, serializable classes and
         // events; a component or GameObject the component refers to becomes a child named after the field (wired in
         // turn), sprites, clips and textures become blank placeholders. Then each public parameterless method that
-        // the component's own class declares gets a button named after it, as the scene's buttons call them.
+        // the component's own class declares (but a window's Show) gets a button named after it, as the scene's
+        // buttons call them.
         public static T Wire<T>(T component, int depth = 0) where T : Component
         {
             var ui = component.transform is RectTransform;
@@ -160,6 +161,8 @@ namespace FarmFrenzy.Host
             foreach (var m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
                 if (m.IsSpecialName || m.GetParameters().Length > 0 || m.ReturnType != typeof(void) || m.IsGenericMethod) continue;
+                // A window's own Show is called from outside it; a button inside it could never be pressed.
+                if (m.Name == nameof(GameWindow.Show) && component is GameWindow) continue;
                 if (component.transform.Find(m.Name) != null) continue;
                 var target = component;
                 var method = m;

@@ -73,7 +73,6 @@ namespace FarmFrenzy.Host
             var plane = PlaneWindow(root.transform, shade);
             var win = CompleteWindow(root.transform, shade);
             Build.Wire(pause);
-            Unbutton(pause, "Show");
             Escape(pause.transform, "Hide");
 
             controller.Set("_blackRect", shade).Set("_blackRect2", shade2).Set("_briefingWindow", briefing)
@@ -263,7 +262,6 @@ namespace FarmFrenzy.Host
                 .Set("_screens", Enumerable.Range(1, levels).Select(i => Build.BlankSprite("Guide" + i)).ToArray())
                 .Set("_levelPrefab", _guideLevelPrefab);
             Build.Wire(guide);
-            Unbutton(guide, "Show");
             return guide;
         }
 
@@ -272,7 +270,6 @@ namespace FarmFrenzy.Host
             var wiki = Window<Wiki>("WikiWindow", parent, shade);
             wiki.Set("_pages", Enumerable.Range(1, WikiPages).Select(i => Build.Ui("Page" + i, wiki.transform)).ToArray());
             Build.Wire(wiki);
-            Unbutton(wiki, "Show");
             return wiki;
         }
 
@@ -310,7 +307,6 @@ namespace FarmFrenzy.Host
                 .Set("_nextPageButton", Build.Button("NextPage", window.transform, window.NextPage))
                 .Set("_prevPageButton", Build.Button("PrevPage", window.transform, window.PrevPage));
             Build.Wire(window);
-            Unbutton(window, "Show");
             Build.Button("Hide", window.transform, window.Hide).gameObject.Add<EscapeButton>();
             return window;
         }
@@ -345,7 +341,6 @@ namespace FarmFrenzy.Host
             window.Set("orderCounts", PlaneOrderCounts.ToArray()).Set("_goodsSlots", goodsSlots).Set("_planeSlots", planeSlots)
                 .Set("_orderButton", Build.Button("MakeOrder", window.transform, window.MakeOrder));
             Build.Wire(window);
-            Unbutton(window, "Show");
             Build.Button("Hide", window.transform, window.Hide).gameObject.Add<EscapeButton>();
             return window;
         }
@@ -374,7 +369,6 @@ namespace FarmFrenzy.Host
             window.Set("_tapeSprites", Enumerable.Range(1, TapeSprites).Select(i => Build.BlankSprite("Tape" + i)).ToArray())
                 .Set("_stars", Enumerable.Range(1, 4).Select(i => Element<GameUiElement>("Star" + i, window.transform)).ToArray());
             Build.Wire(window);
-            Unbutton(window, "Show");
             return window;
         }
 

@@ -15,6 +15,41 @@ namespace FarmFrenzy.Tests
 {
     public class MetaMapTests
     {
+        // The main screen greets the player; the map's calendar shows day 1 open and selected, the rest locked, then the
+        // won days with their stars, and plays the selected day. From day 4 the map has its bars, on every entry.
+        [Fact]
+        public void MainScreenAndMapWithTheCalendarsDaysPlayTheSelectedOne()
+        {
+            using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
+            Assert.Contains("Canvas/MainScreenTop/PlayerName/Label: Hello, Ann!", game.Do("texts"));
+            game.Do("press MainToMeta", "wait 1");
+            Assert.Equal(new[] { "Item1", "Item1/OnClick", "Item1/Label", "Item2", "Item2/Label", "Item3", "Item3/Label" }, Calendar(game));
+            Assert.Contains("'Item1/OnClick' is not interactable now.", game.Try("press Item1/OnClick"));
+            Assert.Contains("LevelUi/BriefingWindow/LevelLabel: Day 1", game.Do("press PlayLevel", "wait 3", "texts"));
+            game.Do("press BriefingWindow/Hide", "wait 1");
+            game.CloseDialogs();
+            game.Do("key Alpha1", "wait 3", "press CompleteNext", "wait 3");
+            Assert.Equal(new[] { "Item1", "Item1/Star1", "Item1/Star2", "Item1/Star3", "Item1/OnClick", "Item1/Label", "Item2", "Item2/OnClick", "Item2/Label", "Item3", "Item3/Label" },
+                Calendar(game));
+            game.Do("press Item1/OnClick");
+            Assert.Contains("LevelUi/BriefingWindow/LevelLabel: Day 1", game.Do("press PlayLevel", "wait 3", "texts"));
+            game.Do("press BriefingWindow/Hide", "wait 1");
+            game.CloseDialogs();
+            game.Do("key Alpha1", "wait 3", "press CompleteNext", "wait 3");
+            game.WinDay();
+            game.WinDay();
+
+            for (var entry = 0; entry < 2; entry++)
+            {
+                var map = game.Do("press ExitMeta", "wait 2", "press MainToMeta", "wait 2", "buttons Meta");
+                Assert.DoesNotContain("Exception", map);
+                Assert.Contains("Canvas/MetaScreenTop/MetaToMain\n  Canvas/MetaScreenBottom/Calendar\n  Canvas/MetaScreenBottom/Shop\n  Canvas/MetaScreenBottom/ExitMeta", map.Replace("\r", ""));
+            }
+        }
+
+        private static string[] Calendar(Game game) =>
+            game.Do("objects CalendarWindow/Item").Split('\n').Where(l => l.StartsWith("  ")).Select(l => l.Trim().Replace("Canvas/CalendarWindow/", "")).ToArray();
+
         [Fact]
         public void CalendarShowsPassedOpenAndLockedDaysAndSelectsAnOpenOne()
         {

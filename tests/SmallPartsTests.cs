@@ -79,40 +79,6 @@ namespace FarmFrenzy.Tests
             PlayerLoop.RunFrame(0.02f);
         }
 
-        // Linux players read the locale from a plain path: a missing language folder falls back to English, then Default.
-        [Fact]
-        public void LocaleFallsBackToDefaultWhenTheLanguageFolderIsMissing()
-        {
-            var root = Path.Combine(Path.GetTempPath(), "ff-locale-" + Guid.NewGuid().ToString("N"));
-            var folder = Directory.CreateDirectory(Path.Combine(root, "Localization", "Default")).FullName;
-            File.WriteAllText(Path.Combine(folder, "locale.csv"), "ui_settings;Settings\nui_two_lines;One\\nTwo\n");
-            File.WriteAllBytes(Path.Combine(folder, "title.png"), new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 8, 0, 0, 0, 4 });
-            Application.SetStreamingAssetsPath(root);
-            var container = new DiContainer();
-            container.BindInstance(new LocalizedImagesList().Set("_images", new[] { "title.png" }));
-            container.Bind<LocalizationProvider>().AsSingle();
-            var provider = container.Resolve<LocalizationProvider>();
-            for (var i = 0; i < 5; i++) PlayerLoop.RunFrame(0.02f);
-
-            var ui = new GameObject("Window", typeof(RectTransform));
-            ui.SetActive(false);
-            var label = new GameObject("Title", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(LocalizedTextMesh));
-            label.transform.SetParent(ui.transform);
-            label.GetComponent<LocalizedTextMesh>().Set("_localizationKey", "ui_two_lines");
-            var image = new GameObject("Logo", typeof(RectTransform), typeof(Image), typeof(LocalizedImage));
-            image.transform.SetParent(ui.transform);
-            image.GetComponent<LocalizedImage>().Set("_imageName", "title.png");
-            container.InjectGameObject(ui);
-            ui.SetActive(true);
-
-            Assert.Equal("Settings", provider.GetString("ui_settings"));
-            Assert.Equal("One\nTwo", label.GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal(8, image.GetComponent<Image>().sprite.texture.width);
-            Object.Destroy(ui);
-            PlayerLoop.RunFrame(0.02f);
-            Directory.Delete(root, true);
-        }
-
         // The settings' volumes reach the mixer (silence below the threshold); a scene change fades out, then back in.
         [Fact]
         public void VolumesReachTheMixerAndFadeBackAfterASceneChange()

@@ -135,7 +135,7 @@ namespace FarmFrenzy.Common
             if (!localePath.Contains("://"))
             {
                 yield return new WaitForEndOfFrame();
-                _localeText = System.IO.File.Exists(localePath) ? System.IO.File.ReadAllText(localePath) : null;
+                _localeText = System.IO.File.ReadAllText(localePath);
             }
             else
             {

@@ -154,7 +154,7 @@ namespace FarmFrenzy.MetaMap
 				_calendarWindow.transform.SetSiblingIndex(_blackRect.transform.GetSiblingIndex() - 1);
 				(_calendarWindow as CalendarWindow).BlackRect = null;
 				_calendarWindow.Show(false, null);
-				_calendarWindow.GetComponentInChildren<EscapeButton>().gameObject.SetActive(value: false);
+				_calendarWindow.GetComponentInChildren<EscapeButton>(true).gameObject.SetActive(value: false);
 				_metaScreenTop.Show(false, null);
 				_metaScreenBottom.Show(false, null);
 			}
@@ -204,7 +204,7 @@ namespace FarmFrenzy.MetaMap
 					_calendarWindow.transform.SetSiblingIndex(_blackRect.transform.GetSiblingIndex() - 1);
 					(_calendarWindow as CalendarWindow).BlackRect = null;
 					_calendarWindow.Show(false, null);
-					_calendarWindow.GetComponentInChildren<EscapeButton>().gameObject.SetActive(value: false);
+					_calendarWindow.GetComponentInChildren<EscapeButton>(true).gameObject.SetActive(value: false);
 					_metaScreenTop.Show(false, null);
 					_metaScreenBottom.Show(false, null);
 				}

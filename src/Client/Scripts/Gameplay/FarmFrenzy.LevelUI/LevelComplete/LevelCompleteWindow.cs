@@ -83,12 +83,12 @@ namespace FarmFrenzy.LevelUI.LevelComplete
                     _metaConfig.GetIncome(metaBuilding, 1, _profileProvider.ActiveProfile);
             }
 
+            if (levelResult > prevLevelResult)
+                profile.ProfileLevels.LevelResults[profile.ProfileLevels.SelectedLevel] = levelResult;
             _achievementsTracker.CompleteLevel(_levelDescription);
 
             if (levelResult <= prevLevelResult)
                 return;
-
-            profile.ProfileLevels.LevelResults[profile.ProfileLevels.SelectedLevel] = levelResult;
 
             if (profile.ProfileLevels.SelectedLevel < profile.ProfileLevels.LevelResults.Length - 1 &&
                 profile.ProfileLevels.LevelResults[profile.ProfileLevels.SelectedLevel + 1] == LevelResult.None)

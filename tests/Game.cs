@@ -1,0 +1,140 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace FarmFrenzy.Tests
+{
+    // The program started as the README starts it: the host's own build on a fresh data folder, fed a player's commands
+    // one at a time, each answered with what the host printed for it. With cheats, it runs from a copy of the build whose
+    // streaming assets hold the game's tester cheat file.
+    public sealed class Game : IDisposable
+    {
+        private const string End = "objects <end of command>";
+        private static readonly Lazy<string> CheatBuild = new Lazy<string>(() =>
+        {
+            var copy = Path.Combine(Path.GetTempPath(), "ff-cheats-" + Guid.NewGuid().ToString("N"));
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(copy, Path.GetRelativePath(AppContext.BaseDirectory, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.WriteAllText(Path.Combine(copy, "StreamingAssets", "GoneWithTheWind"), "");
+            return copy;
+        });
+
+        private readonly string _build;
+        private Process _process;
+
+        public Game(bool cheats = false)
+        {
+            _build = cheats ? CheatBuild.Value : AppContext.BaseDirectory;
+            Start();
+        }
+
+        public string Data { get; } = Path.Combine(Path.GetTempPath(), "ff-game-" + Guid.NewGuid().ToString("N"));
+
+        // The game's saved profiles, where its ProfileProvider keeps them on Linux.
+        public string Profiles => Path.Combine(Data, "Farm Frenzy Refreshed", "SE");
+
+        // Runs the commands and returns what they printed; a command the host refuses ("! ...") fails the test.
+        public string Do(params string[] commands)
+        {
+            var output = Try(commands);
+            var refused = output.Split('\n').FirstOrDefault(l => l.StartsWith("! "));
+            if (refused != null) throw new InvalidOperationException($"{refused} in:\n{output}");
+            return output;
+        }
+
+        // Runs the commands and returns what they printed, refusals included.
+        public string Try(params string[] commands)
+        {
+            var output = new StringBuilder();
+            foreach (var command in commands)
+            {
+                _process.StandardInput.WriteLine(command);
+                _process.StandardInput.WriteLine(End);
+                _process.StandardInput.Flush();
+                string line;
+                while ((line = _process.StandardOutput.ReadLine()) != "> " + End)
+                    output.AppendLine(line ?? throw new InvalidOperationException("The host ended:\n" + output));
+            }
+
+            return output.ToString();
+        }
+
+        // A new player who names themself on the splash's name window.
+        public Game NewPlayer(string name)
+        {
+            Do("wait 10", "type InputField " + name, "press Ok", "wait 1");
+            return this;
+        }
+
+        // Turns tutorials off in the main screen's settings: only the dialogs show then.
+        public Game TutorialsOff()
+        {
+            Do("press MainScreenBottom/Settings", "wait 1", "toggle TutorialToggle off", "press SettingsWindow/Hide", "wait 1");
+            return this;
+        }
+
+        // Closes the tutorial dialogs that show, one after another, in the level or on the map.
+        public void CloseDialogs()
+        {
+            for (string close; (close = Do("wait 3", "buttons TutorialWindow/Close").Split('\n').FirstOrDefault(l => l.StartsWith("  "))) != null;)
+                Do("press " + close.Trim());
+        }
+
+        // Waits until goods of that name lie in the field, gives them two seconds to land, then picks one up.
+        public void PickUp(string goods)
+        {
+            for (var i = 0; i < 60 && !Do("objects " + goods).Contains("  " + goods + "\n"); i++) Do("wait 1");
+            Do("wait 2", "click " + goods + "#1", "wait 1");
+        }
+
+        // Plays the calendar's selected day and wins it with the tester cheat (key Alpha1), then goes back to the map.
+        public string WinDay()
+        {
+            Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+            CloseDialogs();
+            var won = Do("key Alpha1", "wait 3", "texts");
+            Do("press CompleteNext", "wait 3");
+            CloseDialogs();
+            return won;
+        }
+
+        // Quits and starts the program again on the same data folder.
+        public void Restart()
+        {
+            Stop();
+            Start();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        }
+
+        private void Start()
+        {
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var arg in new[] { Path.Combine(_build, "FarmFrenzy.Host.dll"), "--data", Data }) info.ArgumentList.Add(arg);
+            _process = Process.Start(info);
+            _process.ErrorDataReceived += (_, _) => { };
+            _process.BeginErrorReadLine();
+            Try("frames 1");
+        }
+
+        private void Stop()
+        {
+            if (_process == null) return;
+            _process.StandardInput.WriteLine("quit");
+            _process.StandardInput.Close();
+            if (!_process.WaitForExit(10000)) _process.Kill();
+            _process.Dispose();
+            _process = null;
+        }
+    }
+}

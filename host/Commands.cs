@@ -59,30 +59,31 @@ namespace FarmFrenzy.Host
                     break;
                 case "press":
                     var button = Find<Button>(arg);
-                    // A click reaches a button only through its image, as Unity's raycaster sees it.
-                    if (button.GetComponent<Image>() is Image image && !image.raycastTarget)
-                        throw new InvalidOperationException($"'{arg}' does not take clicks now.");
-                    if (!button.Press()) throw new InvalidOperationException($"'{arg}' is not interactable now.");
-                    Program.RunFrames(1);
+                    EventSystem.Deliver(() =>
+                    {
+                        // A click reaches a button only through its image, as Unity's raycaster sees it.
+                        if (button.GetComponent<Image>() is Image image && !image.raycastTarget)
+                            throw new InvalidOperationException($"'{arg}' does not take clicks now.");
+                        if (!button.Press()) throw new InvalidOperationException($"'{arg}' is not interactable now.");
+                    });
                     break;
                 case "click":
                     Click(Find<Collider>(arg).transform.position);
                     break;
                 case "type":
                     var typeArgs = arg.Split(' ', 2);
-                    Find<TMP_InputField>(typeArgs[0]).text = typeArgs.Length > 1 ? typeArgs[1] : "";
-                    Program.RunFrames(1);
+                    var field = Find<TMP_InputField>(typeArgs[0]);
+                    EventSystem.Deliver(() => field.text = typeArgs.Length > 1 ? typeArgs[1] : "");
                     break;
                 case "slide":
                     var slideArgs = arg.Split(' ');
-                    Find<Slider>(slideArgs[0]).value = float.Parse(slideArgs[1], CultureInfo.InvariantCulture);
-                    Program.RunFrames(1);
+                    var slider = Find<Slider>(slideArgs[0]);
+                    EventSystem.Deliver(() => slider.value = float.Parse(slideArgs[1], CultureInfo.InvariantCulture));
                     break;
                 case "toggle":
                     var toggleArgs = arg.Split(' ');
                     var toggle = Find<Toggle>(toggleArgs[0]);
-                    toggle.isOn = toggleArgs.Length > 1 ? toggleArgs[1] == "on" : !toggle.isOn;
-                    Program.RunFrames(1);
+                    EventSystem.Deliver(() => toggle.isOn = toggleArgs.Length > 1 ? toggleArgs[1] == "on" : !toggle.isOn);
                     break;
                 case "key":
                     Input.PressKey(Enum.Parse<KeyCode>(arg, true));

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using Unity.Entities;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Host
 {
@@ -40,6 +41,7 @@ namespace FarmFrenzy.Host
             PlayerLoop.Updated += () => World.DefaultGameObjectInjectionWorld.GetExistingSystem<SimulationSystemGroup>().Update();
             PlayerLoop.LateUpdated += () => World.DefaultGameObjectInjectionWorld.GetExistingSystem<PresentationSystemGroup>().Update();
             Scenes.Register();
+            Object.DontDestroyOnLoad(new GameObject("EventSystem").AddComponent<EventSystem>());
             UnityEngine.SceneManagement.SceneManager.LoadSceneNow(Scenes.Preloader);
         }
 

@@ -121,6 +121,7 @@ namespace FarmFrenzy.Tests
         {
             var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (var arg in new[] { Path.Combine(_build, "FarmFrenzy.Host.dll"), "--data", Data }) info.ArgumentList.Add(arg);
+            info.Environment["HOME"] = Data; // the player's home, where the game puts its documents folder
             _process = Process.Start(info);
             _process.ErrorDataReceived += (_, _) => { };
             _process.BeginErrorReadLine();

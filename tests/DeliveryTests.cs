@@ -7,12 +7,10 @@ using FarmFrenzy.Core.Level.Animals;
 using FarmFrenzy.Core.Level.Goods;
 using FarmFrenzy.Core.Level.WarehouseBox;
 using FarmFrenzy.Level;
-using FarmFrenzy.Level.Buildings.Car;
 using FarmFrenzy.Level.Buildings.Plane;
 using FarmFrenzy.Level.Buildings.Warehouse;
 using FarmFrenzy.Level.Goods;
 using FarmFrenzy.Level.UI.Icons;
-using FarmFrenzy.LevelUI.Delivery.Car;
 using FarmFrenzy.LevelUI.Delivery.Plane;
 using GameOn.EnumedArray;
 using TMPro;
@@ -25,9 +23,9 @@ using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
 {
-    // Selling by car and ordering by plane: the delivery windows and the car's and plane's systems in a World, the level
-    // states bound as the level's installers bind them (under the profiles' container), a level with 100 money whose
-    // eggs sell for 10 and cost 20.
+    // Selling by car and ordering by plane, played through the host. The kept test: the plane's window and systems in a
+    // World, the level states bound as the level's installers bind them (under the profiles' container), a level with
+    // 100 money whose eggs sell for 10 and cost 20.
     public class DeliveryTests : IDisposable
     {
         private readonly LevelEnv _env = new LevelEnv();
@@ -47,65 +45,61 @@ namespace FarmFrenzy.Tests
             container.BindInstance(new DeliveryIcons().Set("_warehouseBoxCardIcons", new EnumedArray<Sprite, LevelWarehouseBox>())
                 .Set("_warehouseBoxSlotIcons", new EnumedArray<Sprite, LevelWarehouseBox>()));
 
-            // The car's and plane's state systems in their groups; the arrive systems injected as LevelBuildingsInstaller does.
+            // The plane's state systems in their group; the arrive systems injected as LevelBuildingsInstaller does.
             _env.Systems = new ComponentSystemBase[]
             {
                 _env.World.GetOrCreateSystem<ConvertToEntitySystem>(),
-                Group<CarSystemGroup>(typeof(Level.Buildings.Car.StateTransitionSystem), typeof(StateRideSystem), typeof(Level.Buildings.Car.StateArriveSystem)),
-                Group<PlaneSystemGroup>(typeof(Level.Buildings.Plane.StateTransitionSystem), typeof(StateFlightSystem),
-                    typeof(Level.Buildings.Plane.StateArriveSystem), typeof(StateArriveAnimationEndSystem))
+                Group<PlaneSystemGroup>(typeof(StateTransitionSystem), typeof(StateFlightSystem), typeof(StateArriveSystem), typeof(StateArriveAnimationEndSystem))
             };
         }
 
         private int Money => _env.Container.Resolve<LevelState>().Money;
 
+        // The car sells the warehouse's goods: its window (a click on the car) won't send it empty; loaded with a picked
+        // egg it takes the egg away, and the egg's 10 is paid when the car is back from its ride.
         [Fact]
-        public void CarTakesTheSoldGoodsAndPaysThemWhenItsArriveAnimationEnds()
+        public void CarSellsTheWarehousesGoodsAndIsPaidWhenItArrives()
         {
-            var car = Building<CarAnimatorProxy>(ScriptableObject.CreateInstance<CarConverter>()
-                .Set("_carSettingsData", new CarSettingsData().Set("_rideTime", 1f).Set("_capacity", 2)));
-            var box = _env.Manager.CreateEntity();
-            _env.Manager.AddComponentData(box, new WarehouseBoxSettingsData().Set("_capacity", 10).Set("_goodsType", LevelWarehouseBox.Egg));
-            _env.Manager.AddComponentData(box, new WarehouseBoxCurrentBoxesCountData { Value = 3 });
-            var window = Ui<CarDeliveryWindow>("CarWindow", null);
-            var page = new GameObject("Page1", typeof(RectTransform));
-            page.transform.SetParent(window.transform);
-            window.Set("_sellSlotsPages", new[] { page }).Set("_sellSlots", new[] { Ui<CarSellSlot>("SellSlot", page.transform) })
-                .Set("_carSlots", new[] { Ui<CarDeliverySlot>("CarSlot1", window.transform), Ui<CarDeliverySlot>("CarSlot2", window.transform) });
-            _env.Container.InjectGameObject(window.gameObject);
-            _env.Frames(1);
+            using var game = new Game().NewPlayer("Ann").TutorialsOff();
+            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+            game.CloseDialogs();
+            game.Do("click CarGrade1(Clone)", "wait 1");
+            Assert.Contains("'CarWindow/MakeSell' is not interactable now.", game.Try("press CarWindow/MakeSell"));
+            game.Do("press CarWindow/Hide", "wait 1");
+            game.PickUp("Egg(Clone)");
 
-            window.Show();
-            window.GetComponentInChildren<CarSellSlot>().SellOne();
-            window.GetComponentInChildren<CarSellSlot>().SellOne();
-            window.MakeSell();
-            Assert.Equal(1, _env.Manager.GetComponentData<WarehouseBoxCurrentBoxesCountData>(box).Value);
-            _env.Frames(45);
-            Assert.Equal(100, Money);
-
-            car.ArriveAnimationComplete();
-            _env.Frames(3);
-            Assert.Equal(120, Money);
-            var entity = _env.Singleton<CarSettingsData>();
-            Assert.True(_env.Manager.HasComponent<CarIdleStateData>(entity));
-            Assert.False(_env.Manager.HasComponent<CarRideMoneyData>(entity));
+            var loaded = game.Do("click CarGrade1(Clone)", "wait 1", "press SellSlot1/Content/Regular/SellOne", "frames 2", "texts");
+            Assert.Contains("LevelUi/CarWindow/Page1/SellSlot1/Content/Regular/Price: <sprite=\"font_money\" index=0>10", loaded);
+            Assert.Contains("LevelUi/CarWindow/CarSlot1/Content/Count: x1", loaded);
+            Assert.Contains("LevelUi/CarWindow/IncomeLabel: 10", loaded);
+            var riding = game.Do("press CarWindow/MakeSell", "wait 1", "texts");
+            Assert.Contains("LevelUi/TopPanel/CarDeliveryInfo/Content/MoneyText: <sprite=\"font_money\" index=0>10", riding);
+            Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 250", riding);
+            Assert.DoesNotContain("  BoxEgg(Clone)\n", game.Do("objects BoxEgg"));
+            Assert.DoesNotContain("CarWindow", game.Do("click CarGrade1(Clone)", "wait 1", "windows"));
+            Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 260", game.Do("wait 13", "texts"));
         }
 
+        // The plane orders goods: a card's order is off when the money is short; the order is paid at once and its goods
+        // drop in the field when the plane arrives.
         [Fact]
-        public void PlaneOrderIsPaidAndItsGoodsDropOnArrival()
+        public void PlaneOrdersGoodsPaidAtOnceThatDropOnArrival()
         {
-            var (window, plane) = Plane();
-            window.GetComponentInChildren<PlaneGoodsSlot>().Buy(0);
-            window.GetComponentInChildren<PlaneGoodsSlot>().Buy(0);
-            window.MakeOrder();
-            Assert.Equal(60, Money);
-            Assert.Empty(Object.FindObjectsOfType<GoodsProxy>());
+            using var game = new Game().NewPlayer("Ann").TutorialsOff();
+            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+            game.CloseDialogs();
+            game.Do("click PlaneGrade1(Clone)", "wait 1", "press GoodsSlot1/Content/Buy10", "frames 2");
+            Assert.Contains("'GoodsSlot1/Content/Buy10' is not interactable now.", game.Try("press GoodsSlot1/Content/Buy10"));
+            var order = game.Do("press GoodsSlot1/Content/Buy1", "frames 2", "texts");
+            Assert.Contains("LevelUi/PlaneWindow/PlaneSlot1/Content/Count: x10", order);
+            Assert.Contains("LevelUi/PlaneWindow/PlaneSlot2/Content/Count: x1", order);
+            Assert.Contains("LevelUi/PlaneWindow/OrderPriceText: 220", order);
 
-            _env.Frames(45);
-            Assert.Equal(2, Object.FindObjectsOfType<GoodsProxy>().Length);
-            plane.ArriveAnimationComplete();
-            _env.Frames(3);
-            Assert.True(_env.Manager.HasComponent<PlaneIdleStateData>(_env.Singleton<PlaneSettingsData>()));
+            var flying = game.Do("press PlaneWindow/MakeOrder", "wait 1", "texts");
+            Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 30", flying);
+            Assert.Contains("LevelUi/TopPanel/PlaneDeliveryInfo/Content/EtaText: 00:09", flying);
+            var eggs = game.Do("wait 11", "objects Egg(Clone)").Split('\n').Count(l => l.Trim() == "Egg(Clone)");
+            Assert.InRange(eggs, 11, 13); // the eleven ordered, besides any the day's duck laid
         }
 
         // Ten eggs cost 200 (the card's button is off for them, the window checks again when ordering).
@@ -128,7 +122,7 @@ namespace FarmFrenzy.Tests
             _env.Dispose();
         }
 
-        // The car or plane as the level's prefab has it: its converter, its animator proxy, converted with its GameObject.
+        // The plane as the level's prefab has it: its converter, its animator proxy, converted with its GameObject.
         private T Building<T>(ScriptableConverter converter) where T : Component
         {
             var go = new GameObject(typeof(T).Name);

@@ -1,15 +1,6 @@
+using System.IO;
 using System.Linq;
-using FarmFrenzy.Common;
-using FarmFrenzy.Core;
-using FarmFrenzy.Core.Level;
-using FarmFrenzy.Core.Profiles;
-using FarmFrenzy.MetaMap.MetaMap;
-using FarmFrenzy.MetaMap.MetaMap.Calendar;
-using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
 {
@@ -47,120 +38,27 @@ namespace FarmFrenzy.Tests
             }
         }
 
+        // The main screen's extras: the soundtrack and the wallpapers saved to the player's documents folder, where their
+        // windows say, and the credits; the achievements screen shows each medal at its grade and explains one.
+        [Fact]
+        public void ExtrasSaveTheSoundtrackAndWallpapersShowTheCreditsAndTheAchievementsScreenExplainsAMedal()
+        {
+            using var game = new Game().NewPlayer("Ann");
+            var documents = Path.Combine(game.Data, "Documents", "Farm Frenzy");
+            Assert.Contains($"Canvas/SoundtrackWindow/Text: Saved to \"{documents}\"", game.Do("press Extras", "wait 1", "press Soundtrack", "wait 2", "texts"));
+            game.Do("press SaveMainTrack", "press SoundtrackWindow/Hide", "wait 2");
+            Assert.Contains($"Canvas/WallpapersWindow/Text: Saved to \"{documents}\"", game.Do("press Wallpapers", "wait 2", "texts"));
+            game.Do("press SaveWallpaper1", "press SaveWallpaper2", "press WallpapersWindow/Hide", "wait 2");
+            Assert.Equal(new[] { "MainTheme.ogg", "Wallpaper1.png", "Wallpaper2.png" }, Directory.GetFiles(documents).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Contains("Canvas/CreditsText: Farm Frenzy", game.Do("press ShowCredits", "wait 3", "texts"));
+            Assert.Contains("Canvas/MainScreenBottom/Extras", game.Do("press Credits/Exit", "wait 3", "buttons"));
+
+            Assert.Contains("Achievements/Goods/None", game.Do("press ShowAchievements", "wait 3", "objects Achievements/Goods"));
+            Assert.Contains("Canvas/Details/Text: Bronze: Finish 5 days without picking up goods by hand", game.Do("click Goods", "wait 1", "texts"));
+            Assert.Contains("Canvas/MainScreenTop/PlayerName/Label: Hello, Ann!", game.Do("press Details/Hide", "wait 1", "press AchievementsScreen/Exit", "wait 3", "texts"));
+        }
+
         private static string[] Calendar(Game game) =>
             game.Do("objects CalendarWindow/Item").Split('\n').Where(l => l.StartsWith("  ")).Select(l => l.Trim().Replace("Canvas/CalendarWindow/", "")).ToArray();
-
-        [Fact]
-        public void CalendarShowsPassedOpenAndLockedDaysAndSelectsAnOpenOne()
-        {
-            using var env = new ProfilesEnv();
-            var weathers = new[] { LevelWeather.Normal, LevelWeather.Hot, LevelWeather.Rainy };
-            var levels = new LevelsList()
-                .Set("_levels", weathers.Select(w => ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_levelWeather", w)).ToArray())
-                .Set("_levelsSeasons", new[] { new LevelsSeason().Set("_levelsCount", 3), new LevelsSeason() });
-            env.Container.Install(ScriptableObject.CreateInstance<LevelsInstaller>().Set("_levelsList", levels));
-            var provider = env.Container.Resolve<ProfileProvider>();
-            provider.CreateProfile("Ann");
-            provider.ActiveProfile.ProfileLevels.Set("_levelResults", new[] { LevelResult.TwoStars, LevelResult.Unlocked, LevelResult.Locked });
-            provider.ActiveProfile.ProfileLevels.SelectedLevel = 1;
-
-            var go = Ui("CalendarWindow", null);
-            go.SetActive(false);
-            var items = new CalendarWindowItem[3];
-            for (var i = 0; i < items.Length; i++)
-            {
-                var item = Ui("Item" + i, go.transform);
-                var button = Ui("Button", item.transform);
-                button.AddComponent<Image>();
-                items[i] = item.AddComponent<CalendarWindowItem>()
-                    .Set("_button", button.AddComponent<Button>())
-                    .Set("_label", Ui("Label", item.transform).AddComponent<TextMeshProUGUI>())
-                    .Set("_stars", Enumerable.Range(0, 3).Select(s => (RectTransform)Ui("Star" + s, item.transform).transform).ToArray());
-                button.GetComponent<Button>().onClick.AddListener(items[i].OnClick); // as the scene wires the day's button
-            }
-
-            var icons = System.Enum.GetNames(typeof(LevelWeather)).Select(n => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
-            var small = Ui("SmallCalendar", go.transform);
-            var dayLabel = Ui("Day", small.transform).AddComponent<TextMeshProUGUI>();
-            var weatherIcon = Ui("Weather", small.transform).AddComponent<Image>();
-            var smallCalendar = small.AddComponent<SmallCalendar>().Set("_weatherIcons", icons).Set("_dayLabel", dayLabel).Set("_weatherIcon", weatherIcon);
-            var window = go.AddComponent<CalendarWindow>()
-                .Set("_smallCalendar", smallCalendar)
-                .Set("_seasonLabel", Ui("Season", go.transform).AddComponent<TextMeshProUGUI>())
-                .Set("_leftButton", Ui("Left", go.transform).AddComponent<Button>())
-                .Set("_rightButton", Ui("Right", go.transform).AddComponent<Button>())
-                .Set("_items", items);
-            env.Container.InjectGameObject(go);
-            var day = env.Container.Resolve<LocalizationProvider>().GetString("ui_day");
-
-            window.Show(true);
-            Assert.Equal($"{day} 2", dayLabel.text);
-            Assert.Same(icons[(int)LevelWeather.Hot], weatherIcon.sprite);
-            // Passed with two stars and open to replay; the selected open day can't be chosen again; the locked one has no button.
-            Assert.Equal(new[] { true, true, false }, items.Select(ButtonOf).Select(b => b.gameObject.activeSelf));
-            Assert.Equal(new[] { true, false, true }, items.Select(ButtonOf).Select(b => b.interactable));
-            Assert.Equal(new[] { 2, 0, 0 }, items.Select(StarsShown));
-            Assert.Equal("1", items[0].GetComponentInChildren<TextMeshProUGUI>().text);
-
-            Assert.True(ButtonOf(items[0]).Press());
-            Assert.Equal(0, provider.ActiveProfile.ProfileLevels.SelectedLevel);
-            Assert.Equal(new[] { false, true }, items.Take(2).Select(ButtonOf).Select(b => b.interactable));
-            Assert.Equal($"{day} 1", dayLabel.text);
-            Assert.Same(icons[(int)LevelWeather.Normal], weatherIcon.sprite);
-            Assert.False(ButtonOf(items[2]).Press());
-            Assert.Equal(0, provider.ActiveProfile.ProfileLevels.SelectedLevel);
-
-            Object.Destroy(go);
-            PlayerLoop.RunFrame(0.02f);
-        }
-
-        [Fact]
-        public void ResourcesPanelShowsEveryWalletFigureAfterASpend()
-        {
-            using var env = new ProfilesEnv();
-            var provider = env.Container.Resolve<ProfileProvider>();
-            provider.CreateProfile("Ann");
-            var wallet = provider.ActiveProfile.ProfileWallet;
-            wallet.Stars = 12;
-            wallet.Coins = 250;
-            wallet.Vegetables = 3;
-            wallet.PurpleStars = 2;
-            wallet.Diamonds = 40;
-
-            var go = Ui("Panel", null);
-            go.SetActive(false);
-            var panel = go.AddComponent<MetaMapResourcesPanel>();
-            var labels = new[] { "_starsLabel", "_coinsLabel", "_vegetablesLabel", "_purpleLabel", "_diamondsLabel" }
-                .Select(f =>
-                {
-                    var label = Ui(f, go.transform).AddComponent<TextMeshProUGUI>();
-                    panel.Set(f, label);
-                    return label;
-                }).ToArray();
-            env.Container.InjectGameObject(go);
-            go.SetActive(true);
-            Assert.Equal(new[] { "12", "250", "3", "2", "40" }, labels.Select(l => l.text));
-
-            // As a meta building's purchase pays, then asks the panel to update.
-            wallet.Coins -= 100;
-            wallet.Vegetables -= 1;
-            panel.UpdateLabels();
-            Assert.Equal(new[] { "12", "150", "2", "2", "40" }, labels.Select(l => l.text));
-
-            Object.Destroy(go);
-            PlayerLoop.RunFrame(0.02f);
-        }
-
-        private static GameObject Ui(string name, Transform parent)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null) go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        private static Button ButtonOf(CalendarWindowItem item) => item.GetComponentInChildren<Button>(true);
-
-        private static int StarsShown(CalendarWindowItem item) =>
-            item.GetComponentsInChildren<RectTransform>(true).Count(t => t.name.StartsWith("Star") && t.gameObject.activeSelf);
     }
 }

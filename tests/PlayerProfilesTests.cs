@@ -1,127 +1,93 @@
 using System.IO;
-using FarmFrenzy.Core;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using FarmFrenzy.Core.Profiles;
-using FarmFrenzy.MetaMap;
-using FarmFrenzy.MetaMap.Main;
-using FarmFrenzy.Scenes;
-using FarmFrenzy.UI;
-using TMPro;
-using UnityEngine;
-using UnityEngine.Audio;
-using UnityEngine.UI;
 using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
 {
-    // The new player's name window, deleting a player and the settings window, on the game's profile installers.
     public class PlayerProfilesTests
     {
+        // Boot: the splash shows the two images of its config.csv (2 s each, faded out, a second apart), the preloader
+        // shows its logo and bar while the meta scene loads, the meta scene asks a new player's name, then greets them.
         [Fact]
-        public void NewPlayerWindowTakesOnlyAFreeNameAndGreetsTheCreatedPlayer()
+        public void SplashImagesThenThePreloaderThenTheNewPlayersNameAndTheMainScreen()
         {
-            using var env = new ProfilesEnv();
-            // The meta scene's container, with the Preloader the windows are injected with (not woken here).
-            var scene = new DiContainer(env.Container);
-            var preloader = new GameObject("Preloader");
-            preloader.SetActive(false);
-            scene.BindInstance(new LevelsList());
-            scene.BindInstance(new GameScenes());
-            scene.Bind<Preloader>().FromInstance(preloader.AddComponent<Preloader>());
+            using var game = new Game();
+            // Every half second: S the splash's logo shows an image, - nothing shows, P the preloader's logo.
+            var logos = string.Concat(Enumerable.Range(0, 13).Select(_ =>
+            {
+                var logo = game.Do("wait 0.5", "objects Logo");
+                return logo.Contains("  Canvas/Splash/Logo\n") ? 'S' : logo.Contains("  ProjectContext/Preloader(Clone)/Logo\n") ? 'P' : '-';
+            }));
+            Assert.Equal("SSSSS-SSSSS-P", logos);
+            Assert.Contains("  ProjectContext/Preloader(Clone)/Bar/Progress\n", game.Do("objects Preloader"));
 
-            var go = Window("NewPlayerWindow");
-            var input = Child<TMP_InputField>(go, "InputField");
-            var ok = Child<Button>(go, "Ok");
-            var cancel = Child<Button>(go, "Cancel");
-            var label = Child<TextMeshProUGUI>(go, "PlayerName");
-            var window = go.AddComponent<PlayerNameWindow>().Set("_animationTime", 0.1f).Set("_animationType", GameUiElementAnimation.Scale)
-                .Set("_inputField", input).Set("_okButton", ok).Set("_cancelButton", cancel)
-                .Set("_playerName", label.gameObject.AddComponent<PlayerName>().Set("_label", label));
-            input.onValueChanged.AddListener(_ => window.OnInputChange());
-            scene.InjectGameObject(go);
-            var confirmed = false;
-
-            window.ShowConfirmation("Enter your name", () => confirmed = true, null);
-            Assert.False(ok.interactable);
-            Assert.False(cancel.interactable);
-            input.text = "  ";
-            Assert.False(ok.interactable);
-            input.text = "Ann";
-            Assert.True(ok.interactable);
-            window.Ok();
-            for (var i = 0; i < 10; i++) PlayerLoop.RunFrame(0.05f);
-
-            Assert.True(confirmed);
-            Assert.False(go.activeSelf);
-            Assert.Equal("Hello Ann!", label.text);
-            Assert.Equal("Ann", env.NewProvider().ActiveProfileName);
-
-            window.Show();
-            Assert.True(cancel.interactable);
-            input.text = "aNN";
-            Assert.False(ok.interactable);
-
-            Object.Destroy(go);
-            Object.Destroy(preloader);
+            game.Do("wait 2");
+            Assert.Equal("> windows\n  Canvas/NewPlayerWindow\n", game.Do("windows"));
+            Assert.Contains("Canvas/NewPlayerWindow/QuestionLabel: Enter your name", game.Do("texts"));
+            Assert.Contains("! 'Cancel' is not interactable now.", game.Try("press Cancel"));
+            game.Do("type InputField Ann", "press Ok", "wait 1");
+            Assert.Equal("> windows\n", game.Do("windows"));
+            Assert.Equal("> texts\n  Canvas/MainScreenTop/PlayerName/Label: Hello, Ann!\n", game.Do("texts"));
+            Assert.Contains("  Canvas/MainScreenBottom/MainToMeta\n  Canvas/MainScreenBottom/Profiles\n  Canvas/MainScreenBottom/Settings\n", game.Do("buttons"));
         }
 
+        // Players: the first names themself (an empty name refused), a second is added (a taken name refused) and greeted,
+        // the profiles window switches to the first and deletes them; the player left is kept for the next start.
         [Fact]
-        public void DeletingTheActivePlayerSwitchesToTheOtherForTheNextRun()
+        public void PlayersAreNamedAddedSwitchedDeletedAndKeptAfterARestart()
         {
-            using var env = new ProfilesEnv();
-            var provider = env.Container.Resolve<ProfileProvider>();
-            provider.CreateProfile("Ann");
-            provider.CreateProfile("Bob");
+            using var game = new Game();
+            Assert.Contains("! 'Ok' is not interactable now.", game.Try("wait 10", "type InputField", "press Ok"));
+            game.Do("type InputField Ann", "press Ok", "wait 1");
+            Assert.Contains("Hello, Ann!", game.Do("texts"));
+            game.Do("press MainScreenBottom/Profiles", "wait 1", "press AddPlayer", "wait 1");
+            Assert.Contains("! 'Ok' is not interactable now.", game.Try("type InputField aNN", "press Ok"));
+            Assert.Contains("Hello, Bob!", game.Do("type InputField Bob", "press Ok", "wait 3", "texts"));
 
-            provider.DeleteProfile("Bob");
+            Assert.Equal(new[] { "Player1/Name: Ann", "Player2/Name: Bob" }, Players(game));
+            Assert.Contains("Hello, Ann!", game.Do("toggle Player1 on", "press ChangeSelectedPlayer", "wait 3", "texts"));
+            game.Do("press MainScreenBottom/Profiles", "wait 1", "press DeleteSelectedPlayer", "wait 1");
+            Assert.Contains("Canvas/ConfirmationWindow/QuestionLabel: Delete this player?", game.Do("texts"));
+            Assert.Contains("Hello, Bob!", game.Do("press ConfirmationWindow/Ok", "wait 3", "texts"));
+            Assert.False(File.Exists(Path.Combine(game.Profiles, "Ann.profile")));
 
-            Assert.Equal("Ann", provider.ActiveProfileName);
-            Assert.False(File.Exists(Path.Combine(env.ProfilesPath, "Bob.profile")));
-            var next = env.NewProvider();
-            Assert.Equal(new[] { "Ann" }, next.ProfileNames);
-            Assert.Equal("Ann", next.ActiveProfileName);
+            game.Restart();
+            game.Do("wait 10");
+            Assert.Equal("> texts\n  Canvas/MainScreenTop/PlayerName/Label: Hello, Bob!\n", game.Do("texts"));
+            Assert.Equal(new[] { "Player1/Name: Bob" }, Players(game));
+            Assert.Contains("! 'DeleteSelectedPlayer' is not interactable now.", game.Try("press DeleteSelectedPlayer"));
         }
 
+        // Settings: the sliders and toggles a player moves are kept in their profile, and the next start's settings
+        // window, opened again, keeps them there.
         [Fact]
-        public void SettingsWindowSetsTheMusicVolumeAndTutorialAndKeepsThemInTheProfile()
+        public void SettingsSlidersAndTogglesAreKeptInTheProfileAfterARestart()
         {
-            using var env = new ProfilesEnv();
-            env.Container.Resolve<ProfileProvider>().CreateProfile("Ann");
-            var go = Window("SettingsWindow");
-            go.SetActive(false);
-            var music = Child<Slider>(go, "MusicSlider");
-            var tutorial = Child<Toggle>(go, "TutorialToggle");
-            var window = go.AddComponent<SettingsWindow>().Set("_animationTime", 0.1f).Set("_animationType", GameUiElementAnimation.Scale)
-                .Set("_musicSlider", music).Set("_soundsSlider", Child<Slider>(go, "SoundsSlider"))
-                .Set("_fullscreenToggle", Child<Toggle>(go, "FullscreenToggle")).Set("_cursorToggle", Child<Toggle>(go, "CursorToggle"))
-                .Set("_tutorialToggle", tutorial).Set("_sliderAudioSource", Child<AudioSource>(go, "SliderAudioSource"));
-            music.onValueChanged.AddListener(_ => window.OnMusicSliderChanged());
-            tutorial.onValueChanged.AddListener(_ => window.OnTutorialChanged());
-            env.Container.InjectGameObject(go);
+            using var game = new Game().NewPlayer("Ann");
+            game.Do("press MainScreenBottom/Settings", "wait 1", "slide MusicSlider 0.25", "slide SoundsSlider 0.5",
+                "toggle FullscreenToggle off", "toggle CursorToggle on", "toggle TutorialToggle off", "press SettingsWindow/Hide", "wait 1");
+            Assert.Equal("> windows\n", game.Do("windows"));
 
-            window.Show();
-            Assert.Equal(1f, music.value);
-            Assert.True(tutorial.isOn);
-            music.value = 0.25f;
-            tutorial.isOn = false;
-
-            env.Container.Resolve<AudioMixer>().GetFloat("MusicVolume", out var volume);
-            Assert.Equal(-37.5f, volume);
-            var kept = env.NewProvider().ActiveProfile.ProfileApplicationSettings;
-            Assert.Equal(0.25f, kept.MusicVolume);
-            Assert.True(kept.IgnoreTutorial);
-
-            Object.Destroy(go);
+            game.Restart();
+            game.Do("wait 10", "press MainScreenBottom/Settings", "wait 1");
+            Assert.Equal("> windows\n  Canvas/SettingsWindow\n", game.Do("windows"));
+            game.Do("press SettingsWindow/Hide", "wait 1");
+            var kept = Settings(game, "Ann");
+            Assert.Equal((0.25f, 0.5f, true, true, true), (kept.MusicVolume, kept.SoundVolume, kept.Windowed, kept.SystemCursor, kept.IgnoreTutorial));
         }
 
-        private static GameObject Window(string name) => new GameObject(name, typeof(RectTransform));
+        // The names the profiles window lists, opened from the main screen.
+        private static string[] Players(Game game) =>
+            game.Do("press MainScreenBottom/Profiles", "wait 1", "texts").Split('\n')
+                .Where(l => l.Contains("ProfilesWindow/Players/")).Select(l => l.Trim().Replace("Canvas/ProfilesWindow/Players/", "")).ToArray();
 
-        private static T Child<T>(GameObject parent, string name) where T : Component
+        // The settings the game keeps in the player's profile file (the host prints no slider value or toggle state).
+        private static ProfileApplicationSettings Settings(Game game, string player)
         {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            return go.AddComponent<T>();
+            using var file = File.OpenRead(Path.Combine(game.Profiles, player + ".profile"));
+            return ((Profile)new BinaryFormatter().Deserialize(file)).ProfileApplicationSettings;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.IO;
-using FarmFrenzy.Core.Level.Buildings;
 using FarmFrenzy.Core.Profiles;
 using Xunit;
 
@@ -7,22 +6,6 @@ namespace FarmFrenzy.Tests
 {
     public class ProfileProviderTests
     {
-        [Fact]
-        public void SavedUpgradeLoadsBackInTheNextRun()
-        {
-            using var env = new ProfilesEnv();
-            var provider = env.Container.Resolve<ProfileProvider>();
-            provider.CreateProfile("Ann");
-            provider.ActiveProfile.ProfileUpgrades.BuildingUpgrades.SetValue(LevelBuilding.Car, LevelBuildingGrade.Grade3);
-            provider.SaveActiveProfile();
-
-            var next = env.NewProvider();
-
-            Assert.False(next.CurrentProfileCorrupted);
-            Assert.Equal("Ann", next.ActiveProfileName);
-            Assert.Equal(LevelBuildingGrade.Grade3, next.ActiveProfile.ProfileUpgrades.BuildingUpgrades.GetValue(LevelBuilding.Car));
-        }
-
         [Fact]
         public void CorruptedProfileIsReportedAndDeleted()
         {

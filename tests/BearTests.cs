@@ -73,6 +73,45 @@ namespace FarmFrenzy.Tests
 
         private EntityManager Manager => _env.Manager;
 
+        // Day 2's bear comes half a minute in and the bought dog sets off for it barking; five quick clicks cage it. Left
+        // caged too long it breaks out (a click only hurts it); caged again, a click gathers it into the warehouse and the
+        // car sells it for 250.
+        [Fact]
+        public void BearComesIsCagedByClicksBreaksOutLeftTooLongAndIsGatheredAndSoldTheDogGoesForIt()
+        {
+            using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
+            game.Do("press MainToMeta", "wait 1");
+            game.WinDay();
+            game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+            game.CloseDialogs();
+            Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 100", game.Do("press BuyDog", "texts"));
+            Assert.DoesNotContain("Bear(Clone)", game.Do("wait 15", "objects Bear("));
+            WaitFor(game, "Bear(Clone)");
+            WaitFor(game, "FxDogSound(Clone)");
+            game.Do("wait 2"); // the day's tutorial points at the walking bear a moment, holding clicks
+            game.Do(Enumerable.Repeat("click Bear(Clone)", 5).ToArray());
+            Assert.Equal(5, game.Do("objects FxBearClick").Split('\n').Count(l => l == "  FxBearClick(Clone)"));
+
+            var free = game.Do("wait 25", "click Bear(Clone)", "objects (Clone)"); // a grade-1 cage holds 15 s, breaking it takes 5
+            Assert.Contains("  FxBearClick(Clone)", free);
+            Assert.DoesNotContain("BoxBear", free);
+            game.Do(Enumerable.Repeat("click Bear(Clone)", 4).ToArray());
+            var gathered = game.Do("click Bear(Clone)", "objects (Clone)");
+            Assert.DoesNotContain("  Bear(Clone)", gathered);
+            Assert.Contains("  BoxBear(Clone)", gathered);
+
+            Assert.Contains("LevelUi/CarWindow/Page1/SellSlot1/Content/Bear/BearPrice: 250", game.Do("wait 5", "click CarGrade1(Clone)", "wait 1", "texts"));
+            game.Do("press SellBear", "press CarWindow/MakeSell", "wait 15");
+            Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 350", game.Do("texts"));
+        }
+
+        // Lets game time run, half a second at a time, until an object of that name is active (effects live a second).
+        private static void WaitFor(Game game, string name)
+        {
+            for (var i = 0; i < 40 && !game.Do("objects " + name).Contains("  " + name + "\n"); i++) game.Do("wait 0.5");
+            Assert.Contains("  " + name + "\n", game.Do("objects " + name));
+        }
+
         [Fact]
         public void BearLandsAtItsTimeKillsWhatItMeetsIsCagedByClicksAndGatheredWhileTheWarehouseHasRoom()
         {

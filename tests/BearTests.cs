@@ -86,8 +86,8 @@ namespace FarmFrenzy.Tests
             game.CloseDialogs();
             Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 100", game.Do("press BuyDog", "texts"));
             Assert.DoesNotContain("Bear(Clone)", game.Do("wait 15", "objects Bear("));
-            WaitFor(game, "Bear(Clone)");
-            WaitFor(game, "FxDogSound(Clone)");
+            Assert.Contains("  Bear(Clone)\n", game.Until("  Bear(Clone)\n", "objects Bear(Clone)", 20));
+            Assert.Contains("  FxDogSound(Clone)\n", game.Until("  FxDogSound(Clone)\n", "objects FxDogSound(Clone)", 20));
             game.Do("wait 2"); // the day's tutorial points at the walking bear a moment, holding clicks
             game.Do(Enumerable.Repeat("click Bear(Clone)", 5).ToArray());
             Assert.Equal(5, game.Do("objects FxBearClick").Split('\n').Count(l => l == "  FxBearClick(Clone)"));
@@ -103,13 +103,6 @@ namespace FarmFrenzy.Tests
             Assert.Contains("LevelUi/CarWindow/Page1/SellSlot1/Content/Bear/BearPrice: 250", game.Do("wait 5", "click CarGrade1(Clone)", "wait 1", "texts"));
             game.Do("press SellBear", "press CarWindow/MakeSell", "wait 15");
             Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 350", game.Do("texts"));
-        }
-
-        // Lets game time run, half a second at a time, until an object of that name is active (effects live a second).
-        private static void WaitFor(Game game, string name)
-        {
-            for (var i = 0; i < 40 && !game.Do("objects " + name).Contains("  " + name + "\n"); i++) game.Do("wait 0.5");
-            Assert.Contains("  " + name + "\n", game.Do("objects " + name));
         }
 
         [Fact]

@@ -14,8 +14,8 @@ namespace FarmFrenzy.Tests
             game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
             game.CloseDialogs();
             Assert.Contains("LevelUi/AnimalCounter: Animals count: 1", game.Do("texts"));
-            Assert.Contains("  Egg(Clone)\n", Until(game, "  Egg(Clone)\n", "objects Egg(Clone)"));
-            Assert.Contains("LevelUi/AnimalCounter: Animals count: 0", Until(game, "Animals count: 0"));
+            Assert.Contains("  Egg(Clone)\n", game.Until("  Egg(Clone)\n", "objects Egg(Clone)"));
+            Assert.Contains("LevelUi/AnimalCounter: Animals count: 0", game.Until("Animals count: 0"));
             Assert.DoesNotContain("Duck(Clone)", game.Do("objects Duck"));
 
             for (var i = 0; i < 4; i++) game.Do("click GrassField(Clone)", "wait 1");
@@ -39,8 +39,8 @@ namespace FarmFrenzy.Tests
             game.CloseDialogs();
             // Two ducks leave 50 money; they starve with the first, so no animal eats and no egg lies in the clicks' way.
             game.Do("press BuyDuck", "press BuyDuck");
-            Until(game, "Animals count: 0");
-            Assert.DoesNotContain("  Egg(Clone)\n", Until(game, "  Egg(Clone)\n", "objects Egg(Clone)", shows: false));
+            game.Until("Animals count: 0");
+            Assert.DoesNotContain("  Egg(Clone)\n", game.Until("  Egg(Clone)\n", "objects Egg(Clone)", shows: false));
 
             Assert.Empty(Click(game, "WaterPumpGrade1(Clone)"));
             Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 50", game.Do("texts"));
@@ -62,15 +62,7 @@ namespace FarmFrenzy.Tests
             game.WinDay();
             game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
             game.CloseDialogs();
-            Assert.Contains("  Bacon(Clone)\n", Until(game, "  Bacon(Clone)\n", "objects Bacon(Clone)", 90));
-        }
-
-        // Asks every game second until the answer shows (or stops showing) the text, at most for the seconds given.
-        private static string Until(Game game, string text, string ask = "texts", int seconds = 60, bool shows = true)
-        {
-            var answer = game.Do(ask).Replace("\r", "");
-            for (var i = 0; i < seconds && answer.Contains(text) != shows; i++) answer = game.Do("wait 1", ask).Replace("\r", "");
-            return answer;
+            Assert.Contains("  Bacon(Clone)\n", game.Until("  Bacon(Clone)\n", "objects Bacon(Clone)", 90));
         }
 
         // Clicks the object after the last effects are gone; returns the effects the click brought.

@@ -86,10 +86,19 @@ namespace FarmFrenzy.Tests
                 Do("press " + close.Trim());
         }
 
+        // Lets game time run, half a second at a time, until the answer to the command shows the text (or, with shows
+        // false, stops showing it), at most for the seconds given; returns the last answer.
+        public string Until(string text, string ask = "texts", int seconds = 60, bool shows = true)
+        {
+            var answer = Do(ask);
+            for (var i = 0; i < seconds * 2 && answer.Contains(text) != shows; i++) answer = Do("wait 0.5", ask);
+            return answer;
+        }
+
         // Waits until goods of that name lie in the field, gives them two seconds to land, then picks one up.
         public void PickUp(string goods)
         {
-            for (var i = 0; i < 60 && !Do("objects " + goods).Contains("  " + goods + "\n"); i++) Do("wait 1");
+            Until("  " + goods + "\n", "objects " + goods);
             Do("wait 2", "click " + goods + "#1", "wait 1");
         }
 

@@ -41,9 +41,8 @@ namespace FarmFrenzy.Tests
             game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
             game.CloseDialogs();
             game.Do("press BuyCat", "wait 1");
-            Assert.Contains("  Cat(Clone)\n", game.Do("objects Cat(Clone)").Replace("\r", ""));
-            for (var i = 0; i < 60 && !game.Do("objects BoxEgg(Clone)").Contains("  BoxEgg(Clone)"); i++) game.Do("wait 1");
-            Assert.Contains("  BoxEgg(Clone)\n", game.Do("objects BoxEgg(Clone)").Replace("\r", ""));
+            Assert.Contains("  Cat(Clone)\n", game.Do("objects Cat(Clone)"));
+            Assert.Contains("  BoxEgg(Clone)\n", game.Until("  BoxEgg(Clone)\n", "objects BoxEgg(Clone)"));
         }
 
         private static int Eggs(Game game) => game.Do("objects Egg(Clone)").Split('\n').Count(l => l.Trim() == "Egg(Clone)");

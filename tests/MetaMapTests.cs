@@ -34,7 +34,7 @@ namespace FarmFrenzy.Tests
             {
                 var map = game.Do("press ExitMeta", "wait 2", "press MainToMeta", "wait 2", "buttons Meta");
                 Assert.DoesNotContain("Exception", map);
-                Assert.Contains("Canvas/MetaScreenTop/MetaToMain\n  Canvas/MetaScreenBottom/Calendar\n  Canvas/MetaScreenBottom/Shop\n  Canvas/MetaScreenBottom/ExitMeta", map.Replace("\r", ""));
+                Assert.Contains("Canvas/MetaScreenTop/MetaToMain\n  Canvas/MetaScreenBottom/Calendar\n  Canvas/MetaScreenBottom/Shop\n  Canvas/MetaScreenBottom/ExitMeta", map);
             }
         }
 

@@ -39,13 +39,22 @@ namespace FarmFrenzy.Tests
         // The game's saved profiles, where its ProfileProvider keeps them on Linux.
         public string Profiles => Path.Combine(Data, "Farm Frenzy Refreshed", "SE");
 
-        // Runs the commands and returns what they printed; a command the host refuses ("! ...") fails the test.
+        // Runs the commands and returns what they printed; a command the host refuses ("! ...") fails the test. A press
+        // that meets the frame in which a tutorial step holds clicks (as each step does, even with tutorials off, when a
+        // goods or animal it waits for happens to come) is pressed again two frames on, as a player would.
         public string Do(params string[] commands)
         {
-            var output = Try(commands);
-            var refused = output.Split('\n').FirstOrDefault(l => l.StartsWith("! "));
-            if (refused != null) throw new InvalidOperationException($"{refused} in:\n{output}");
-            return output;
+            var output = new StringBuilder();
+            foreach (var command in commands)
+            {
+                var answer = Try(command);
+                if (answer.Contains(" does not take clicks now.")) answer = Try("frames 2", command);
+                var refused = answer.Split('\n').FirstOrDefault(l => l.StartsWith("! "));
+                if (refused != null) throw new InvalidOperationException($"{refused} in:\n{output}{answer}");
+                output.Append(answer);
+            }
+
+            return output.ToString();
         }
 
         // Runs the commands and returns what they printed, refusals included.

@@ -33,6 +33,7 @@ namespace FarmFrenzy.Tests
     // The bear and the dog: the level's disasters spawning the bear prefab at its time, the bear's, the dog's and the
     // producing animals' bear systems and the bear's gathering in a World, injected as the level's installers do.
     // A click is the PointerUpData the pointer systems leave; the clips' events are called as the Animator would.
+    [Collection(UnityCollection.Name)]
     public class BearTests : IDisposable
     {
         private readonly LevelEnv _env = new LevelEnv();

@@ -26,6 +26,7 @@ namespace FarmFrenzy.Tests
     // Selling by car and ordering by plane, played through the host. The kept test: the plane's window and systems in a
     // World, the level states bound as the level's installers bind them (under the profiles' container), a level with
     // 100 money whose eggs sell for 10 and cost 20.
+    [Collection(UnityCollection.Name)]
     public class DeliveryTests : IDisposable
     {
         private readonly LevelEnv _env = new LevelEnv();

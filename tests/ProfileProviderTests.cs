@@ -4,6 +4,7 @@ using Xunit;
 
 namespace FarmFrenzy.Tests
 {
+    [Collection(UnityCollection.Name)]
     public class ProfileProviderTests
     {
         [Fact]

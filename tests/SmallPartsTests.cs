@@ -1,82 +1,64 @@
 using System;
 using System.IO;
 using System.Linq;
-using FarmFrenzy.Common;
 using FarmFrenzy.Common.Audio;
 using FarmFrenzy.Common.Input;
-using FarmFrenzy.Core.Level;
-using FarmFrenzy.Core.Level.Disasters;
 using FarmFrenzy.Core.Profiles;
-using FarmFrenzy.Level;
 using FarmFrenzy.Level.Animals.Producing;
 using FarmFrenzy.Level.Animals.Wild.Bear;
-using FarmFrenzy.Level.Disasters;
 using FarmFrenzy.LevelUI;
 using FarmFrenzy.LevelUI.RendererHighlight;
 using FarmFrenzy.UI;
-using GameOn.EnumedArray;
-using TMPro;
 using Unity.Entities;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Audio;
-using UnityEngine.UI;
 using Xunit;
-using Zenject;
 using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
 {
-    // Localization, audio, hover highlight and a level's disasters, through the game's own classes.
+    [Collection(UnityCollection.Name)]
     public class SmallPartsTests
     {
+        // The smaller parts on a player's way: texts from the shipped locale file, FX for an action (water drops on the
+        // field, a not-allowed one once the well is empty), the cheat file (money key Alpha2 only with it), and day 5's
+        // cold a minute in: two of the animals freeze (they keep alive while the others starve; a click spawns ice FX).
         [Fact]
-        public void DisastersComeAtTheirTime()
+        public void LocalizedTextsFxCheatFileAndDayFivesColdAtItsTime()
         {
-            using var world = new World("Level");
-            var bear = new GameObject("Bear");
-            var disasters = new[] { Disaster(LevelDisasters.Bear, 30f, new Vector3(0f, 0f, 15f), 0), Disaster(LevelDisasters.Cold, 60f, Vector3.zero, 2) };
-            var description = ScriptableObject.CreateInstance<ScriptableLevelDescription>()
-                .Set("_levelGoals", new LevelGoalDescription[0]).Set("_disasters", disasters);
-            var level = new LevelState(world, description).Set("_started", true);
-            var prefabs = new EnumedArray<GameObject, LevelDisasters>();
-            prefabs.SetValue(LevelDisasters.Bear, bear);
-            var state = new LevelDisastersState(description, level, new LevelDisastersPrefabs().Set("_prefabs", prefabs));
-            var animals = Enumerable.Range(0, 3).Select(i =>
+            var locale = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Localization", "English", "locale.csv"))
+                .Select(l => l.Split(';')).Where(f => f.Length > 1).ToDictionary(f => f[0], f => f[1]);
+            using (var game = new Game())
             {
-                var go = new GameObject("Duck", typeof(BoxCollider), typeof(Animator), typeof(NavMeshAgent));
-                var trigger = new GameObject("BearTrigger", typeof(BoxCollider));
-                trigger.transform.SetParent(go.transform);
-                var freeze = go.AddComponent<AnimalFreeze>().Set("_bearCollider", trigger.GetComponent<BoxCollider>());
-                freeze.Convert(world.EntityManager.CreateEntity(), world.EntityManager, null);
-                return freeze;
-            }).ToArray();
-            void Run(int seconds)
-            {
-                for (var i = 0; i < seconds; i++)
-                {
-                    PlayerLoop.RunFrame(1f);
-                    level.Tick();
-                    state.Tick();
-                }
+                Assert.Contains("Canvas/NewPlayerWindow/QuestionLabel: " + locale["ui_enter_name"], game.Do("wait 10", "texts"));
+                game.Do("type InputField Ann", "press Ok", "wait 1");
+                Assert.Contains("Canvas/SettingsWindow/Title: " + locale["ui_settings"], game.Do("press MainScreenBottom/Settings", "wait 1", "texts"));
+                game.Do("toggle TutorialToggle off", "press SettingsWindow/Hide", "wait 1");
+                Assert.Contains("Canvas/CalendarWindow/SeasonLabel: " + locale["ui_season_spring"], game.Do("press MainToMeta", "wait 1", "texts"));
+                game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+                Assert.Contains("LevelUi/TutorialWindow/Cloud/Label: " + locale["dialog_level1_1"], game.Do("texts"));
+                game.CloseDialogs();
+
+                Assert.Contains("  FxWaterDrops(Clone)\n", game.Do("click GrassField(Clone)", "objects Fx"));
+                Assert.DoesNotContain("  Fx", game.Do("wait 2", "objects Fx"));
+                game.Do("click GrassField(Clone)", "click GrassField(Clone)", "click GrassField(Clone)", "wait 2");
+                Assert.Contains("  FxActionNotAllowed(Clone)\n", game.Do("click GrassField(Clone)", "objects Fx"));
+                Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 250", game.Do("key Alpha2", "wait 1", "texts"));
             }
 
-            Time.timeScale = 1f;
-            Run(29);
-            Assert.DoesNotContain(Object.AllLive.OfType<GameObject>(), g => g.name == "Bear(Clone)");
-            Run(1);
-            var spawned = Assert.Single(Object.AllLive.OfType<GameObject>(), g => g.name == "Bear(Clone)");
-            Assert.Equal(new Vector3(0f, 0f, 15f), spawned.transform.position);
-            Run(29);
-            Assert.DoesNotContain(animals, a => a.Frozen);
-            Run(2);
-            Assert.Equal(2, animals.Count(a => a.Frozen));
-            Assert.Equal(2, world.EntityManager.CreateEntityQuery(typeof(AnimalFrozenData)).CalculateEntityCount());
-
-            foreach (var a in animals) Object.Destroy(a.gameObject);
-            Object.Destroy(bear);
-            Object.Destroy(spawned);
-            PlayerLoop.RunFrame(0.02f);
+            using (var game = new Game(cheats: true).NewPlayer("Bob").TutorialsOff())
+            {
+                game.Do("press MainToMeta", "wait 1");
+                for (var day = 1; day <= 4; day++) game.WinDay();
+                game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
+                game.CloseDialogs();
+                Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 1600", game.Do("key Alpha2", "wait 1", "texts"));
+                // Left unfed, the day's four animals are gone before the cold: none of them froze.
+                Assert.Contains("LevelUi/AnimalCounter: Animals count: 0", game.Do("wait 40", "texts"));
+                Assert.Contains("LevelUi/AnimalCounter: Animals count: 3", game.Do("press BuyDuck", "press BuyDuck", "press BuyDuck", "wait 1", "texts"));
+                Assert.Contains("LevelUi/AnimalCounter: Animals count: 2", game.Do("wait 35", "texts"));
+                Assert.Contains("  FxIceClick(Clone)\n", game.Do("click Duck(Clone)#1", "click Duck(Clone)#2", "objects Fx"));
+            }
         }
 
         // The settings' volumes reach the mixer (silence below the threshold); a scene change fades out, then back in.
@@ -154,8 +136,5 @@ namespace FarmFrenzy.Tests
             Object.Destroy(camera);
             PlayerLoop.RunFrame(0.02f);
         }
-
-        private static LevelDisasterSettings Disaster(LevelDisasters disaster, float time, Vector3 position, int frozen) =>
-            new LevelDisasterSettings().Set("_disaster", disaster).Set("_timeFromStart", time).Set("_position", position).Set("_frozenAnimalsCount", frozen);
     }
 }

@@ -6,6 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace FarmFrenzy.Tests
 {
+    [Collection(UnityCollection.Name)]
     public class UiElementTests
     {
         [Fact]

@@ -23,11 +23,11 @@ namespace FarmFrenzy.Tests
         private GameObject _prefabs;
         private double _elapsed;
 
-        public LevelEnv(bool profiles = true, string world = "Level")
+        public LevelEnv()
         {
-            if (profiles) Profiles = new ProfilesEnv();
-            Container = new DiContainer(Profiles?.Container);
-            World = new World(world);
+            Profiles = new ProfilesEnv();
+            Container = new DiContainer(Profiles.Container);
+            World = new World("Level");
             World.DefaultGameObjectInjectionWorld = World;
         }
 
@@ -90,7 +90,7 @@ namespace FarmFrenzy.Tests
             if (_prefabs != null) Object.Destroy(_prefabs);
             PlayerLoop.RunFrame(Frame);
             World.Dispose();
-            Profiles?.Dispose();
+            Profiles.Dispose();
         }
 
         public static EnumedArray<T, TEnum> One<T, TEnum>(TEnum key, T value) where TEnum : struct, Enum

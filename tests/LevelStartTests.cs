@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace FarmFrenzy.Tests
@@ -20,9 +21,13 @@ namespace FarmFrenzy.Tests
             var started = game.Do("press BriefingWindow/Hide", "wait 1", "texts");
             Assert.Contains("LevelUi/TopPanel/LevelTimer/Label: 00:59", started);
             Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 250", started);
-            game.CloseDialogs();
-            Assert.Contains("LevelUi/TopPanel/LevelTimer/Label: 00:53", game.Do("wait 2", "texts"));
-            Assert.Contains("LevelUi/TopPanel/LevelTimer/Label: 00:53", game.Do("press TopPanel/Menu", "wait 5", "texts"));
+            // The day's first egg: with tutorials off its tutorial steps pass by themselves.
+            game.Do("press TutorialWindow/Close", "wait 1", "press TutorialWindow/Close");
+            game.PickUp("Egg(Clone)");
+            var running = Timer(game.Do("texts"));
+            var paused = Timer(game.Do("wait 2", "press TopPanel/Menu", "wait 1", "texts"));
+            Assert.NotEqual(running, paused);
+            Assert.Equal(paused, Timer(game.Do("wait 5", "texts")));
 
             Assert.Contains("  LevelUi/SettingsWindow\n", game.Do("press OpenSettings", "wait 1", "windows"));
             Assert.Contains("LevelUi/GuideWindow/Guide: Buy ducks and water the grass", game.Do("press CloseSettings", "wait 1", "press OpenGuide", "wait 1", "texts"));
@@ -32,9 +37,11 @@ namespace FarmFrenzy.Tests
             Assert.Contains("LevelUi/BriefingWindow/LevelLabel: Day 1", game.Do("press PauseWindow/Restart", "wait 1", "press Ok", "wait 3", "texts"));
             Assert.Contains("LevelUi/TopPanel/LevelTimer/Label: 00:59", game.Do("press BriefingWindow/Hide", "wait 1", "texts"));
 
-            game.CloseDialogs();
+            game.Do("press TutorialWindow/Close", "wait 1", "press TutorialWindow/Close", "wait 1");
             Assert.Contains("LevelUi/ConfirmationWindow/QuestionLabel: Leave this day and go back to the map?", game.Do("key Escape", "wait 1", "press ExitToTheMap", "wait 1", "texts"));
             Assert.Contains("  Canvas/CalendarWindow\n", game.Do("press Ok", "wait 3", "windows"));
         }
+
+        private static string Timer(string texts) => texts.Split('\n').First(l => l.Contains("LevelTimer/Label"));
     }
 }

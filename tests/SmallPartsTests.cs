@@ -20,9 +20,9 @@ namespace FarmFrenzy.Tests
     [Collection(UnityCollection.Name)]
     public class SmallPartsTests
     {
-        // The smaller parts on a player's way: texts from the shipped locale file, FX for an action (water drops on the
-        // field, a not-allowed one once the well is empty), the cheat file (money key Alpha2 only with it), and day 5's
-        // cold a minute in: two of the animals freeze (they keep alive while the others starve; a click spawns ice FX).
+        // The smaller parts on a player's way: texts from the shipped locale file; FX for an action (goods picked up, water
+        // drops on the field, a not-allowed one once the well is empty); the cheat file (key Alpha2 adds money only with
+        // it); day 5's cold a minute in: two animals freeze (they live on while the others starve; a click spawns ice FX).
         [Fact]
         public void LocalizedTextsFxCheatFileAndDayFivesColdAtItsTime()
         {
@@ -37,7 +37,9 @@ namespace FarmFrenzy.Tests
                 Assert.Contains("Canvas/CalendarWindow/SeasonLabel: " + locale["ui_season_spring"], game.Do("press MainToMeta", "wait 1", "texts"));
                 game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
                 Assert.Contains("LevelUi/TutorialWindow/Cloud/Label: " + locale["dialog_level1_1"], game.Do("texts"));
-                game.CloseDialogs();
+                game.Do("press TutorialWindow/Close", "wait 1", "press TutorialWindow/Close");
+                game.Until("  Egg(Clone)\n", "objects Egg(Clone)");
+                Assert.Contains("  FxGoodsGather(Clone)\n", game.Do("wait 2", "click Egg(Clone)#1", "objects Fx"));
 
                 Assert.Contains("  FxWaterDrops(Clone)\n", game.Do("click GrassField(Clone)", "objects Fx"));
                 Assert.DoesNotContain("  Fx", game.Do("wait 2", "objects Fx"));

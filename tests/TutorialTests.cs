@@ -6,7 +6,7 @@ namespace FarmFrenzy.Tests
     {
         // Day 1's tutorial (README's second example): after its two dialogs each step holds the other buttons' clicks
         // and passes when its target is clicked: the field, the duck button, the pump, an egg. With tutorials off, only
-        // the dialogs show and the buttons take clicks.
+        // the dialogs show (no step for the first egg either) and the buttons take clicks.
         [Fact]
         public void DayOneStepsHoldOtherClicksUntilTheirTargetIsClickedAndWithTutorialsOffOnlyTheDialogsShow()
         {
@@ -24,7 +24,9 @@ namespace FarmFrenzy.Tests
                 for (var i = 0; i < 4; i++) game.Do("press TutorialWindow/Close", "wait 2");
                 Assert.Contains("Cloud/Label: The well is empty. Tap the pump to get water.", game.Do("texts"));
                 Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 30", game.Do("click WaterPumpGrade1(Clone)", "wait 2", "texts"));
-                game.PickUp("Egg(Clone)");
+                // The egg step comes once an egg lies in the field and points at one egg: the others' clicks are held too.
+                game.Until("Cloud/Label: Tap the egg to pick it up.");
+                for (var egg = 1; game.Do("wait 1", "texts").Contains("Cloud/Label: Tap the egg to pick it up."); egg++) game.Do("click Egg(Clone)#" + egg);
                 Assert.Contains("Cloud/Label: Here are your goals for the day.", game.Do("wait 1", "texts"));
                 Assert.Contains("  LevelUi/PauseWindow\n", game.Do("press TutorialWindow/Close", "wait 2", "press TopPanel/Menu", "wait 1", "windows"));
             }
@@ -33,8 +35,9 @@ namespace FarmFrenzy.Tests
             {
                 game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
                 Assert.Contains("Cloud/Label: Welcome to your farm!", game.Do("texts"));
-                var after = game.Do("press TutorialWindow/Close", "wait 1", "press TutorialWindow/Close", "wait 3", "texts");
-                Assert.DoesNotContain("Cloud/Label", after);
+                game.Do("press TutorialWindow/Close", "wait 1", "press TutorialWindow/Close");
+                game.PickUp("Egg(Clone)");
+                Assert.DoesNotContain("Cloud/Label", game.Do("texts"));
                 Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 150", game.Do("press BuyDuck", "wait 1", "texts"));
             }
         }

@@ -62,15 +62,6 @@ namespace FarmFrenzy.Tests
             }
         }
 
-        // A prefab as the level's assets hold it: under the holder, converted with its GameObject when instantiated.
-        public GameObject Prefab(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(Prefabs);
-            go.AddComponent<ConvertToEntity>().ConversionMode = ConvertToEntity.Mode.ConvertAndInjectGameObject;
-            return go;
-        }
-
         public Entity Singleton<T>() => Manager.CreateEntityQuery(ComponentType.ReadOnly<T>()).GetSingletonEntity();
 
         public void Frames(int count)
@@ -98,14 +89,6 @@ namespace FarmFrenzy.Tests
             var array = new EnumedArray<T, TEnum>();
             array.SetValue(key, value);
             return array;
-        }
-
-        // Every building slot of a level, configured with nothing.
-        public static EnumedArray<LevelBuildingSlotConfiguration, LevelBuildingSlot> EmptySlots()
-        {
-            var slots = new EnumedArray<LevelBuildingSlotConfiguration, LevelBuildingSlot>();
-            foreach (LevelBuildingSlot slot in Enum.GetValues(typeof(LevelBuildingSlot))) slots.SetValue(slot, new LevelBuildingSlotConfiguration());
-            return slots;
         }
 
         // A level UI object under its parent; a GameUiElement animates in 0.1 s by scale.

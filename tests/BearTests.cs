@@ -14,8 +14,7 @@ namespace FarmFrenzy.Tests
             using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
             game.Do("press MainToMeta", "wait 1");
             game.WinDay();
-            game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.StartDay();
             Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 100", game.Do("press BuyDog", "texts"));
             Assert.DoesNotContain("Bear(Clone)", game.Do("wait 15", "objects Bear("));
             Assert.Contains("  Bear(Clone)\n", game.Until("  Bear(Clone)\n", "objects Bear(Clone)", 20));

@@ -62,8 +62,8 @@ namespace FarmFrenzy.Tests
         public void CarSellsTheWarehousesGoodsAndIsPaidWhenItArrives()
         {
             using var game = new Game().NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             game.Do("click CarGrade1(Clone)", "wait 1");
             Assert.Contains("'CarWindow/MakeSell' is not interactable now.", game.Try("press CarWindow/MakeSell"));
             game.Do("press CarWindow/Hide", "wait 1");
@@ -87,8 +87,8 @@ namespace FarmFrenzy.Tests
         public void PlaneOrdersGoodsPaidAtOnceThatDropOnArrival()
         {
             using var game = new Game().NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             game.Do("click PlaneGrade1(Clone)", "wait 1", "press GoodsSlot1/Content/Buy10", "frames 2");
             Assert.Contains("'GoodsSlot1/Content/Buy10' is not interactable now.", game.Try("press GoodsSlot1/Content/Buy10"));
             var order = game.Do("press GoodsSlot1/Content/Buy1", "frames 2", "texts");

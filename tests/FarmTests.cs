@@ -11,8 +11,8 @@ namespace FarmFrenzy.Tests
         public void AnimalsAreBoughtEatGrassProduceGoodsAndStarveWithoutIt()
         {
             using var game = new Game().NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             Assert.Contains("LevelUi/AnimalCounter: Animals count: 1", game.Do("texts"));
             Assert.Contains("  Egg(Clone)\n", game.Until("  Egg(Clone)\n", "objects Egg(Clone)"));
             Assert.Contains("LevelUi/AnimalCounter: Animals count: 0", game.Until("Animals count: 0"));
@@ -35,8 +35,8 @@ namespace FarmFrenzy.Tests
         public void FieldGrowsGrassWithThePumpsWaterTheEmptyPumpRefillsForItsPriceAndRainGrowsItOnARainyDay()
         {
             using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             // Two ducks leave 50 money; they starve with the first, so no animal eats and no egg lies in the clicks' way.
             game.Do("press BuyDuck", "press BuyDuck");
             game.Until("Animals count: 0");
@@ -60,8 +60,7 @@ namespace FarmFrenzy.Tests
             game.Do("key Alpha1", "wait 3", "press CompleteNext", "wait 3");
             game.CloseDialogs();
             game.WinDay();
-            game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.StartDay();
             Assert.Contains("  Bacon(Clone)\n", game.Until("  Bacon(Clone)\n", "objects Bacon(Clone)", 90));
         }
 

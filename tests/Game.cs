@@ -111,11 +111,17 @@ namespace FarmFrenzy.Tests
             Do("wait 2", "click " + goods + "#1", "wait 1");
         }
 
-        // Plays the calendar's selected day and wins it with the tester cheat (key Alpha1), then goes back to the map.
-        public string WinDay()
+        // Plays the calendar's selected day: its briefing hidden, its tutorial dialogs closed.
+        public void StartDay()
         {
             Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
             CloseDialogs();
+        }
+
+        // Plays the calendar's selected day and wins it with the tester cheat (key Alpha1), then goes back to the map.
+        public string WinDay()
+        {
+            StartDay();
             var won = Do("key Alpha1", "wait 3", "texts");
             Do("press CompleteNext", "wait 3");
             CloseDialogs();

@@ -12,8 +12,8 @@ namespace FarmFrenzy.Tests
         public void ClickedGoodsGoToTheWarehouseUntilItIsFullLeftOnesDisappearAndTheCatGathersThem()
         {
             using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             game.PickUp("Egg(Clone)");
             Assert.Equal(0, Eggs(game));
             Assert.Contains("LevelUi/CarWindow/Page1/SellSlot1/Content/Regular/Count: x1", game.Do("click CarGrade1(Clone)", "wait 1", "texts"));
@@ -38,8 +38,7 @@ namespace FarmFrenzy.Tests
             game.Do("key Alpha1", "wait 3", "press CompleteNext", "wait 3");
             game.CloseDialogs();
             game.WinDay();
-            game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.StartDay();
             game.Do("press BuyCat", "wait 1");
             Assert.Contains("  Cat(Clone)\n", game.Do("objects Cat(Clone)"));
             Assert.Contains("  BoxEgg(Clone)\n", game.Until("  BoxEgg(Clone)\n", "objects BoxEgg(Clone)"));

@@ -10,8 +10,8 @@ namespace FarmFrenzy.Tests
         public void GoalsMetWinTheDayRatedByTimeOpenTheNextAndKeepTheAchievements()
         {
             using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
-            game.Do("press MainToMeta", "wait 1", "press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-            game.CloseDialogs();
+            game.Do("press MainToMeta", "wait 1");
+            game.StartDay();
             game.Do("press BuyDuck", "press BuyDuck", "click GrassField(Clone)", "click GrassField(Clone)");
             game.PickUp("Egg(Clone)");
             Assert.Contains("LevelUi/TopPanel/Goal2/GoalProgressText: 1", game.Do("texts"));

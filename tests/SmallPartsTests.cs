@@ -52,8 +52,7 @@ namespace FarmFrenzy.Tests
             {
                 game.Do("press MainToMeta", "wait 1");
                 for (var day = 1; day <= 4; day++) game.WinDay();
-                game.Do("press PlayLevel", "wait 3", "press BriefingWindow/Hide", "wait 1");
-                game.CloseDialogs();
+                game.StartDay();
                 Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 1600", game.Do("key Alpha2", "wait 1", "texts"));
                 // Left unfed, the day's four animals are gone before the cold: none of them froze.
                 Assert.Contains("LevelUi/AnimalCounter: Animals count: 0", game.Do("wait 40", "texts"));

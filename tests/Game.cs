@@ -118,10 +118,12 @@ namespace FarmFrenzy.Tests
             CloseDialogs();
         }
 
-        // Plays the calendar's selected day and wins it with the tester cheat (key Alpha1), then goes back to the map.
-        public string WinDay()
+        // Plays the calendar's selected day and wins it with the tester cheat (key Alpha1), after the seconds given (a later
+        // win gives fewer stars), then goes back to the map.
+        public string WinDay(int seconds = 0)
         {
             StartDay();
+            if (seconds > 0) Do("wait " + seconds);
             var won = Do("key Alpha1", "wait 3", "texts");
             Do("press CompleteNext", "wait 3");
             CloseDialogs();

@@ -35,6 +35,20 @@ namespace FarmFrenzy.Tests
             Assert.DoesNotContain("Coin(Clone)", map);
         }
 
+        // The garden is refused while stars are short, though the house stands: days 1-3 won late give four stars, two
+        // after the house, and the garden takes three.
+        [Fact]
+        public void GardenIsRefusedWhenStarsAreShortThoughTheHouseStands()
+        {
+            using var game = new Game(cheats: true).NewPlayer("Ann").TutorialsOff();
+            game.Do("press MainToMeta", "wait 1");
+            foreach (var seconds in new[] { 151, 301, 241 }) game.WinDay(seconds);
+            game.Do("press CalendarWindow/JustHide", "wait 1", "click HouseGrade0(Clone)", "wait 1", "press MetaBuildingBuildWindow/Buy", "wait 2");
+            var garden = game.Try("click GardenGrade0(Clone)", "wait 1", "texts", "press MetaBuildingBuildWindow/Buy");
+            Assert.Contains("Canvas/MetaScreenTop/MetaMapResourcesPanel/StarsLabel: 2", garden);
+            Assert.Contains("! 'MetaBuildingBuildWindow/Buy' is not interactable now.", garden);
+        }
+
         // The shop (the map's Shop button) sells level-building upgrades for diamonds: the bakery raised twice, the next
         // grade refused when diamonds are short. Kept after a restart, the bakery stands at grade 3 in day 4.
         [Fact]

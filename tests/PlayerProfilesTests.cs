@@ -34,7 +34,8 @@ namespace FarmFrenzy.Tests
         }
 
         // Players: the first names themself (an empty name refused), a second is added (a taken name refused) and greeted,
-        // the profiles window switches to the first and deletes them; the player left is kept for the next start.
+        // the profiles window switches to the first and deletes them; the player left is kept for the next start, found even
+        // when the profiles collection is lost.
         [Fact]
         public void PlayersAreNamedAddedSwitchedDeletedAndKeptAfterARestart()
         {
@@ -58,6 +59,12 @@ namespace FarmFrenzy.Tests
             Assert.Equal("> texts\n  Canvas/MainScreenTop/PlayerName/Label: Hello, Bob!\n", game.Do("texts"));
             Assert.Equal(new[] { "Player1/Name: Bob" }, Players(game));
             Assert.Contains("! 'DeleteSelectedPlayer' is not interactable now.", game.Try("press DeleteSelectedPlayer"));
+
+            // A lost profiles collection still finds the player's profile file.
+            File.WriteAllText(Path.Combine(game.Profiles, "profiles.collection"), "not a collection");
+            game.Restart();
+            game.Do("wait 10");
+            Assert.Equal("> texts\n  Canvas/MainScreenTop/PlayerName/Label: Hello, Bob!\n", game.Do("texts"));
         }
 
         // Settings: the sliders and toggles a player moves are kept in their profile, and the next start's settings

@@ -22,5 +22,19 @@ namespace FarmFrenzy.Tests
             Assert.False(File.Exists(file));
             Assert.DoesNotContain("Ann", next.ProfileNames);
         }
+
+        [Fact]
+        public void TheLastProfileDeletedLeavesNoActivePlayer()
+        {
+            using var env = new ProfilesEnv();
+            var provider = env.Container.Resolve<ProfileProvider>();
+            provider.CreateProfile("Ann");
+
+            provider.DeleteProfile("Ann");
+
+            Assert.Null(provider.ActiveProfileName);
+            Assert.False(File.Exists(Path.Combine(env.ProfilesPath, "Ann.profile")));
+            Assert.Null(env.NewProvider().ActiveProfileName);
+        }
     }
 }

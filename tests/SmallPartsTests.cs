@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using FarmFrenzy.Common;
 using FarmFrenzy.Common.Audio;
 using FarmFrenzy.Common.Input;
 using FarmFrenzy.Core.Profiles;
@@ -60,6 +61,20 @@ namespace FarmFrenzy.Tests
                 Assert.Contains("LevelUi/AnimalCounter: Animals count: 2", game.Do("wait 35", "texts"));
                 Assert.Contains("  FxIceClick(Clone)\n", game.Do("click Duck(Clone)#1", "click Duck(Clone)#2", "objects Fx"));
             }
+        }
+
+        // With no folder for the system's language nor English, the locale is read from the Default folder.
+        [Fact]
+        public void LocaleFallsBackToDefaultWhenTheLanguageFolderIsMissing()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "ff-tests-" + Guid.NewGuid().ToString("N"));
+            var locale = Directory.CreateDirectory(Path.Combine(root, "Localization", "Default")).FullName;
+            File.WriteAllText(Path.Combine(locale, "locale.csv"), "ui_settings;Settings\n");
+            Application.SetStreamingAssetsPath(root);
+            var provider = new LocalizationProvider(new LocalizedImagesList().Set("_images", new string[0]));
+            for (var i = 0; i < 5; i++) PlayerLoop.RunFrame(0.02f);
+            Assert.Equal("Settings", provider.GetString("ui_settings"));
+            Directory.Delete(root, true);
         }
 
         // The settings' volumes reach the mixer (silence below the threshold); a scene change fades out, then back in.

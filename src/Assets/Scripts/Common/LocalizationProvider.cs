@@ -116,7 +116,7 @@ namespace FarmFrenzy.Common
                 var imagePath = Path.Combine(localeDir, imageName);
                 
                 Debug.Log(imagePath);
-                var localFile = new WWW(imagePath);
+                using var localFile = new WWW(imagePath);
                 yield return localFile;
                 
                 var localImage = new Texture2D(1, 1, TextureFormat.ARGB32, false);
@@ -135,13 +135,14 @@ namespace FarmFrenzy.Common
             if (!localePath.Contains("://"))
             {
                 yield return new WaitForEndOfFrame();
-                _localeText = System.IO.File.ReadAllText(localePath);
+                _localeText = System.IO.File.Exists(localePath) ? System.IO.File.ReadAllText(localePath) : null;
             }
             else
             {
                 _localeLoader = UnityWebRequest.Get(localePath);
                 yield return _localeLoader.SendWebRequest();
                 _localeText = string.IsNullOrEmpty(_localeLoader.error) ? _localeLoader.downloadHandler.text : null;
+                _localeLoader.Dispose();
             }
         }
 

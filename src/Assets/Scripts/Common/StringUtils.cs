@@ -8,7 +8,7 @@ namespace FarmFrenzy.Common
         public static string ToKString(this int num)
         {
             if (num < 10000) return num.ToString();
-            bool inMillions = num > 1000000;
+            bool inMillions = num >= 1000000;
 
             return
                 $"{(num / (inMillions ? 1000000f : 1000f)).ToString("#.##")}{(inMillions ? "M" : "K")}";

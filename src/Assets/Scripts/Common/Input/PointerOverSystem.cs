@@ -38,7 +38,7 @@ namespace FarmFrenzy.Common.Input
                         }
                     }
 					
-                    if (pointerColliderProxy.Collider == hit.collider)
+                    if (hit.collider != null && pointerColliderProxy.Collider == hit.collider)
                     {
                         if (_tutorialWindow?.CurrentTutorial != null && _tutorialWindow.CurrentTutorial.TutorialEntity != entity)
                         {

@@ -72,7 +72,7 @@ namespace FarmFrenzy.MetaMap
 			for (int i = 0; i < _images.Length; i++)
 			{
 				string path = _wallpapersNames[i];
-				WWW localFile = new WWW("file://" + path);
+				using WWW localFile = new WWW("file://" + path);
 				yield return localFile;
 				Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, mipChain: false);
 				localFile.LoadImageIntoTexture(texture2D);

@@ -77,7 +77,16 @@ namespace FarmFrenzy.Core.Profiles
             _profileNames.Remove(profileName);
             if (_profileCollection.ActiveProfileName == profileName)
             {
-                SetActiveProfile(_profileNames[0]);
+                if (_profileNames.Count > 0)
+                {
+                    SetActiveProfile(_profileNames[0]);
+                }
+                else
+                {
+                    _profileCollection.ActiveProfileName = null;
+                    _activeProfile = null;
+                    SaveProfileCollection();
+                }
             }
             File.Delete(Path.Combine(_profilesPath, profileName + ".profile"));
         }
@@ -207,14 +216,12 @@ namespace FarmFrenzy.Core.Profiles
             {
                 _profileCollection = new ProfileCollection();
             }
-            else
+
+            var profileNames = Directory.GetFiles(_profilesPath, "*.profile").Select(Path.GetFileNameWithoutExtension).ToList();
+            _profileNames.AddRange(profileNames.Where(pf => !string.IsNullOrEmpty(pf)));
+            if (!_profileNames.Contains(_profileCollection.ActiveProfileName))
             {
-                var profileNames = Directory.GetFiles(_profilesPath, "*.profile").Select(Path.GetFileNameWithoutExtension).ToList();
-                _profileNames.AddRange(profileNames.Where(pf => !string.IsNullOrEmpty(pf)));
-                if (!_profileNames.Contains(_profileCollection.ActiveProfileName))
-                {
-                    _profileCollection.ActiveProfileName = _profileNames.Count > 0 ? _profileNames[0] : null;
-                }
+                _profileCollection.ActiveProfileName = _profileNames.Count > 0 ? _profileNames[0] : null;
             }
             
             if (!string.IsNullOrEmpty(_profileCollection.ActiveProfileName))

@@ -35,7 +35,7 @@ namespace FarmFrenzy.MetaMap.MetaMap.MetaBuildings
                     var data = metaBuildingSpawnData;
                     int buildingIndex;
                     
-                    if (buildings.Length > 0)
+                    if (buildings.Any(b => b.Type == data.Type))
                     {
                         buildingIndex = buildings.Select((b, index) => (b, index)).First(b => b.b.Type == data.Type).index;
                         PostUpdateCommands.AddComponent<MetaBuildingDisappearData>(buildingEntities[buildingIndex]);

@@ -1,4 +1,5 @@
 using Unity.Entities;
+using Unity.Mathematics;
 
 namespace FarmFrenzy.Common.Animation.Easing
 {
@@ -13,7 +14,7 @@ namespace FarmFrenzy.Common.Animation.Easing
                 {
                     easingProgressData.Progress += deltaTime / easingSettingsData.TotalTime;
                     easingProgressData.Value = EasingFunction.GetEasingFunction(easingSettingsData.Function).Invoke(easingSettingsData.StartValue,
-                        easingSettingsData.EndValue, easingProgressData.Progress);
+                        easingSettingsData.EndValue, math.min(easingProgressData.Progress, 1f));
                 }
             );
         }

@@ -64,7 +64,8 @@ namespace FarmFrenzy.MetaMap.MetaMap
 					}
 					else
 					{
-						_buyButton.interactable = true;
+						_buyButton.interactable = profile.ProfileWallet.Coins >= price.Coins &&
+						                          profile.ProfileWallet.Stars >= price.Stars;
 					}
 
 					break;

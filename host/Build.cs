@@ -44,7 +44,7 @@ namespace FarmFrenzy.Host
 
         public static GameObject Prefab(string name, bool ui = false) => Go(name, Assets, ui);
 
-        public static T Add<T>(this GameObject go) where T : Component => go.GetComponent<T>() ?? go.AddComponent<T>();
+        public static T Add<T>(this GameObject go) where T : Component => go.GetComponent<T>() is T component && component != null ? component : go.AddComponent<T>();
 
         // Adds a component and fills its serialized fields as a scene file would (see Wire).
         public static T Wired<T>(this GameObject go) where T : Component => Wire(go.Add<T>());

@@ -7,7 +7,8 @@ namespace FarmFrenzy.Tests
     {
         // Day 1's egg, clicked, goes into the warehouse (the car offers it); eggs bought by plane fill the grade-1
         // warehouse's six boxes of ten, then a clicked egg stays in the field, and goes when left there too long.
-        // On day 3 a bought cat gathers the goods into the warehouse itself.
+        // On day 3 a bought cat gathers the goods into the warehouse itself, and still gathers the ten eggs a plane brings
+        // after the day is paused while it walks to one of them.
         [Fact]
         public void ClickedGoodsGoToTheWarehouseUntilItIsFullLeftOnesDisappearAndTheCatGathersThem()
         {
@@ -42,6 +43,20 @@ namespace FarmFrenzy.Tests
             game.Do("press BuyCat", "wait 1");
             Assert.Contains("  Cat(Clone)\n", game.Do("objects Cat(Clone)"));
             Assert.Contains("  BoxEgg(Clone)\n", game.Until("  BoxEgg(Clone)\n", "objects BoxEgg(Clone)"));
+
+            var stored = Stored(game);
+            game.Do("key Alpha2", "click PlaneGrade1(Clone)", "wait 1", "press GoodsSlot1/Content/Buy10", "press MakeOrder");
+            for (var i = 0; i < 60 && Eggs(game) < 10; i++) game.Do("wait 0.5");
+            game.Do("wait 1", "key Escape", "wait 1", "press PauseWindow/Hide", "wait 14");
+            Assert.InRange(Stored(game) - stored, 6, 60);
+        }
+
+        // The eggs in the warehouse, as the car's window offers them.
+        private static int Stored(Game game)
+        {
+            var count = game.Do("click CarGrade1(Clone)", "wait 1", "texts").Split('\n').First(l => l.Contains("SellSlot1/Content/Regular/Count: x"));
+            game.Do("press CarWindow/Hide", "wait 1");
+            return int.Parse(count.Substring(count.IndexOf(": x") + 3));
         }
 
         private static int Eggs(Game game) => game.Do("objects Egg(Clone)").Split('\n').Count(l => l.Trim() == "Egg(Clone)");

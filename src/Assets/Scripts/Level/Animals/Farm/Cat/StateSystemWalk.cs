@@ -64,6 +64,10 @@ namespace FarmFrenzy.Level.Animals.Farm.Cat
                         {
                             PostUpdateCommands.AddComponent(entity,
                                 new CatTransitionData {State = CatState.FindDestination});
+                            if (EntityManager.Exists(catWalkTargetData.GoodsEntity))
+                            {
+                                PostUpdateCommands.RemoveComponent<GoodsAwaitsCat>(catWalkTargetData.GoodsEntity);
+                            }
                         }
                         
                         catWalkTargetData.LastRemainingDistance = distance;

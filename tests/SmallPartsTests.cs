@@ -4,12 +4,19 @@ using System.Linq;
 using FarmFrenzy.Common;
 using FarmFrenzy.Common.Audio;
 using FarmFrenzy.Common.Input;
+using FarmFrenzy.Core.Level;
+using FarmFrenzy.Core.Level.Animals;
 using FarmFrenzy.Core.Profiles;
+using FarmFrenzy.Level;
+using FarmFrenzy.Level.Animals;
 using FarmFrenzy.Level.Animals.Producing;
 using FarmFrenzy.Level.Animals.Wild.Bear;
+using FarmFrenzy.Level.Buildings.GrassField;
 using FarmFrenzy.LevelUI;
 using FarmFrenzy.LevelUI.RendererHighlight;
 using FarmFrenzy.UI;
+using GameOn.EnumedArray;
+using Unity.Core;
 using Unity.Entities;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -101,6 +108,33 @@ namespace FarmFrenzy.Tests
             for (var i = 0; i < 70; i++) PlayerLoop.RunFrame(0.02f);
             Assert.Equal(-20f, Volume("MusicVolume"), 3);
             Assert.Equal(-100f, Volume("SoundsVolume"));
+        }
+
+        // A duck's last bite leaves its grass with no health (for the field to take away); an animal the level removes (a
+        // foal grown into a horse) leaves the World when the simulation's command buffers play back.
+        [Fact]
+        public void LastBiteEmptiesTheGrassAndARemovedAnimalLeavesTheWorld()
+        {
+            using var world = new World("Level");
+            var manager = world.EntityManager;
+            var grass = manager.CreateEntity();
+            manager.AddComponentData(grass, new GrassHealthData { CurrentValue = 0.5f });
+            var duck = manager.CreateEntity();
+            manager.AddComponentData(duck, new AnimalEatStateData());
+            manager.AddComponentData(duck, new ProducingAnimalSettingsData().Set("_eatPerSecond", 25f));
+            manager.AddComponentData(duck, new AnimalGrassTargetData { GrassEntity = grass });
+            manager.AddComponentData(duck, new AnimalHealthData { CurrentHealth = 40f });
+            world.SetTime(new TimeData(0.1, 0.1f));
+            world.GetOrCreateSystem<StateSystemEat>().Update();
+            Assert.Equal(0f, manager.GetComponentData<GrassHealthData>(grass).CurrentValue);
+            Assert.Equal(40.5f, manager.GetComponentData<AnimalHealthData>(duck).CurrentHealth);
+
+            var animals = new EnumedArray<LevelAnimalSettings, LevelAnimal>();
+            foreach (LevelAnimal animal in Enum.GetValues(typeof(LevelAnimal))) animals.SetValue(animal, new LevelAnimalSettings());
+            var level = ScriptableObject.CreateInstance<ScriptableLevelDescription>().Set("_animalsSettings", animals);
+            new LevelAnimalsState(world, new LevelAnimalsPrefabs(), level).RemoveAnimal(LevelAnimal.Foal, new GameObject("Foal").transform, duck);
+            world.GetExistingSystem<EndSimulationEntityCommandBufferSystem>().Update();
+            Assert.False(manager.Exists(duck));
         }
 
         // The pointer moves onto a frozen duck (its collider is on only while frozen): it lights up to white, and fades

@@ -382,10 +382,8 @@ namespace Unity.Entities
     {
     }
 
-    // Plays back the command buffers handed out since its last update; runs at the end of the simulation.
-    [UpdateInGroup(typeof(SimulationSystemGroup), OrderLast = true)]
-    [UpdateAfter(typeof(LateSimulationSystemGroup))]
-    public class EntityCommandBufferSystem : ComponentSystem
+    // Plays back the command buffers handed out since its last update; abstract, as Unity's is.
+    public abstract class EntityCommandBufferSystem : ComponentSystem
     {
         private readonly List<EntityCommandBuffer> _pending = new List<EntityCommandBuffer>();
 
@@ -403,5 +401,12 @@ namespace Unity.Entities
             foreach (var buffer in pending)
                 buffer.Playback(EntityManager);
         }
+    }
+
+    // The command buffer system that runs at the end of the simulation.
+    [UpdateInGroup(typeof(SimulationSystemGroup), OrderLast = true)]
+    [UpdateAfter(typeof(LateSimulationSystemGroup))]
+    public class EndSimulationEntityCommandBufferSystem : EntityCommandBufferSystem
+    {
     }
 }

@@ -68,7 +68,7 @@ namespace FarmFrenzy.Level
 			
 			UnityEngine.Object.Destroy(animalTransform.gameObject);
 			
-			var entityCommandBufferSystem = _levelWorld.GetOrCreateSystem<EntityCommandBufferSystem>();
+			var entityCommandBufferSystem = _levelWorld.GetOrCreateSystem<EndSimulationEntityCommandBufferSystem>();
 			var commandBuffer = entityCommandBufferSystem.CreateCommandBuffer();
 			commandBuffer.DestroyEntity(animalEntity);
 		}

@@ -41,6 +41,7 @@ namespace FarmFrenzy.Level.Animals.Producing
           }
           else
           {
+            PostUpdateCommands.SetComponent(animalGrassTargetData.GrassEntity, grassHealthData);
             PostUpdateCommands.AddComponent(entity, new ProducingAnimalTransitionData {State = ProducingAnimalState.FindDestination});
           }
         });

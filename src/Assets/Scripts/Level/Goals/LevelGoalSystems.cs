@@ -53,6 +53,7 @@ namespace FarmFrenzy.Level.Goals
                 if (goalCurrentValueData.Value < goalData.TargetValue && EntityManager.HasComponent<GoalCompleteData>(entity))
                 {
                     PostUpdateCommands.RemoveComponent<GoalCompleteData>(entity);
+                    goalsComplete = false;
                 }
                 else if (goalCurrentValueData.Value >= goalData.TargetValue && !EntityManager.HasComponent<GoalCompleteData>(entity))
                 {

@@ -26,12 +26,12 @@ namespace FarmFrenzy.Level.Buildings.ProducerBuilding
                     {
                         PostUpdateCommands.RemoveComponent<ProducerBuildingBroken>(entity);
                     }
-                    
-                    PostUpdateCommands.AddComponent(entity, new SetAnimatorHealthParameterData()
-                    {
-                        Value = 1f - producerBuildingHealthData.CurrentHealth / producerBuildingSettingsData.TotalHealth
-                    });
                 }
+
+                PostUpdateCommands.AddComponent(entity, new SetAnimatorHealthParameterData()
+                {
+                    Value = 1f - producerBuildingHealthData.CurrentHealth / producerBuildingSettingsData.TotalHealth
+                });
             });
         }
     }

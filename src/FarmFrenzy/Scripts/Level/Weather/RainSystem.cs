@@ -24,7 +24,7 @@ namespace FarmFrenzy.Level.Weather.Rain
                     return;
                 }
 
-                var grassCount = Random.Range(rainSettingsData.MinGrassCount, rainSettingsData.MaxGrassCount);
+                var grassCount = Random.Range(rainSettingsData.MinGrassCount, rainSettingsData.MaxGrassCount + 1);
 
                 for (var i = 0; i < grassCount; i++)
                 {

@@ -153,9 +153,10 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
 
         public void Hide()
         {
-            if (!_shown)
+            if (!_shown && _showTime <= 0)
                 return;
 
+            StopAllCoroutines();
             StartCoroutine(HideCorutine());
         }
 

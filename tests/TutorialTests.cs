@@ -6,7 +6,7 @@ namespace FarmFrenzy.Tests
     {
         // Day 1's tutorial (README's second example): after its two dialogs each step holds the other buttons' clicks
         // and passes when its target is clicked: the field, the duck button, the pump, an egg. With tutorials off, only
-        // the dialogs show (no step for the first egg either) and the buttons take clicks.
+        // the dialogs show (no step for the first egg, nor for the goals, whose panel is no button) and the buttons take clicks.
         [Fact]
         public void DayOneStepsHoldOtherClicksUntilTheirTargetIsClickedAndWithTutorialsOffOnlyTheDialogsShow()
         {

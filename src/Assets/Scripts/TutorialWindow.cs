@@ -333,7 +333,7 @@ namespace FarmFrenzy.Tutorial
             if (_currentTutorial.TutorialButtonImage != null)
             {
                 _currentTutorial.TutorialButtonImage.raycastTarget = false;
-                _currentTutorial.TutorialButtonImage.GetComponent<Button>().onClick.RemoveListener(Hide);
+                _currentTutorial.TutorialButtonImage.GetComponent<Button>()?.onClick.RemoveListener(Hide);
             }
 
             _currentTutorial.TutorialEntity = Entity.Null;

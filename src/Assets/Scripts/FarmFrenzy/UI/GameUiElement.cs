@@ -72,12 +72,12 @@ namespace FarmFrenzy.UI {
                 return;
             }
 
+            _callback = callback;
             if (immediate) {
                 DoHide();
                 _currentAnimationTime = 0f;
             }
             else {
-                _callback = callback;
                 _hideCoroutine = StartCoroutine(HideCoroutine());
             }
         }

@@ -227,6 +227,7 @@ namespace FarmFrenzy.Tutorial
                     isButtonUnavailable && isTutorialEntityNull || isButtonClosed;
                 if (needsCloseButton)
                 {
+                    button?.onClick.RemoveListener(Hide);
                     _currentTutorial.TutorialButtonImage = _closeButtonImage;
                     _closeButtonImage.GetComponent<GameUiElement>().Show();
                 }

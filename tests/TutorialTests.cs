@@ -21,7 +21,7 @@ namespace FarmFrenzy.Tests
                 Assert.Contains("Cloud/Label: Buy a duck.", game.Do("texts"));
                 Assert.Contains("! 'TopPanel/Menu' does not take clicks now.", game.Try("press TopPanel/Menu"));
                 Assert.Contains("LevelUi/TopPanel/Goal1/GoalProgressText: 3", game.Do("press BuyDuck", "wait 2", "press BuyDuck", "wait 2", "texts"));
-                for (var i = 0; i < 4; i++) game.Do("press TutorialWindow/Close", "wait 2");
+                game.Do("press TutorialWindow/Close", "wait 2"); // the last of the three duck steps, with the money short
                 Assert.Contains("Cloud/Label: The well is empty. Tap the pump to get water.", game.Do("texts"));
                 Assert.Contains("LevelUi/TopPanel/LevelMoney/Label: 30", game.Do("click WaterPumpGrade1(Clone)", "wait 2", "texts"));
                 // The egg step comes once an egg lies in the field and points at one egg: the others' clicks are held too.

@@ -142,7 +142,7 @@ namespace FarmFrenzy.Tutorial
             BuyAnimalButton[] buyAnimalButtons = Object.FindObjectsOfType<BuyAnimalButton>();
             foreach (var buyAnimalButton in buyAnimalButtons)
             {
-                if (buyAnimalButton.Animal != FarmPens.Chicken) return;
+                if (buyAnimalButton.Animal != FarmPens.Chicken) continue;
                 TutorialWindow.Instance.Show(new TutorialDescription
                 {
                     Text = "tutorial_level1_2",

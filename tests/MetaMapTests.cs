@@ -7,7 +7,8 @@ namespace FarmFrenzy.Tests
     public class MetaMapTests
     {
         // The main screen greets the player; the map's calendar shows day 1 open and selected, the rest locked, then the
-        // won days with their stars, and plays the selected day. From day 4 the map has its bars, on every entry.
+        // won days with their stars, and plays the selected day. From day 4 the map has its bars, on every entry; its
+        // dialogs, once closed, don't come back when the game starts again after the next day.
         [Fact]
         public void MainScreenAndMapWithTheCalendarsDaysPlayTheSelectedOne()
         {
@@ -36,6 +37,11 @@ namespace FarmFrenzy.Tests
                 Assert.DoesNotContain("Exception", map);
                 Assert.Contains("Canvas/MetaScreenTop/MetaToMain\n  Canvas/MetaScreenBottom/Calendar\n  Canvas/MetaScreenBottom/Shop\n  Canvas/MetaScreenBottom/ExitMeta", map);
             }
+
+            game.Do("press MetaScreenBottom/Calendar", "wait 1");
+            game.WinDay();
+            game.Restart();
+            Assert.DoesNotContain("Cloud/Label", game.Do("wait 10", "press MainToMeta", "wait 3", "texts"));
         }
 
         // The main screen's extras: the soundtrack and the wallpapers saved to the player's documents folder, where their

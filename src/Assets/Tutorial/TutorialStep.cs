@@ -14,7 +14,7 @@ namespace FarmFrenzy.Tutorial
         {
             get
             {
-                return CurrentStep is >= TutorialSteps.Meta4 and <= TutorialSteps.Meta18 or >= TutorialSteps.Meta24 and <= TutorialSteps.Meta32;
+                return CurrentStep is >= TutorialSteps.Meta110 and <= TutorialSteps.Meta18 or >= TutorialSteps.Meta24 and <= TutorialSteps.Meta32;
             }
         }
 

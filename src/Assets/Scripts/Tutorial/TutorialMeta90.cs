@@ -50,7 +50,7 @@ namespace FarmFrenzy.Tutorial
             
             var description = new TutorialDescription
             {
-                Text = "dialog_meta110_1",
+                Text = "dialog_meta90_1",
                 ArrowType = ArrowType.None,
                 Offset = Vector3.zero,
                 TutorialButtonImage = null,

@@ -16,7 +16,7 @@ namespace FarmFrenzy.Tutorial
 
         private Profile _activeProfile;
 
-        protected override TutorialSteps CurrentStep => TutorialSteps.Meta36;
+        protected override TutorialSteps CurrentStep => TutorialSteps.Meta30;
 
 
         private void Start()

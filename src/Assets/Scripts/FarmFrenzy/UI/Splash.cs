@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using FarmFrenzy.Scenes;
 using UnityEngine;
@@ -25,16 +26,15 @@ namespace FarmFrenzy.UI {
                 _preloader.LoadMetaScene();
             }
             else {
-                _canSkip = true;
                 _splashes = new Queue<SplashImage>();
                 var splashPath = Path.Combine(Application.streamingAssetsPath, "Splash");
                 var config = File.ReadAllLines(Path.Combine(splashPath, "config.csv"));
                 foreach (var splashImage in config) {
-                    if (splashImage[0] == '#') continue;
+                    if (splashImage.Length == 0 || splashImage[0] == '#') continue;
                     var parts = splashImage.Split(';');
                     var image = new SplashImage {
                         ImageName = parts[0],
-                        Duration = float.Parse(parts[1]),
+                        Duration = float.Parse(parts[1], CultureInfo.InvariantCulture),
                         Stretch = bool.Parse(parts[2])
                     };
                     _splashes.Enqueue(image);
@@ -106,9 +106,11 @@ namespace FarmFrenzy.UI {
                 yield return request;
                 var texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
                 request.LoadImageIntoTexture(texture);
+                request.Dispose();
                 splash.Image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
             }
 
+            _canSkip = true;
             _splashCoroutine = StartCoroutine(ShowNextSplash());
         }
         

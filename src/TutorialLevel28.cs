@@ -75,6 +75,7 @@ namespace FarmFrenzy.Tutorial
                         Delay = 1.2f
                     });
                     CompleteStep(0);
+                    break;
                 }
             }
             
@@ -104,6 +105,7 @@ namespace FarmFrenzy.Tutorial
                         Delay = 1.2f
                     });
                     CompleteStep(1);
+                    break;
                 }
             }
             

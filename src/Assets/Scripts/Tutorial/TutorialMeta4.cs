@@ -31,7 +31,7 @@ namespace FarmFrenzy.Tutorial
 
         private void Start()
         {
-            if (IsStepComplete(0) && IsStepComplete(1))
+            if (IsStepComplete(9))
             {
                 Destroy(this);
                 return;

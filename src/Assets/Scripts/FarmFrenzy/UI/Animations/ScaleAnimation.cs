@@ -13,7 +13,7 @@ namespace FarmFrenzy.UI.Animations {
 
         public override void Animate(float normalizedTime) {
             normalizedTime = Mathf.Clamp(normalizedTime, 0, 1);
-            _transform.localScale = Vector3.one * EasingFunction.GetEasingFunction(EasingFunction.Ease.EaseOutBack)
+            _transform.localScale = _initialScale * EasingFunction.GetEasingFunction(EasingFunction.Ease.EaseOutBack)
                                                    .Invoke(0f, 1f, normalizedTime);
         }
     }

@@ -11,7 +11,7 @@ namespace FarmFrenzy.Level.Animals.Producing
     {
         private static readonly int TimeModifier = Animator.StringToHash("TimeModifier");
         private static readonly int Speed = Animator.StringToHash("Speed");
-        private static readonly int Freeze1 = Animator.StringToHash("Freeze");
+        private static readonly int FreezeParameter = Animator.StringToHash("Freeze");
 
         private Animator _animator;
         private Collider _collider;
@@ -41,7 +41,7 @@ namespace FarmFrenzy.Level.Animals.Producing
             
             _animator.SetFloat(TimeModifier, 0f);
             _animator.SetFloat(Speed, 0f);
-            _animator.SetBool(Freeze1, true);
+            _animator.SetBool(FreezeParameter, true);
             _navMeshAgent.enabled = false;
             _bearCollider.enabled = false;
             _frozen = true;
@@ -51,7 +51,7 @@ namespace FarmFrenzy.Level.Animals.Producing
         {
             _collider.enabled = false;
             _animator.SetFloat(TimeModifier, 1f);
-            _animator.SetBool(Freeze1, false);
+            _animator.SetBool(FreezeParameter, false);
             _navMeshAgent.enabled = true;
             _bearCollider.enabled = true;
             _frozen = false;

@@ -73,10 +73,10 @@ namespace FarmFrenzy.Level.Animals.Farm.Dog
                             }
                             else
                             {
-                                var behTransform = EntityManager.GetComponentObject<Transform>(dogWalkTargetData.BearEntity);
+                                var bearTransform = EntityManager.GetComponentObject<Transform>(dogWalkTargetData.BearEntity);
 
-                                transform.LookAt(behTransform);
-                                behTransform.LookAt(transform);
+                                transform.LookAt(bearTransform);
+                                bearTransform.LookAt(transform);
 
                                 PostUpdateCommands.AddComponent(entity, new DogTransitionData {State = DogState.Bark});
                                 PostUpdateCommands.AddComponent(dogWalkTargetData.BearEntity, new BearTransitionData {State = BearState.Fear});

@@ -16,7 +16,7 @@ namespace FarmFrenzy.Level.Animals.Wild.Bear
         protected override void OnUpdate()
         {
             Entities.WithAll<BearWalkStateData>()
-                .ForEach((Entity entity, ref BearWalkTargetData bearWalkStateData, Transform transform, NavMeshAgent navMeshAgent) =>
+                .ForEach((Entity entity, ref BearWalkTargetData bearWalkTargetData, Transform transform, NavMeshAgent navMeshAgent) =>
                 { 
                     float distance = navMeshAgent.remainingDistance;
 
@@ -32,7 +32,7 @@ namespace FarmFrenzy.Level.Animals.Wild.Bear
                     }
                     else
                     {
-                        if (math.abs(distance - bearWalkStateData.LastRemainingDistance) < 0.005f)
+                        if (math.abs(distance - bearWalkTargetData.LastRemainingDistance) < 0.005f)
                         {
                             // Unable to get any closer to target
                             PostUpdateCommands.AddComponent(
@@ -43,7 +43,7 @@ namespace FarmFrenzy.Level.Animals.Wild.Bear
                                 });
                         }
 
-                        bearWalkStateData.LastRemainingDistance = distance;
+                        bearWalkTargetData.LastRemainingDistance = distance;
                     }
 
                     transform.LookAt(navMeshAgent.nextPosition);

@@ -65,16 +65,16 @@ namespace FarmFrenzy.Level.Animals.Farm.Dog
                 {
                     // Find the closest bear and move to him
                     int bestBearIndex = -1;
-                    float distance = float.MaxValue;
+                    float minDistance = float.MaxValue;
                     for (int i = 0; i < bearsPositions.Length; i++)
                     {
                         if (occupiedBears[i] == 1) continue;
                         
-                        float tempDist = Vector3.Distance(navMeshAgent.transform.position, bearsPositions[i].position);
+                        float distance = Vector3.Distance(navMeshAgent.transform.position, bearsPositions[i].position);
 
-                        if (tempDist < distance)
+                        if (distance < minDistance)
                         {
-                            distance = tempDist;
+                            minDistance = distance;
                             bestBearIndex = i;
                         }
                     }

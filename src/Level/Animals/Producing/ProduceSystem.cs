@@ -34,9 +34,9 @@ namespace FarmFrenzy.Level.Animals.Producing
           {
             if (EntityManager.HasComponent<AnimalProducingAnimalSettingsData>(entity))
             {
-              AnimalProducingAnimalSettingsData producingAnimalSettingsData = EntityManager.GetComponentData<AnimalProducingAnimalSettingsData>(entity);
-              _levelAnimalsState.AddAnimals(producingAnimalSettingsData.Animal, 1, new TransformData(transform));
-              if (producingAnimalSettingsData.Disappear)
+              AnimalProducingAnimalSettingsData animalProducingAnimalSettingsData = EntityManager.GetComponentData<AnimalProducingAnimalSettingsData>(entity);
+              _levelAnimalsState.AddAnimals(animalProducingAnimalSettingsData.Animal, 1, new TransformData(transform));
+              if (animalProducingAnimalSettingsData.Disappear)
               {
                 _levelAnimalsState.RemoveAnimal(levelAnimalTypeData.Value, transform, entity);
               }

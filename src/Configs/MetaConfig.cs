@@ -76,7 +76,7 @@ namespace FarmFrenzy.Configs
 
         public int GetIncome(MetaBuilding buildingType, float dayTime, Profile profile)
         {
-            if ((int) buildingType == 0 || buildingType == MetaBuilding.Garden || (int) buildingType > 5)
+            if (buildingType == MetaBuilding.House || buildingType == MetaBuilding.Garden || buildingType > MetaBuilding.HorseHouse)
             {
                 return 0;
             }

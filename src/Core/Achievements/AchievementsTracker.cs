@@ -30,7 +30,7 @@ namespace FarmFrenzy.Core.Achievements
             var silverCount = 0;
             var goldCount = 0;
             
-            for (var i = 0; i <= 9; ++i)
+            for (var i = 0; i <= (int) Achievement.HorseHouse; ++i)
             {
                 if (_profileProvider.ActiveProfile.ProfileAchievements.GetAchievementGrade((Achievement) i) == AchievementGrade.Bronze)
                 {

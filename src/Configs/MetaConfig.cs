@@ -88,7 +88,7 @@ namespace FarmFrenzy.Configs
 
         public int GetHouseIncome(Profile activeProfile, MetaBuilding buildingType)
         {
-            return (int) activeProfile.ProfileUpgrades.AnimalCounts.GetValue(buildingType) *
+            return activeProfile.ProfileUpgrades.AnimalCounts.GetValue(buildingType) *
                    GetAnimalIncome(activeProfile, buildingType);
         }
 

@@ -93,7 +93,7 @@ namespace FarmFrenzy.Scenes
                 TimeScaleManager.ChangeScene();
                 
                 var entityManager = World.DefaultGameObjectInjectionWorld.EntityManager;
-                entityManager.DestroyEntity(World.DefaultGameObjectInjectionWorld.EntityManager.UniversalQuery);
+                entityManager.DestroyEntity(entityManager.UniversalQuery);
                 _progress.fillAmount = 0;
                 gameObject.SetActive(true);
                 SceneManager.LoadScene(sceneName);

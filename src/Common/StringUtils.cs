@@ -16,8 +16,8 @@ namespace FarmFrenzy.Common
 
         public static string ToTimeString(this float value)
         {
-            var spawnCountdown = TimeSpan.FromSeconds(value);
-            return $"{spawnCountdown:mm':'ss}";
+            var time = TimeSpan.FromSeconds(value);
+            return $"{time:mm':'ss}";
         }
     }
 }

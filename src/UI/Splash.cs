@@ -29,9 +29,9 @@ namespace FarmFrenzy.UI {
                 _splashes = new Queue<SplashImage>();
                 var splashPath = Path.Combine(Application.streamingAssetsPath, "Splash");
                 var config = File.ReadAllLines(Path.Combine(splashPath, "config.csv"));
-                foreach (var splashImage in config) {
-                    if (splashImage.Length == 0 || splashImage[0] == '#') continue;
-                    var parts = splashImage.Split(';');
+                foreach (var line in config) {
+                    if (line.Length == 0 || line[0] == '#') continue;
+                    var parts = line.Split(';');
                     var image = new SplashImage {
                         ImageName = parts[0],
                         Duration = float.Parse(parts[1], CultureInfo.InvariantCulture),

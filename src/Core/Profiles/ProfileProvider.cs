@@ -218,7 +218,7 @@ namespace FarmFrenzy.Core.Profiles
             }
 
             var profileNames = Directory.GetFiles(_profilesPath, "*.profile").Select(Path.GetFileNameWithoutExtension).ToList();
-            _profileNames.AddRange(profileNames.Where(pf => !string.IsNullOrEmpty(pf)));
+            _profileNames.AddRange(profileNames.Where(name => !string.IsNullOrEmpty(name)));
             if (!_profileNames.Contains(_profileCollection.ActiveProfileName))
             {
                 _profileCollection.ActiveProfileName = _profileNames.Count > 0 ? _profileNames[0] : null;

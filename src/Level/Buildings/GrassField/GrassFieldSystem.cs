@@ -42,7 +42,7 @@ namespace FarmFrenzy.Level.Buildings.GrassField
                 return;
             }
 
-            if (_levelBuildingsState.LevelBuildingsGrades[1] == LevelBuildingGrade.Grade5)
+            if (_levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WaterPumpSlot] == LevelBuildingGrade.Grade5)
             {
                 return;
             }

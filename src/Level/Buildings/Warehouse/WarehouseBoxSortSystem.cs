@@ -30,7 +30,7 @@ namespace FarmFrenzy.Level.Buildings.Warehouse
             if (_levelBuildingsState == null)
                 return;
 
-            var grade = _levelBuildingsState.LevelBuildingsGrades[4];
+            var grade = _levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WarehouseSlot];
             
             Entities.With(_query)
                 .ForEach((Entity entity) =>
@@ -57,7 +57,7 @@ namespace FarmFrenzy.Level.Buildings.Warehouse
 
             boxEntitiesWithSettings.Sort();
 
-            var transformDataArray = _levelBuildingsTransformData.WarehouseBoxes.GetValue(_levelBuildingsState.LevelBuildingsGrades[4]);
+            var transformDataArray = _levelBuildingsTransformData.WarehouseBoxes.GetValue(_levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WarehouseSlot]);
             var forbiddenIndexes = new bool[transformDataArray.Count];
 
             for (var i = 0; i < boxEntitiesWithSettings.Length; i++)

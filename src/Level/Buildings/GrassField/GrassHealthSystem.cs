@@ -16,7 +16,7 @@ namespace FarmFrenzy.Level.Buildings.GrassField
                 ref Scale scale) =>
             {
                 scale.Value = grassHealthData.CurrentValue / grassSettingsData.TotalHealth;
-                grassHealthData.CurrentValue -= grassSettingsData.HealthLossRate * deltaTime / 1f;
+                grassHealthData.CurrentValue -= grassSettingsData.HealthLossRate * deltaTime;
                 
                 if (grassHealthData.CurrentValue <= 0)
                 {

@@ -15,7 +15,7 @@ namespace FarmFrenzy.Level.Buildings.ProducerBuilding
                     ref ProducerBuildingHealthData producerBuildingHealthData,
                     ref ProducerBuildingSettingsData producerBuildingSettingsData) =>
             {
-                producerBuildingHealthData.CurrentHealth += producerBuildingSettingsData.HealthRestorePerSecond * deltaTime * 1f / 1f;
+                producerBuildingHealthData.CurrentHealth += producerBuildingSettingsData.HealthRestorePerSecond * deltaTime;
 
                 if (producerBuildingHealthData.CurrentHealth >= producerBuildingSettingsData.TotalHealth)
                 {

@@ -18,7 +18,7 @@ namespace FarmFrenzy.Level.Buildings.ProducerBuilding
                     Value = producerBuildingSpeedEffectData.CurrentValue
                 });
                 
-                producerBuildingSpeedEffectData.CurrentValue -= producerBuildingSettingsData.SpeedEffectFadePerSecond * deltaTime * 1f / 1f;
+                producerBuildingSpeedEffectData.CurrentValue -= producerBuildingSettingsData.SpeedEffectFadePerSecond * deltaTime;
 
                 if (producerBuildingSpeedEffectData.CurrentValue <= 1f)
                 {

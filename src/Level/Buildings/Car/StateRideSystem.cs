@@ -19,9 +19,7 @@ namespace FarmFrenzy.Level.Buildings.Car
 
                 if (carCurrentRideTimeData.RideTime >= carSettingsData.RideTime)
                 {
-                    var commandBuffer = PostUpdateCommands;
-
-                    commandBuffer.AddComponent(entity, new CarTransitionData
+                    PostUpdateCommands.AddComponent(entity, new CarTransitionData
                     {
                         State = CarState.Arrive,
                     });

@@ -19,9 +19,7 @@ namespace FarmFrenzy.Level.Buildings.Plane
 
                 if (planeFlightStateData.FlightTime >= planeSettingsData.FlightTime)
                 {
-                    var commandBuffer = PostUpdateCommands;
-
-                    commandBuffer.AddComponent(entity, new PlaneTransitionData
+                    PostUpdateCommands.AddComponent(entity, new PlaneTransitionData
                     {
                         State = PlaneState.Arrive,
                     });

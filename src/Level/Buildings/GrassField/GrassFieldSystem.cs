@@ -77,10 +77,10 @@ namespace FarmFrenzy.Level.Buildings.GrassField
                     });
                 }
                 
-                var fxEntity2 = PostUpdateCommands.CreateEntity();
+                var waterDropsFxEntity = PostUpdateCommands.CreateEntity();
                 var dropPosition = pointerUpData.Hit.point;
                 dropPosition.y += 5;
-                PostUpdateCommands.AddComponent(fxEntity2,
+                PostUpdateCommands.AddComponent(waterDropsFxEntity,
                     new FxSpawnData() {TransformData = new FarmFrenzy.Common.TransformData(dropPosition), Type = FxType.WaterDrops});
 
                 waterLevel -= grassCount;

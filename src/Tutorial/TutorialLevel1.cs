@@ -1,4 +1,5 @@
 using FarmFrenzy.Common.Animation.Easing;
+using FarmFrenzy.Core.Level.Animals;
 using FarmFrenzy.Level;
 using FarmFrenzy.Level.Buildings.GrassField;
 using FarmFrenzy.Level.Buildings.WaterPump;
@@ -142,7 +143,7 @@ namespace FarmFrenzy.Tutorial
             BuyAnimalButton[] buyAnimalButtons = Object.FindObjectsOfType<BuyAnimalButton>();
             foreach (var buyAnimalButton in buyAnimalButtons)
             {
-                if (buyAnimalButton.Animal != FarmPens.Chicken) continue;
+                if (buyAnimalButton.Animal != LevelAnimal.Duck) continue;
                 TutorialWindow.Instance.Show(new TutorialDescription
                 {
                     Text = "tutorial_level1_2",

@@ -1,4 +1,5 @@
 using FarmFrenzy.Configs;
+using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
 using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;
@@ -37,7 +38,7 @@ namespace FarmFrenzy.Tutorial
             if (_metaMapController.MetaScreenBottom.Shown == false)
                 return;
 
-            if (_activeProfile.ProfileLevels.LevelResults[24] < LevelResultType.OneStar)
+            if (_activeProfile.ProfileLevels.LevelResults[24] < LevelResult.Complete)
                 return;
 
             if (IsStepComplete(0))

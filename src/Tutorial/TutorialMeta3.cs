@@ -1,5 +1,6 @@
 using System.Linq;
 using FarmFrenzy.Configs;
+using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
 using FarmFrenzy.MetaMap.MetaMap.MetaBuildings;
@@ -53,7 +54,7 @@ namespace FarmFrenzy.Tutorial
             if (_metaMapController.MetaScreenBottom.Shown == false)
                 return;
 
-            if (_activeProfile.ProfileLevels.LevelResults[2] < LevelResultType.OneStar)
+            if (_activeProfile.ProfileLevels.LevelResults[2] < LevelResult.Complete)
                 return;
 
             ShowFinal();

@@ -1,5 +1,6 @@
 using System.Linq;
 using FarmFrenzy.Configs;
+using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Level.Buildings;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
@@ -54,7 +55,7 @@ namespace FarmFrenzy.Tutorial
                 return;
             }
             
-            if (_activeProfile.ProfileLevels.LevelResults[3] < StarsState.Two)
+            if (_activeProfile.ProfileLevels.LevelResults[3] < LevelResult.TwoStars)
             {
                 return;
             }

@@ -1,4 +1,5 @@
 using FarmFrenzy.Configs;
+using FarmFrenzy.Core.Level;
 using FarmFrenzy.Core.Profiles;
 using FarmFrenzy.MetaMap;
 using FarmFrenzy.MetaMap.MetaMap;
@@ -38,7 +39,7 @@ namespace FarmFrenzy.Tutorial
                 return;
             }
             
-            if (_activeProfile.ProfileLevels.LevelResults[61] < StarsState.Two)
+            if (_activeProfile.ProfileLevels.LevelResults[61] < LevelResult.TwoStars)
             {
                 return;
             }

@@ -1,9 +1,0 @@
-using FarmFrenzy.Core.Level;
-
-namespace FarmFrenzy.Tutorial
-{
-    public static class StarsState
-    {
-        public const LevelResult Two = LevelResult.TwoStars;
-    }
-}

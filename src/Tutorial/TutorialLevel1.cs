@@ -52,7 +52,6 @@ namespace FarmFrenzy.Tutorial
 
             if (IsStepComplete(0) && !IsStepComplete(1) && _grassFieldQuery.CalculateEntityCount() > 0)
             {
-                // 2 GRASS FIELD BUILDING
                 ShowGrassStep(1);
                 ShowGrassStep(2);
                 ShowGrassStep(3);
@@ -62,7 +61,6 @@ namespace FarmFrenzy.Tutorial
 
             if (IsStepComplete(5) && !IsStepComplete(6))
             {
-                // 3 BUY DUCKS
                 ShowBuyDucksStep(6);
                 ShowBuyDucksStep(7);
                 ShowBuyDucksStep(8);

@@ -48,7 +48,6 @@ namespace FarmFrenzy.Tutorial
         {
             if (!_levelState.Started) return;
 
-            // 1 DIALOG
             if (!IsStepComplete(0)) ShowDialog();
 
             if (IsStepComplete(0) && !IsStepComplete(1) && _bearQuery.CalculateEntityCount() > 0)

@@ -43,16 +43,16 @@ namespace FarmFrenzy.Tutorial
             
             if (!IsStepComplete(0) && _levelHorseQuery.CalculateEntityCount() > 0)
             {
-                ShowHorse();
+                ShowFoal();
             }
             
             if (IsStepComplete(0) && !IsStepComplete(1) && _levelHorseQuery.CalculateEntityCount() > 0)
             {
-                ShowFoal();
+                ShowHorse();
             }
         }
         
-        private void ShowHorse()
+        private void ShowFoal()
         {
             if (IsStepComplete(0))
                 return;
@@ -82,7 +82,7 @@ namespace FarmFrenzy.Tutorial
             animalsData.Dispose();
         }
         
-        private void ShowFoal()
+        private void ShowHorse()
         {
             if (IsStepComplete(1))
                 return;

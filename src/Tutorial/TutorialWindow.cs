@@ -63,11 +63,11 @@ namespace FarmFrenzy.Tutorial
         {
             _entityManager = World.DefaultGameObjectInjectionWorld.EntityManager;
             Resources.FindObjectsOfTypeAll<SettingsWindow>()[0].TutorialSettingChanged +=
-                ProfileApplicationSettingsOnTutorialSettingChanged;
+                SettingsWindowOnTutorialSettingChanged;
             _levelUiController = FindObjectOfType<LevelUiController>();
         }
 
-        private void ProfileApplicationSettingsOnTutorialSettingChanged(bool ignoreTutorial)
+        private void SettingsWindowOnTutorialSettingChanged(bool ignoreTutorial)
         {
             if (!ignoreTutorial)
             {
@@ -146,11 +146,11 @@ namespace FarmFrenzy.Tutorial
             var buttonParents = new List<Transform>();
             if (_currentTutorial.TutorialButtonImage != null)
             {
-                for (var button = _currentTutorial.TutorialButtonImage.transform.parent;
-                    button != null;
-                    button = button.parent)
+                for (var parent = _currentTutorial.TutorialButtonImage.transform.parent;
+                    parent != null;
+                    parent = parent.parent)
                 {
-                    buttonParents.Add(button);
+                    buttonParents.Add(parent);
                 }
             }
 
@@ -162,12 +162,12 @@ namespace FarmFrenzy.Tutorial
                     break;
                 }
 
-                var gameWindowTrasform = FindObjectOfType<GameWindow>(false);
+                var gameWindow = FindObjectOfType<GameWindow>(false);
                 if (_currentTutorial.TutorialButtonImage == null && entity == Entity.Null
                     || _currentTutorial.IgnoreButton
-                    || gameWindowTrasform == null
+                    || gameWindow == null
                     || buttonParents.Count > 0 &&
-                    buttonParents.Contains(gameWindowTrasform.transform))
+                    buttonParents.Contains(gameWindow.transform))
                 {
                     break;
                 }
@@ -222,9 +222,9 @@ namespace FarmFrenzy.Tutorial
                 var isButtonUnavailable =
                     _currentTutorial.TutorialButtonImage == null || button != null && !button.interactable;
                 var isTutorialEntityNull = _currentTutorial.TutorialEntity == Entity.Null;
-                var isButtonClosed = _currentTutorial.IgnoreButton;
+                var isButtonIgnored = _currentTutorial.IgnoreButton;
                 var needsCloseButton =
-                    isButtonUnavailable && isTutorialEntityNull || isButtonClosed;
+                    isButtonUnavailable && isTutorialEntityNull || isButtonIgnored;
                 if (needsCloseButton)
                 {
                     button?.onClick.RemoveListener(Hide);

@@ -72,7 +72,7 @@ namespace FarmFrenzy.Tutorial
             if (IsStepComplete(0))
                 return;
 
-            ProducerBuildingButton producerBuilding = FindObjectsOfType<ProducerBuildingButton>()
+            ProducerBuildingButton producerBuildingButton = FindObjectsOfType<ProducerBuildingButton>()
                 .FirstOrDefault(p => p.LevelBuildingSlot == LevelBuildingSlot.BuildingSlot5 && p.Type == ProducerBuildingButtonType.Primary);
 
             TutorialWindow.Instance.Show(new TutorialDescription()
@@ -80,7 +80,7 @@ namespace FarmFrenzy.Tutorial
                 Text = "tutorial_level8_1",
                 ArrowType = ArrowType.Up,
                 Offset = UnityEngine.Vector3.zero,
-                TutorialButtonImage = producerBuilding.GetComponent<Image>(),
+                TutorialButtonImage = producerBuildingButton.GetComponent<Image>(),
                 TutorialEntity = Entity.Null,
                 TutorialEntityPosition = UnityEngine.Vector3.zero,
                 Delay = 1.0f,

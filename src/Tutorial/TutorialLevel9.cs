@@ -57,7 +57,7 @@ namespace FarmFrenzy.Tutorial
             if (IsStepComplete(0))
                 return;
 
-            ProducerBuildingButton producerBuilding = FindObjectsOfType<ProducerBuildingButton>()
+            ProducerBuildingButton producerBuildingButton = FindObjectsOfType<ProducerBuildingButton>()
                 .First(p => p.LevelBuildingSlot == Core.Level.Buildings.LevelBuildingSlot.BuildingSlot6 && p.Type == ProducerBuildingButtonType.Secondary);
 
             TutorialWindow.Instance.Show(new TutorialDescription()
@@ -65,7 +65,7 @@ namespace FarmFrenzy.Tutorial
                 Text = "tutorial_level9_1",
                 ArrowType = ArrowType.Up,
                 Offset = UnityEngine.Vector3.zero,
-                TutorialButtonImage = producerBuilding.GetComponent<Image>(),
+                TutorialButtonImage = producerBuildingButton.GetComponent<Image>(),
                 TutorialEntity = Entity.Null,
                 TutorialEntityPosition = UnityEngine.Vector3.zero,
                 IgnoreButton = true,

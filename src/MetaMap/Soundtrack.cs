@@ -39,15 +39,15 @@ namespace FarmFrenzy.MetaMap
 			{
 				_documentsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Documents");
 			}
-			string text = Application.productName;
-			for (int num = text.Length - 1; num >= 0; num--)
+			string folderName = Application.productName;
+			for (int i = folderName.Length - 1; i >= 0; i--)
 			{
-				if (!char.IsLetterOrDigit(text[num]) && !char.IsWhiteSpace(text[num]))
+				if (!char.IsLetterOrDigit(folderName[i]) && !char.IsWhiteSpace(folderName[i]))
 				{
-					text = text.Remove(num, 1);
+					folderName = folderName.Remove(i, 1);
 				}
 			}
-			_documentsPath = Path.Combine(_documentsPath, text);
+			_documentsPath = Path.Combine(_documentsPath, folderName);
 			_text.text = _localizationProvider.GetString("ui_download_label") + " \"" + _documentsPath + "\"";
 		}
 

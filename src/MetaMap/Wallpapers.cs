@@ -36,17 +36,17 @@ namespace FarmFrenzy.MetaMap
 			{
 				_documentsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Documents");
 			}
-			string text = Application.productName;
-			for (int num = text.Length - 1; num >= 0; num--)
+			string folderName = Application.productName;
+			for (int i = folderName.Length - 1; i >= 0; i--)
 			{
-				if (!char.IsLetterOrDigit(text[num]) && !char.IsWhiteSpace(text[num]))
+				if (!char.IsLetterOrDigit(folderName[i]) && !char.IsWhiteSpace(folderName[i]))
 				{
-					text = text.Remove(num, 1);
+					folderName = folderName.Remove(i, 1);
 				}
 			}
-			_documentsPath = Path.Combine(_documentsPath, text);
-			string text2 = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
-			_wallpapersNames = Directory.GetFiles(text2, "*.*").Where((string file) => file.ToLower().EndsWith("png")).ToArray();
+			_documentsPath = Path.Combine(_documentsPath, folderName);
+			string wallpapersFolder = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
+			_wallpapersNames = Directory.GetFiles(wallpapersFolder, "*.*").Where((string file) => file.ToLower().EndsWith("png")).ToArray();
 			StartCoroutine(LoadImages());
 			_text.text = _localizationProvider.GetString("ui_download_label") + " \"" + _documentsPath + "\"";
 		}
@@ -74,9 +74,9 @@ namespace FarmFrenzy.MetaMap
 				string path = _wallpapersNames[i];
 				using WWW localFile = new WWW("file://" + path);
 				yield return localFile;
-				Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, mipChain: false);
-				localFile.LoadImageIntoTexture(texture2D);
-				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
+				Texture2D texture = new Texture2D(1, 1, TextureFormat.ARGB32, mipChain: false);
+				localFile.LoadImageIntoTexture(texture);
+				Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 				_images[i].sprite = sprite;
 			}
 		}

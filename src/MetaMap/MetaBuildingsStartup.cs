@@ -20,12 +20,12 @@ namespace FarmFrenzy.MetaMap
             // для каждого типа здания из профиля, создаём сущность с данными о создании здания
             for (var i = 0; i < activeProfile.ProfileUpgrades.MetaBuildingLevels.Length; i++)
             {
-                var value = activeProfile.ProfileUpgrades.MetaBuildingLevels.GetValue(i);
-                var entity1 = dstManager.CreateEntity();
-                dstManager.AddComponentData(entity1, new MetaBuildingSpawnData()
+                var buildingGrade = activeProfile.ProfileUpgrades.MetaBuildingLevels.GetValue(i);
+                var buildingEntity = dstManager.CreateEntity();
+                dstManager.AddComponentData(buildingEntity, new MetaBuildingSpawnData()
                 {
                     Type = (MetaBuilding) i,
-                    Grade = value
+                    Grade = buildingGrade
                 });
 
                 // the coins the building earned on the days played since the last visit

@@ -121,11 +121,11 @@ namespace FarmFrenzy.MetaMap.MetaMap
 		public void BuyAnimal()
 		{
 			var profile = _profileProvider.ActiveProfile;
-			var animalGrade = profile.ProfileUpgrades.MetaBuildingLevels.GetValue(_metaBuildingType);
+			var buildingGrade = profile.ProfileUpgrades.MetaBuildingLevels.GetValue(_metaBuildingType);
 
 			profile.ProfileWallet.Vegetables -= 1;
 			profile.ProfileWallet.Coins -=
-				_metaConfig.GetAnimalPriceArray(_metaBuildingType)[(int) animalGrade];
+				_metaConfig.GetAnimalPriceArray(_metaBuildingType)[(int) buildingGrade];
 			profile.ProfileUpgrades.AnimalCounts.SetValue(_metaBuildingType,
 				profile.ProfileUpgrades.AnimalCounts.GetValue(_metaBuildingType) + 1);
 			UpdateInfo();

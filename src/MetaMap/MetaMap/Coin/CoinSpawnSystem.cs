@@ -43,8 +43,8 @@ namespace FarmFrenzy.MetaMap.MetaMap.Coin
                     };
 
                     PostUpdateCommands.AddComponent<SpawnCleanupData>(entity);
-                    var goodsSpawnEntity = PostUpdateCommands.CreateEntity();
-                    PostUpdateCommands.AddComponent(goodsSpawnEntity, new FX.FxSpawnData
+                    var fxEntity = PostUpdateCommands.CreateEntity();
+                    PostUpdateCommands.AddComponent(fxEntity, new FX.FxSpawnData
                     {
                         Type = FX.FxType.GoodsAppear
                     });

@@ -133,8 +133,7 @@ namespace FarmFrenzy.MetaMap
 			_wallpapersWindow.Hide(immediate: true);
 			if (_preloader.SceneLoadedFromPreloader)
 			{
-				Preloader preloader = _preloader;
-				preloader.OnCompleteActions = (Action)Delegate.Combine(preloader.OnCompleteActions, new Action(Show));
+				_preloader.OnCompleteActions += Show;
 			}
 			else
 			{

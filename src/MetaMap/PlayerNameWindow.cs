@@ -60,7 +60,6 @@ namespace FarmFrenzy.MetaMap
 
 		public override void Ok()
 		{
-			_ = _profileProvider.ActiveProfile;
 			if (string.IsNullOrEmpty(_profileProvider.ActiveProfileName))
 			{
 				_profileProvider.CreateProfile(_inputField.text);

@@ -28,7 +28,7 @@ namespace FarmFrenzy.MetaMap.MetaMap.Calendar
 
         public override void Hide()
         {
-            if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == Core.Level.LevelResult.NotPassed)
+            if (_profileProvider.ActiveProfile.ProfileLevels.LevelResults[3] == Core.Level.LevelResult.Locked)
             {
                 _metaMapController.MetaToMain();
                 return;

@@ -23,7 +23,7 @@ namespace FarmFrenzy.MetaMap.MetaMap.Calendar
             _index = index;
             _callback = callback;
             
-            _button.gameObject.SetActive(levelResult != LevelResult.NotPassed);
+            _button.gameObject.SetActive(levelResult != LevelResult.Locked);
 
             if (levelResult == LevelResult.PurpleStar)
             {

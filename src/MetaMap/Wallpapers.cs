@@ -25,7 +25,7 @@ namespace FarmFrenzy.MetaMap
 		[SerializeField]
 		private TextMeshProUGUI _text;
 
-		private string[] _wallpapersNames;
+		private string[] _wallpaperPaths;
 
 		private string _documentsPath;
 
@@ -46,7 +46,7 @@ namespace FarmFrenzy.MetaMap
 			}
 			_documentsPath = Path.Combine(_documentsPath, folderName);
 			string wallpapersFolder = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
-			_wallpapersNames = Directory.GetFiles(wallpapersFolder, "*.*").Where((string file) => file.ToLower().EndsWith("png")).ToArray();
+			_wallpaperPaths = Directory.GetFiles(wallpapersFolder, "*.*").Where((string file) => file.ToLower().EndsWith("png")).ToArray();
 			StartCoroutine(LoadImages());
 			_text.text = _localizationProvider.GetString("ui_download_label") + " \"" + _documentsPath + "\"";
 		}
@@ -71,7 +71,7 @@ namespace FarmFrenzy.MetaMap
 		{
 			for (int i = 0; i < _images.Length; i++)
 			{
-				string path = _wallpapersNames[i];
+				string path = _wallpaperPaths[i];
 				using WWW localFile = new WWW("file://" + path);
 				yield return localFile;
 				Texture2D texture = new Texture2D(1, 1, TextureFormat.ARGB32, mipChain: false);
@@ -87,7 +87,7 @@ namespace FarmFrenzy.MetaMap
 			{
 				Directory.CreateDirectory(_documentsPath);
 			}
-			File.Copy(_wallpapersNames[index], Path.Combine(_documentsPath, Path.GetFileName(_wallpapersNames[index])), overwrite: true);
+			File.Copy(_wallpaperPaths[index], Path.Combine(_documentsPath, Path.GetFileName(_wallpaperPaths[index])), overwrite: true);
 		}
 	}
 }

@@ -38,9 +38,9 @@ namespace FarmFrenzy.Level
             }
         }
 
-        private void InitGoal(EntityManager entityManager, int goalIndex, LevelGoalDescription doalDescription)
+        private void InitGoal(EntityManager entityManager, int goalIndex, LevelGoalDescription goalDescription)
         {
-            if (doalDescription.Type == LevelGoal.None)
+            if (goalDescription.Type == LevelGoal.None)
             {
                 return;
             }
@@ -48,8 +48,8 @@ namespace FarmFrenzy.Level
             var goalData = new GoalData
             {
                 Index = goalIndex,
-                Type = doalDescription.Type,
-                TargetValue = doalDescription.TargetValue
+                Type = goalDescription.Type,
+                TargetValue = goalDescription.TargetValue
             };
             goalData.Index = goalIndex;
 

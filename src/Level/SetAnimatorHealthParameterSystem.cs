@@ -5,11 +5,11 @@ namespace FarmFrenzy.Level
 {
     public class SetAnimatorHealthParameterSystem : SetAnimatorParameterSystem<SetAnimatorHealthParameterData>
     {
-        private static readonly int State = Animator.StringToHash("Health");
+        private static readonly int HealthParameterHash = Animator.StringToHash("Health");
         
         protected override void SetParameter(Animator animator, SetAnimatorHealthParameterData setAnimatorParameterData)
         {
-            animator.SetFloat(State, setAnimatorParameterData.Value);
+            animator.SetFloat(HealthParameterHash, setAnimatorParameterData.Value);
         }
     }
 }

@@ -5,11 +5,11 @@ namespace FarmFrenzy.Level
 {
     public class SetAnimatorSpeedParameterSystem : SetAnimatorParameterSystem<SetAnimatorSpeedParameterData>
     {
-        private static readonly int State = Animator.StringToHash("Speed");
+        private static readonly int SpeedParameterHash = Animator.StringToHash("Speed");
         
         protected override void SetParameter(Animator animator, SetAnimatorSpeedParameterData setAnimatorParameterData)
         {
-            animator.SetFloat(State, setAnimatorParameterData.Value);
+            animator.SetFloat(SpeedParameterHash, setAnimatorParameterData.Value);
         }
     }
 }

@@ -134,15 +134,13 @@ namespace FarmFrenzy.Level
             var vfxEntity2 = postUpdateCommands.CreateEntity();
             postUpdateCommands.AddComponent(vfxEntity2, new FxSpawnData { TransformData = new TransformData(), Type = FxType.GoodsGather });
             
-            var goodsType = levelGoods;
-
             var goalsGoodsType = _goalsQuery.ToComponentDataArray<GoalGoodsGatherData>(Allocator.Temp);
             var goalsCurrentValues = _goalsQuery.ToComponentDataArray<GoalCurrentValueData>(Allocator.Temp);
             var goalsEntities = _goalsQuery.ToEntityArray(Allocator.Temp);
 
             for (var i = 0; i < goalsGoodsType.Length; i++)
             {
-                if ((int)goalsGoodsType[i].Type != (int)goodsType)
+                if ((int)goalsGoodsType[i].Type != (int)levelGoods)
                 {
                     continue;
                 }

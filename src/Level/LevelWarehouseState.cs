@@ -45,7 +45,7 @@ namespace FarmFrenzy.Level
         private void AddBox(LevelWarehouseBox levelWarehouseBox, TransformData transformData)
         {
             var box = UnityEngine.Object.Instantiate(_boxesPrefabs.GetWarehouseBoxPrefab(levelWarehouseBox), transformData.Position, transformData.Rotation);
-            box.transform.Rotate(new Vector3(0, 1, 0), -90.0f);
+            box.transform.Rotate(Vector3.up, -90.0f);
 
             var entity = _levelWorld.EntityManager.CreateEntity();
             _levelWorld.EntityManager.AddComponent<WarehouseBoxSortData>(entity);

@@ -53,13 +53,13 @@ namespace FarmFrenzy.Level
 
         public void TryAddGoods(LevelGoods levelGoods, EntityCommandBuffer postUpdateCommands, Entity goodEntity, Transform goodsTransform)
         {
-            var warehouseBoxesQuery = _warehouseBoxesQuery.ToEntityArray(Allocator.Temp);
-            var warehouseBoxesSettingsQuery = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxSettingsData>(Allocator.Temp);
-            var warehouseBoxesCurrentBoxesCountQuery = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxCurrentBoxesCountData>(Allocator.Temp);
+            var warehouseBoxesEntities = _warehouseBoxesQuery.ToEntityArray(Allocator.Temp);
+            var warehouseBoxesSettings = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxSettingsData>(Allocator.Temp);
+            var warehouseBoxesCurrentBoxesCounts = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxCurrentBoxesCountData>(Allocator.Temp);
 
             var slotsCount = 0;
 
-            foreach (var warehouseBoxSettings in warehouseBoxesSettingsQuery)
+            foreach (var warehouseBoxSettings in warehouseBoxesSettings)
             {
                 slotsCount += warehouseBoxSettings.SlotsCount;
             }
@@ -69,14 +69,14 @@ namespace FarmFrenzy.Level
 
             var targetBox = -1;
 
-            for (int i = 0; i < warehouseBoxesSettingsQuery.Length; i++)
+            for (int i = 0; i < warehouseBoxesSettings.Length; i++)
             {
-                var warehouseBoxSettings = warehouseBoxesSettingsQuery[i];
-                var warehouseBoxCurrentBoxesCount = warehouseBoxesCurrentBoxesCountQuery[i];
+                var warehouseBoxSettings = warehouseBoxesSettings[i];
+                var warehouseBoxCurrentBoxesCount = warehouseBoxesCurrentBoxesCounts[i];
 
                 if ((int)warehouseBoxSettings.GoodsType == (int)levelGoods && warehouseBoxCurrentBoxesCount.Value != warehouseBoxSettings.Capacity)
                 {
-                    if (targetBox > -1 && warehouseBoxesCurrentBoxesCountQuery[targetBox].Value < warehouseBoxCurrentBoxesCount.Value)
+                    if (targetBox > -1 && warehouseBoxesCurrentBoxesCounts[targetBox].Value < warehouseBoxCurrentBoxesCount.Value)
                     {
                         continue;
                     }
@@ -87,7 +87,7 @@ namespace FarmFrenzy.Level
 
             if (targetBox > -1)
             {
-                postUpdateCommands.SetComponent(warehouseBoxesQuery[targetBox], new WarehouseBoxCurrentBoxesCountData { Value = warehouseBoxesCurrentBoxesCountQuery[targetBox].Value + 1 });
+                postUpdateCommands.SetComponent(warehouseBoxesEntities[targetBox], new WarehouseBoxCurrentBoxesCountData { Value = warehouseBoxesCurrentBoxesCounts[targetBox].Value + 1 });
             }
 
             var created = false;
@@ -104,9 +104,9 @@ namespace FarmFrenzy.Level
                 var vfxEntity = postUpdateCommands.CreateEntity();
                 postUpdateCommands.AddComponent(vfxEntity, new FxSpawnData { TransformData = new TransformData(), Type = FxType.ActionNotAllowed });
                 
-                warehouseBoxesQuery.Dispose();
-                warehouseBoxesSettingsQuery.Dispose();
-                warehouseBoxesCurrentBoxesCountQuery.Dispose();
+                warehouseBoxesEntities.Dispose();
+                warehouseBoxesSettings.Dispose();
+                warehouseBoxesCurrentBoxesCounts.Dispose();
                 
                 return;
             }
@@ -152,9 +152,9 @@ namespace FarmFrenzy.Level
             goalsCurrentValues.Dispose();
             goalsEntities.Dispose();
             
-            warehouseBoxesQuery.Dispose();
-            warehouseBoxesSettingsQuery.Dispose();
-            warehouseBoxesCurrentBoxesCountQuery.Dispose();
+            warehouseBoxesEntities.Dispose();
+            warehouseBoxesSettings.Dispose();
+            warehouseBoxesCurrentBoxesCounts.Dispose();
         }
 
         public void TryAddBear(EntityCommandBuffer postUpdateCommands, Entity bearEntity, Transform bearTransform)
@@ -162,12 +162,12 @@ namespace FarmFrenzy.Level
             var warehouseBoxGrade = _levelBuildingsState.LevelBuildingsGrades[(int) LevelBuildingSlot.WarehouseSlot];
             var warehouseBoxesCount = _levelBuildingsTransformData.WarehouseBoxes.GetValue(warehouseBoxGrade).Count;
 
-            var warehouseBoxesQuery = _warehouseBoxesQuery.ToEntityArray(Allocator.Temp);
-            var warehouseBoxesSettingsQuery = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxSettingsData>(Allocator.Temp);
+            var warehouseBoxesEntities = _warehouseBoxesQuery.ToEntityArray(Allocator.Temp);
+            var warehouseBoxesSettings = _warehouseBoxesQuery.ToComponentDataArray<WarehouseBoxSettingsData>(Allocator.Temp);
 
             var slotsCount = 0;
 
-            foreach (var warehouseBoxSettings in warehouseBoxesSettingsQuery)
+            foreach (var warehouseBoxSettings in warehouseBoxesSettings)
             {
                 slotsCount += warehouseBoxSettings.SlotsCount;
             }
@@ -177,8 +177,8 @@ namespace FarmFrenzy.Level
                 var vfxEntity = postUpdateCommands.CreateEntity();
                 postUpdateCommands.AddComponent(vfxEntity, new FxSpawnData { TransformData = new TransformData(), Type = FxType.ActionNotAllowed });
 
-                warehouseBoxesQuery.Dispose();
-                warehouseBoxesSettingsQuery.Dispose();
+                warehouseBoxesEntities.Dispose();
+                warehouseBoxesSettings.Dispose();
                 
                 return;
             }
@@ -210,8 +210,8 @@ namespace FarmFrenzy.Level
             goalsCurrentValues.Dispose();
             goalsEntities.Dispose();
             
-            warehouseBoxesQuery.Dispose();
-            warehouseBoxesSettingsQuery.Dispose();
+            warehouseBoxesEntities.Dispose();
+            warehouseBoxesSettings.Dispose();
         }
     }
 }

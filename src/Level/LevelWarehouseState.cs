@@ -131,8 +131,8 @@ namespace FarmFrenzy.Level
                 postUpdateCommands.AddComponent<GoodsTranslationData>(goodEntity);
             }
 
-            var vfxEntity2 = postUpdateCommands.CreateEntity();
-            postUpdateCommands.AddComponent(vfxEntity2, new FxSpawnData { TransformData = new TransformData(), Type = FxType.GoodsGather });
+            var gatherFxEntity = postUpdateCommands.CreateEntity();
+            postUpdateCommands.AddComponent(gatherFxEntity, new FxSpawnData { TransformData = new TransformData(), Type = FxType.GoodsGather });
             
             var goalsGoodsType = _goalsQuery.ToComponentDataArray<GoalGoodsGatherData>(Allocator.Temp);
             var goalsCurrentValues = _goalsQuery.ToComponentDataArray<GoalCurrentValueData>(Allocator.Temp);
@@ -189,8 +189,8 @@ namespace FarmFrenzy.Level
             UnityEngine.Object.Destroy(bearTransform.gameObject);
             postUpdateCommands.DestroyEntity(bearEntity);
 
-            var vfxEntity2 = postUpdateCommands.CreateEntity();
-            postUpdateCommands.AddComponent(vfxEntity2, new FxSpawnData { TransformData = new TransformData(), Type = FxType.GoodsGather });
+            var gatherFxEntity = postUpdateCommands.CreateEntity();
+            postUpdateCommands.AddComponent(gatherFxEntity, new FxSpawnData { TransformData = new TransformData(), Type = FxType.GoodsGather });
             
             var goalsGoodsType = _goalsQuery.ToComponentDataArray<GoalGoodsGatherData>(Allocator.Temp);
             var goalsCurrentValues = _goalsQuery.ToComponentDataArray<GoalCurrentValueData>(Allocator.Temp);

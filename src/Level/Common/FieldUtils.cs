@@ -6,12 +6,12 @@ namespace FarmFrenzy.Level.Common
     {
         public static Vector3 GetRandomFieldPoint()
         {
-            Vector3 randomPoints = Random.insideUnitSphere;
+            Vector3 randomPoint = Random.insideUnitSphere;
 
-            randomPoints.y = 0;
-            randomPoints *= 20;
+            randomPoint.y = 0;
+            randomPoint *= 20;
 
-            return randomPoints;
+            return randomPoint;
         }
     }
 }

@@ -6,7 +6,7 @@ using Zenject;
 namespace FarmFrenzy.LevelUI.Delivery.Plane
 {
     [UpdateInGroup(typeof(UISystemGroup))]
-    public class PlaneDeliverInfoSystem : ComponentSystem
+    public class PlaneDeliveryInfoSystem : ComponentSystem
     {
         protected override void OnUpdate()
         {

@@ -157,15 +157,15 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
                 return;
 
             StopAllCoroutines();
-            StartCoroutine(HideCorutine());
+            StartCoroutine(HideCoroutine());
         }
 
         public void Show()
         {
-            StartCoroutine(HideAndShowCorutine());
+            StartCoroutine(HideAndShowCoroutine());
         }
 
-        private IEnumerator HideCorutine()
+        private IEnumerator HideCoroutine()
         {
             _shown = false;
             var appearTime = 1.6f;
@@ -181,7 +181,7 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
             }
         }
 
-        private IEnumerator HideAndShowCorutine()
+        private IEnumerator HideAndShowCoroutine()
         {
             var appearTime = 0.8f;
             float timeModifier = 1;

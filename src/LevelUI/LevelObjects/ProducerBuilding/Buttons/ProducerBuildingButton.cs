@@ -123,7 +123,7 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
             if (!_shown)
                 return;
 
-            var workStates = true;
+            var buildingIdle = true;
 
             var entityToManage = _levelBuildingsState.LevelBuildingsGameObjects[(int) _levelBuildingSlot]
                 ?.GameObjectEntity;
@@ -132,23 +132,23 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
             {
                 if (_world.EntityManager.HasComponent<WaterPumpWorkStateData>(entityToManage.Value))
                 {
-                    workStates = false;
+                    buildingIdle = false;
                 }
                 else if (_world.EntityManager.HasComponent<CarRideStateData>(entityToManage.Value))
                 {
-                    workStates = false;
+                    buildingIdle = false;
                 }
                 else if (_world.EntityManager.HasComponent<PlaneFlightStateData>(entityToManage.Value))
                 {
-                    workStates = false;
+                    buildingIdle = false;
                 }
                 else if (_world.EntityManager.HasComponent<ProducerBuildingWorkStateData>(entityToManage.Value))
                 {
-                    workStates = false;
+                    buildingIdle = false;
                 }
             }
 
-            _button.interactable = _price <= _levelState.Money && workStates;
+            _button.interactable = _price <= _levelState.Money && buildingIdle;
         }
 
         public void Hide()
@@ -227,14 +227,14 @@ namespace FarmFrenzy.LevelUI.LevelObjects.ProducerBuilding.Buttons
             _shown = true;
         }
 
-        public void SetBuilding(LevelBuilding producerBuildingType, LevelBuildingGrade producerBuildingLevel)
+        public void SetBuilding(LevelBuilding building, LevelBuildingGrade grade)
         {
-            _price = _levelBuildingsPrices.GetPrice(producerBuildingType, producerBuildingLevel);
+            _price = _levelBuildingsPrices.GetPrice(building, grade);
 
-            if (_selectedBuilding != producerBuildingType || _selectedBuildingGrade != producerBuildingLevel)
+            if (_selectedBuilding != building || _selectedBuildingGrade != grade)
             {
-                _selectedBuildingGrade = producerBuildingLevel;
-                _selectedBuilding = producerBuildingType;
+                _selectedBuildingGrade = grade;
+                _selectedBuilding = building;
                 Show();
             }
         }

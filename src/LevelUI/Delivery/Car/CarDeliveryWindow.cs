@@ -427,8 +427,8 @@ namespace FarmFrenzy.LevelUI.Delivery.Car
                             var selectedSlot = -1;
                             for (var j = 0; j < warehouseBoxesSettings.Length; j++)
                             {
-                                var board = warehouseBoxesSettings[j];
-                                if (board.GoodsType != carSlot.GoodsType || warehouseBoxes[j].Value == 0) continue;
+                                var boxSettings = warehouseBoxesSettings[j];
+                                if (boxSettings.GoodsType != carSlot.GoodsType || warehouseBoxes[j].Value == 0) continue;
 
                                 if (selectedSlot <= -1 || warehouseBoxes[selectedSlot].Value <= 0 ||
                                     warehouseBoxes[selectedSlot].Value >= warehouseBoxes[j].Value)
@@ -455,19 +455,19 @@ namespace FarmFrenzy.LevelUI.Delivery.Car
                 {
                     if (_entityManager.HasComponent<Child>(boxes[i]))
                     {
-                        var boardChildren = _entityManager.GetBuffer<Child>(boxes[i]);
-                        var boardChildrenArray = boardChildren.ToNativeArray(Allocator.TempJob);
-                        for (var j = 0; j < boardChildrenArray.Length; j++)
+                        var boxChildren = _entityManager.GetBuffer<Child>(boxes[i]);
+                        var boxChildrenArray = boxChildren.ToNativeArray(Allocator.TempJob);
+                        for (var j = 0; j < boxChildrenArray.Length; j++)
                         {
-                            var child = boardChildrenArray[j];
+                            var child = boxChildrenArray[j];
                             _entityManager.DestroyEntity(child.Value);
                         }
 
-                        boardChildrenArray.Dispose();
+                        boxChildrenArray.Dispose();
                     }
 
-                    var currentBoardTransform = _entityManager.GetComponentObject<Transform>(boxes[i]);
-                    Destroy(currentBoardTransform.gameObject);
+                    var boxTransform = _entityManager.GetComponentObject<Transform>(boxes[i]);
+                    Destroy(boxTransform.gameObject);
                     _entityManager.DestroyEntity(boxes[i]);
                     var sortEntity = _entityManager.CreateEntity();
                     _entityManager.AddComponent<WarehouseBoxSortData>(sortEntity);

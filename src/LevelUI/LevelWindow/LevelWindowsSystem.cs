@@ -5,26 +5,26 @@ namespace FarmFrenzy.LevelUI.LevelWindow
 {
     public class LevelWindowsSystem : ComponentSystem
     {
-        private LevelUiController _levelWindowManager;
+        private LevelUiController _levelUiController;
 
         protected override void OnCreate()
         {
             base.OnCreate();
-            _levelWindowManager = Object.FindObjectOfType<LevelUiController>();
+            _levelUiController = Object.FindObjectOfType<LevelUiController>();
         }
 
         protected override void OnUpdate()
         {
-            if (_levelWindowManager == null)
+            if (_levelUiController == null)
             {
-                _levelWindowManager = Object.FindObjectOfType<LevelUiController>();
+                _levelUiController = Object.FindObjectOfType<LevelUiController>();
             }
             
             Entities.ForEach((Entity entity, ref ShowWindowData showWindowData) =>
             {
-                if (_levelWindowManager != null)
+                if (_levelUiController != null)
                 {
-                    _levelWindowManager.ShowWindow(showWindowData.WindowType);
+                    _levelUiController.ShowWindow(showWindowData.WindowType);
                 }
 
                 PostUpdateCommands.DestroyEntity(entity);

@@ -17,13 +17,13 @@ namespace FarmFrenzy.LevelUI.Animation
 					Entity entity,
 					RectTransform transform,
 					ref AnimatedSettingsData animatedSettingsData,
-					ref AnimatedHideData animateHideData) =>
+					ref AnimatedHideData animatedHideData) =>
 				{
-					animateHideData.CurrentTime = math.min(animateHideData.CurrentTime + deltaTime, animatedSettingsData.AppearTime);
+					animatedHideData.CurrentTime = math.min(animatedHideData.CurrentTime + deltaTime, animatedSettingsData.AppearTime);
 					var easingFunction = EasingFunction.GetEasingFunction(animatedSettingsData.AppearEasing);
-					var scale = easingFunction(0f, 1, animateHideData.CurrentTime / animatedSettingsData.AppearTime);
+					var scale = easingFunction(0f, 1, animatedHideData.CurrentTime / animatedSettingsData.AppearTime);
 					transform.localScale = Vector3.one * (1f - scale);
-					if (animateHideData.CurrentTime >= animatedSettingsData.AppearTime)
+					if (animatedHideData.CurrentTime >= animatedSettingsData.AppearTime)
 					{
 						PostUpdateCommands.RemoveComponent<AnimatedHideData>(entity);
 					}

@@ -114,8 +114,8 @@ namespace FarmFrenzy.LevelUI.Delivery.Car
 
             _countText.text = "x" + _currentCount;
 
-            var isInteractible = _currentCount > 0 && possibleSellCount >= 1;
-            _sellTenButton.interactable = _sellOneButton.interactable = _sellBear.interactable = isInteractible;
+            var isInteractable = _currentCount > 0 && possibleSellCount >= 1;
+            _sellTenButton.interactable = _sellOneButton.interactable = _sellBear.interactable = isInteractable;
         }
 
         public void SellOne()

@@ -159,9 +159,9 @@ namespace FarmFrenzy.LevelUI.Delivery.Plane
                 
                 if (planeSlot.GoodsType == goodsType)
                 {
-                    var materialQuantity = math.min(10 - planeSlot.GoodsQuantity, orderQuantityLeft);
-                    planeSlot.AddGoods(materialQuantity);
-                    orderQuantityLeft -= materialQuantity;
+                    var addedGoods = math.min(10 - planeSlot.GoodsQuantity, orderQuantityLeft);
+                    planeSlot.AddGoods(addedGoods);
+                    orderQuantityLeft -= addedGoods;
                 }
             }
 

@@ -45,7 +45,7 @@ namespace FarmFrenzy.LevelUI.LevelComplete
                 _levelDescription.LevelTimeParameters.GetDiamondsCount(prevLevelResult, levelResult);
             _diamondsLabel.text = diamonds.ToKString();
             profile.ProfileWallet.Diamonds += diamonds;
-            var starsResult = (int) levelResult - 2;
+            var starsResult = (int) levelResult - (int) LevelResult.Complete;
             _tapeImage.sprite = _tapeSprites[math.min(starsResult, _tapeSprites.Length - 1)];
 
             Show(false, () =>

@@ -183,7 +183,7 @@ namespace FarmFrenzy.Host
                 if (slot == LevelBuildingSlot.WaterPumpSlot)
                 {
                     var pump = Build.Ui("WaterPumpUi", slotUi.transform);
-                    pump.Add<WaterpumpUIDisabler>();
+                    pump.Add<WaterPumpUIDisabler>();
                     var level = Build.Ui("WaterLevel", pump.transform);
                     level.Add<Image>();
                     level.Add<GeneratedAuthoringComponent<WaterPumpUiLevelData>>().Value = new WaterPumpUiLevelData { LevelRatePerSecond = 1f };

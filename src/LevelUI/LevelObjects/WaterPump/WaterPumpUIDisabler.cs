@@ -5,7 +5,7 @@ using Zenject;
 
 namespace FarmFrenzy.LevelUI.LevelObjects.WaterPump
 {
-    public class WaterpumpUIDisabler: MonoBehaviour
+    public class WaterPumpUIDisabler: MonoBehaviour
     {
         [Inject] private LevelBuildingsState _levelBuildingsState;
 
